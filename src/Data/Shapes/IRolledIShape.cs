@@ -1,0 +1,54 @@
+using System.ComponentModel;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Geometry.Booleans;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces.Common;
+using IXRARIX.Core.Reflection;
+using IXRARIX.Data.Shapes;
+using IXRARIX.Core.Geometry.Primitives;
+using IXRARIX.Core.Utility.Reflection;
+using IXRARIX.Core.Units;
+
+namespace IXRARIX.Data.Shapes
+{
+    /// <summary>
+    /// Rolled I-shape with a tapered flange and fillets.
+    /// </summary>
+    public interface IRolledIShape : I_IShape, ICrossSectionProperties, IAnalysisBlob
+    {
+        #region Dimensions
+        
+        [Category("Dimensions")]
+        [DisplayName("Flange Thickness 1")]
+        [Description("Flange thickness where the flange intersects the center fillet, length units.")]
+        [Units(ETUnit.LENGTH_SMALL_UNIT,ETUnitRange.POSITIVE_VALUE)]
+        double FlangeCenterThickness { get; }
+
+        [Category("Dimensions")]
+        [DisplayName("Flange Thickness 2")]
+        [Description("Flange thickness at the edge, or where the flange intersects the edge fillet, length units.")]
+        [Units(ETUnit.LENGTH_SMALL_UNIT,ETUnitRange.POSITIVE_VALUE)]
+        double FlangeEdgeThickness { get; }
+
+        /// <summary>
+        /// Hides the inherited FlangeThickness and moves it to Derived Dimensions. It is derived
+        /// from the two flange thicknesses.
+        /// </summary>
+        [Category("Derived Dimensions")]
+        double FlangeThickness { get; }
+
+        [Category("Dimensions")]
+        [DisplayName("Center Fillet, r1")]
+        [Description("Radius of the fillet at the intersection of the flange and web, length units.")]
+        [Units(ETUnit.LENGTH_SMALL_UNIT,ETUnitRange.NOT_NEGATIVE_VALUE)]
+        double CenterFillet { get; }
+
+        [Category("Dimensions")]
+        [DisplayName("Edge Fillet, r2")]
+        [Description("Radius of the fillet at the end of the flange, length units.")]
+        [Units(ETUnit.LENGTH_SMALL_UNIT,ETUnitRange.NOT_NEGATIVE_VALUE)]
+        double EdgeFillet { get; }
+
+        #endregion
+    }
+}

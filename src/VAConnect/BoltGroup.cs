@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Units;
+using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.Reflection;
+using IXRARIX.Design.Loads;
+using IXRARIX.Design.Members.Utility;
+using IXRARIX.Design.Interfaces;
+
+namespace IXRARIX.VAConnect
+{
+    /// <summary>
+    /// A grid of bolts with counts and spacing per axis; the first bolt stands for all of them.
+    /// </summary>
+    public class BoltGroup : ModelObject
+    {
+        private readonly IReadOnlyList<DesignBolt> mBolts;
+
+        private readonly IPoint3D mCentroid;
+
+        private readonly int mCountX;
+
+        private readonly int mCountY;
+
+        private readonly double mSpacingX;
+
+        private readonly double mSpacingY;
+
+        public IReadOnlyList<DesignBolt> Bolts => mBolts;
+
+        public IPoint3D Centroid => mCentroid;
+
+        public int CountTotal => Bolts.Count;
+
+        public int CountX => mCountX;
+
+        public int CountY => mCountY;
+
+        public double SpacingX => mSpacingX;
+
+        public double SpacingY => mSpacingY;
+
+        /// <summary>
+        /// Throws when the group has no bolts; IsValid relies on it too.
+        /// </summary>
+        public DesignBolt Typical => Bolts[0];
+
+        /// <summary>
+        /// Centre-to-centre extent; 4 bolts at 3 apart give 9, and a single bolt gives 0.
+        /// </summary>
+        public double BoltGroupWidth => (CountX - 1) * SpacingX;
+
+        public double BoltGroupHeight => (CountY - 1) * SpacingY;
+
+
+        public override string IsValid()
+        {
+            // Spacing is only checked along an axis with more than one bolt, since a single row
+            // has none.
+            if (CountX > 1 && SpacingX < Typical.Diameter)
+                return "Spacing must be larger than bolt diameter.";
+            if (CountY > 1 && SpacingY < Typical.Diameter)
+                return "Spacing must be larger than bolt diameter.";
+            return Typical.IsValid();
+        }
+
+        /// <summary>
+        /// Row comes first in the name although column is the first parameter.
+        /// </summary>
+        internal static string BoltName(int icolumn, int irow) => $"bolt({irow},{icolumn})";
+
+
+    }
+}

@@ -1,0 +1,19 @@
+using System.ComponentModel;
+using CFS14;
+using CFS14.Elements.Steel;
+using CFS14.Results;
+using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.Xml;
+using IXRARIX.Core.Utility.Reflection;
+
+namespace IXRARIX.VAConnect
+{
+	/// <summary>
+	/// AISC Design Guide 22 Section 3.3.1 (LRFD)
+	/// </summary>
+	[Summary("LoadKey", "Length", "Thickness", "PlateCount", "Fy", "Ru", "PhiTimesCapacity", "UnityValue")]
+	[DisplayName("Plate Tension Yield")]
+	public class BoltedPlateTensionYieldLS : PlateTensionYieldLS
+	{
+	} // BoltedPlateTensionYieldLS
+} // IXRARIX.VAConnect

@@ -1,0 +1,94 @@
+using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.StaticClasses;
+using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.XML;
+using IXRARIX.Data;
+using IXRARIX.Data.Units;
+using IXRARIX.ElementSteel.Checks.Interfaces;
+using IXRARIX.VAConnect.Design.Standard;
+using IXRARIX.VAConnect.Interfaces;
+using IXRARIX.VAInterface.Core.Checks;
+using IXRARIX.VAInterface.Core.Interface;
+using IXRARIX.VisualAnalysis.Application.Contracts;
+using IXRARIX.VisualAnalysis.Data.Design.Checks;
+using IXRARIX.VisualAnalysis.Data.Design.Connections;
+using IXRARIX.VisualAnalysis.Data.Loads;
+using IXRARIX.VisualAnalysis.Data.Management;
+using IXRARIX.VisualAnalysis.Data.Results;
+using IXRARIX.VisualAnalysis.Data.Structure;
+using IXRARIX.VisualAnalysis.Reports;
+using IXRARIX.VisualAnalysis.Thread;
+using IXRARIX.VisualAnalysis.Thread.Framework;
+using System;
+using System.Linq;
+using System.Xml.Schema;
+using AreaLoad = IXRARIX.VisualAnalysis.Data.Loads.AreaLoad;
+using RecordType = IXRARIX.VisualAnalysis.Data.Design.Connections.RecordType;
+using HorizontalAnchor = IXRARIX.Core.Geometry.Anchor;
+using VerticalAnchor = IXRARIX.Core.Geometry.Anchor;
+using IXRARIX.VisualAnalysis.Data.Table.Result;
+using IXRARIX.VisualAnalysis.Data;
+using IXRARIX.Core.Api;
+using IXRARIX.VisualAnalysis.Results.Extensions;
+
+namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
+{
+    /// <summary>
+    /// Interface to DoubleAngleProject
+    /// </summary>
+    public interface IDoubleAngleBoltedWeldedProject : IReadOnlyConnectionProject
+    {
+        /// <summary>
+        /// The model containing each of the counterparts (such as the Beam), usually
+        /// with helpful properties such as mK,length, etc.
+        /// </summary>
+        Model Model { get; }
+
+        /// <summary>
+        /// The collection of the double angle design checks
+        /// </summary>
+        CheckSet DesignSet { get; }
+
+        /// <summary>
+        /// The steel spec, from the settings actually
+        /// </summary>
+        string SteelSpec { get; }
+    }
+
+    /// <summary>
+    /// The View filter for the Double Angle Bolted Welded connection
+    /// </summary>
+    public interface IViewFilter : IBaseViewFilter
+    {
+        /// <summary>
+        /// Whether or not to draw the front view
+        /// </summary>
+        bool DrawFrontView { get; }
+
+        /// <summary>
+        /// Whether or not to draw the beams
+        /// </summary>
+        bool DrawBeam { get; }
+
+        /// <summary>
+        /// Whether or not to draw the double angles
+        /// </summary>
+        bool DrawDoubleAngle { get; }
+
+        /// <summary>
+        /// Whether or not to draw the supports
+        /// </summary>
+        bool DrawSupport { get; }
+
+        /// <summary>
+        /// Whether or not to draw the bolts
+        /// </summary>
+        bool DrawBolts { get; }
+
+        /// <summary>
+        /// Whether or not to draw the welds
+        /// </summary>
+        bool DrawWelds { get; }
+    }
+}
