@@ -1,8 +1,4 @@
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
-using IXRARIX.Core.Utility;
-using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Interfaces;
 
 namespace IXRARIX.VAConnect
 {

@@ -1,10 +1,4 @@
-using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
-using IXRARIX.Core.Utility;
-using IXRARIX.VisualAnalysis.Data.Structure;
-using IXRARIX.Core.Engineering;
 
 namespace IXRARIX.VAConnect
 {

@@ -1,8 +1,4 @@
-using IXRARIX.Core.Api;
-using IXRARIX.Core.Geometry;
 using IXRARIX.Data;
-using IXRARIX.VisualAnalysis.Reports;
-using IXRARIX.Data.Units;
 
 namespace IXRARIX.VAConnect
 {

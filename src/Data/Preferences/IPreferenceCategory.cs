@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using IXRARIX.Core.Utility;
-using IXRARIX.Data.Annotations;
 
 namespace IXRARIX.Data.Preferences
 {

@@ -1,4 +1,3 @@
-using IXRARIX.Data.Annotations;
 
 namespace IXRARIX.Data.Preferences
 {

@@ -1,8 +1,3 @@
-using IXRARIX.Core.Utility;
-using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Interfaces;
-using IXRARIX.VisualAnalysis.Reports;
-using IXRARIX.Core.Engineering;
 
 namespace IXRARIX.FEA.Results.Engine
 {
