@@ -1,8 +1,4 @@
-using IXRARIX.VisualAnalysis.Data.Management;
-using IXRARIX.VisualAnalysis.Reports;
-using IXRARIX.ObservableTree.Collections.Attributes;
-using IXRARIX.ObservableTree;
-using IXRARIX.Core.Utility;
+using IXRARIX.Data.Management;
 
 namespace IXRARIX.VAConnect
 {

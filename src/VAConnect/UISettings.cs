@@ -28,7 +28,7 @@ namespace IXRARIX.VAConnect
 
 		public CombinationCriteriaBuilder LCCriteria => this.lCCriteria;
 
-		public IXRARIX.Data.ProjectSettings.Builder Settings => this.settings;
+		public ProjectSettings.Builder Settings => this.settings;
 
 		public virtual List<string> CustomSettingsCategoryOrder()
 		{

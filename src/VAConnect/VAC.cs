@@ -34,23 +34,6 @@ using IXRARIX.VAConnect.Wood.FastenerWithdrawal;
 
 namespace IXRARIX.VAConnect
 {
-    public enum Connection
-    {
-        BasePlate,
-        ShearTab,
-        WeldedFlangePlate,
-        BoltedFlangePlate,
-        WoodBoltedShear,
-        BoltedEndPlate,
-        WoodFastenerWithdrawal,
-        DoubleAngleBolted,
-        ColumnSplice,
-        BeamOverHSS,
-        DoubleAngleWeldedBolted,
-        DoubleAngleWelded,
-        DoubleAngleBoltedWelded,
-    };
-
     public class VAC : Controller<ConnectionProject, Change>
     {
         #region Fields & Properties
@@ -60,6 +43,8 @@ namespace IXRARIX.VAConnect
         {
             get { return mInstance.Value; }
         }
+
+        private VAC() : base(FileExtension) { }
 
         public const string LEGACY_BP = ".vcbp";
         public const string LEGACY_ST = ".vcst";
@@ -548,7 +533,7 @@ namespace IXRARIX.VAConnect
         }
         public bool ImportFromXML(string path)
         {
-            return Command("Import from XML", mCurrentProject.ImportFromXML, path, true);
+            return Command("Import from XML", mCurrentProject.ImportFromXML, path);
         }
         public void ModifyUserPreferences()
         {

@@ -32,8 +32,8 @@ namespace IXRARIX.VAConnect.Validation {
 			return null;
 		}
 		private static string OpenLegacy(string filePath) {
-			// Any other extension reaching here is ".vcst", so it maps to S.
-			var conn = filePath.EndsWith(".vcbp") ? Connection.B : Connection.S;
+			// Any other extension reaching here is ".vcst", so it maps to ShearTab.
+			var conn = filePath.EndsWith(".vcbp") ? Connection.BasePlate : Connection.ShearTab;
 			if (!VAC.Controller.OpenLegacy(conn, filePath)) return "Failed to open project.";
 			return null;
 		}

@@ -1,0 +1,21 @@
+using System.IO;
+
+namespace IXRARIX.Data.Management
+{
+    /// <summary>
+    /// The user interface as the controller sees it: it hears of every change and keeps its own
+    /// layout in the project file.
+    /// </summary>
+    public interface IMessageBroadcaster<T>
+    {
+        void BroadcastChangeMessage(T change);
+
+        void BroadcastBusy(bool expectLong);
+
+        void BroadcastReady();
+
+        void ReadUI(BinaryReader stream);
+
+        void WriteUI(BinaryWriter stream);
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+
+namespace IXRARIX.Data
+{
+    /// <summary>
+    /// Base of every object shown in a property grid (builders, settings, filters, report
+    /// managers). The grid asks the object, property by property, through these hooks; by default
+    /// the answers come from the property's attributes.
+    /// </summary>
+    public class UIObject
+    {
+        #region Hooks
+
+        /// <summary>
+        /// Whether the property is shown in the given category. Every property is shown unless a
+        /// subclass hides it.
+        /// </summary>
+        public virtual bool Visible(string propertyName, string categoryName) => true;
+
+        /// <summary>
+        /// The property's [Category], or null.
+        /// </summary>
+        public virtual string Category(string propertyName) =>
+            Attribute<CategoryAttribute>(propertyName)?.Category;
+
+        /// <summary>
+        /// The property's [DisplayName], else its name.
+        /// </summary>
+        public virtual string DisplayName(string propertyName) =>
+            Attribute<DisplayNameAttribute>(propertyName)?.DisplayName ?? propertyName;
+
+        /// <summary>
+        /// The property's [Description], or null.
+        /// </summary>
+        public virtual string Description(string propertyName) =>
+            Attribute<DescriptionAttribute>(propertyName)?.Description;
+
+        /// <summary>
+        /// Read-only when the property has no public setter or is marked [ReadOnly(true)].
+        /// </summary>
+        public virtual bool IsPropertyReadOnly(string propertyName)
+        {
+            var property = Property(propertyName);
+            return property == null || property.GetSetMethod() == null ||
+                   (Attribute<ReadOnlyAttribute>(propertyName)?.IsReadOnly ?? false);
+        }
+
+        /// <summary>
+        /// Display names of an enum property's values, or null to show the enum's own names.
+        /// </summary>
+        public virtual IReadOnlyDictionary<string, Enum> EnumConverter(string propertyName) => null;
+
+        /// <summary>
+        /// The choices of a string property shown as a drop-down, or null for free text.
+        /// </summary>
+        public virtual IReadOnlyList<string> StringDropDownOptions(string propertyName) => null;
+
+        #endregion
+
+        /// <summary>
+        /// A display-name map of the given enum values, built on first use.
+        /// </summary>
+        public static Lazy<IReadOnlyDictionary<string, Enum>> MakeLazyMap<T>(IEnumerable<T> values, Func<T, string> name)
+            where T : Enum
+        {
+            return new Lazy<IReadOnlyDictionary<string, Enum>>(
+                () => values.ToDictionary(name, v => (Enum)v));
+        }
+
+        private PropertyInfo Property(string propertyName) =>
+            GetType().GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance);
+
+        private TAttribute Attribute<TAttribute>(string propertyName) where TAttribute : Attribute =>
+            Property(propertyName)?.GetCustomAttribute<TAttribute>(true);
+    }
+}
