@@ -1,0 +1,68 @@
+using System;
+using System.Globalization;
+using System.Xml.Linq;
+
+namespace IXRARIX.Core.Utility
+{
+	/// <summary>
+	/// Reads the value of a named child element. A required value that is missing or doesn't
+	/// parse throws an exception that names it; numbers are read in the invariant culture.
+	/// </summary>
+	public static class XML
+	{
+		public static double ParseDouble(this XElement element, string name)
+		{
+			return double.Parse(Value(element, name), NumberStyles.Float, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// Null when the element is missing.
+		/// </summary>
+		public static double? ParseNullDouble(this XElement element, string name)
+		{
+			string text = Value(element, name, true);
+			return text == null ? (double?)null : double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+		}
+
+		public static int ParseInt(this XElement element, string name)
+		{
+			return int.Parse(Value(element, name), NumberStyles.Integer, CultureInfo.InvariantCulture);
+		}
+
+		public static bool ParseBool(this XElement element, string name)
+		{
+			return bool.Parse(Value(element, name));
+		}
+
+		/// <summary>
+		/// An optional element that is missing gives null.
+		/// </summary>
+		public static string ParseString(this XElement element, string name, bool optional = false)
+		{
+			return Value(element, name, optional);
+		}
+
+		/// <summary>
+		/// An optional element that is missing gives the default value.
+		/// </summary>
+		public static TEnum ParseEnum<TEnum>(this XElement element, string name, TEnum defaultValue, bool optional) where TEnum : struct
+		{
+			string text = Value(element, name, optional);
+			if (text == null)
+				return defaultValue;
+			if (!Enum.TryParse(text.Trim(), true, out TEnum value))
+				throw new IXRARIXException("The XML value of " + name + " (" + text + ") is not a valid " + typeof(TEnum).Name + ".");
+			return value;
+		}
+
+		private static string Value(XElement element, string name, bool optional = false)
+		{
+			XElement child = element?.Element(name);
+			if (child != null)
+				return child.Value;
+			if (optional)
+				return null;
+			throw new IXRARIXException("The XML is missing the required element " + name + (element == null ? "." : " in " + element.Name + "."));
+		}
+	}
+}
