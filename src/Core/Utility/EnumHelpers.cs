@@ -22,6 +22,14 @@ namespace IXRARIX.Core.Utility
 		}
 
 		/// <summary>
+		/// The value's number, as the binary files store it.
+		/// </summary>
+		public static int Int(this Enum value)
+		{
+			return Convert.ToInt32(value);
+		}
+
+		/// <summary>
 		/// The value's name split into words: HeavyHex gives "Heavy Hex".
 		/// </summary>
 		public static string GetNiceName(this Enum value)

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using System.Linq;
 
 namespace IXRARIX.Core.Utility
 {
 	/// <summary>
-	/// Sequence helpers beyond System.Linq. MaxBy and MinBy are called in their static form
-	/// only; the extension form is System.Linq's, which also returns one element.
+	/// Sequence helpers beyond System.Linq. MaxBy, MinBy and Min extend arrays only, where they
+	/// bind before System.Linq's methods of the same name and result, so files with and without
+	/// System.Linq both compile.
 	/// </summary>
 	public static class MoreLinq
 	{
@@ -49,9 +51,63 @@ namespace IXRARIX.Core.Utility
 			return Enumerable.MaxBy(source, selector, comparer);
 		}
 
+		public static T MaxBy<T, TKey>(this T[] source, Func<T, TKey> selector, IComparer<TKey> comparer = null)
+		{
+			return Enumerable.MaxBy(source, selector, comparer);
+		}
+
 		public static T MinBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> selector, IComparer<TKey> comparer = null)
 		{
 			return Enumerable.MinBy(source, selector, comparer);
+		}
+
+		public static T MinBy<T, TKey>(this T[] source, Func<T, TKey> selector, IComparer<TKey> comparer = null)
+		{
+			return Enumerable.MinBy(source, selector, comparer);
+		}
+
+		public static double Min(this double[] values)
+		{
+			return Enumerable.Min(values);
+		}
+
+		public static bool HasDuplicates<T>(this IEnumerable<T> source)
+		{
+			var seen = new HashSet<T>();
+			return source.Any(item => !seen.Add(item));
+		}
+
+		/// <summary>
+		/// The result of comparing each element with each later one.
+		/// </summary>
+		public static IEnumerable<string> SelfCompare<T>(this IReadOnlyList<T> items, Func<T, T, string> compare)
+		{
+			for (int i = 0; i < items.Count; i++)
+				for (int j = i + 1; j < items.Count; j++)
+					yield return compare(items[i], items[j]);
+		}
+
+		public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+		{
+			foreach (T item in source)
+				action(item);
+		}
+
+		/// <summary>
+		/// Adds the entry and returns the same dictionary, so it can seed Aggregate.
+		/// </summary>
+		public static Dictionary<TKey, TValue> AddExpression<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue value)
+		{
+			dictionary.Add(key, value);
+			return dictionary;
+		}
+
+		/// <summary>
+		/// An immutable copy; null gives an empty list.
+		/// </summary>
+		public static ImmutableList<T> ToImmutableOrEmpty<T>(this IReadOnlyList<T> items)
+		{
+			return items?.ToImmutableList() ?? ImmutableList<T>.Empty;
 		}
 
 		/// <summary>
