@@ -36,7 +36,7 @@ namespace IXRARIX.Core.Utility
 		/// <summary>
 		/// Asserts that a string is neither null nor empty.
 		/// </summary>
-		public static void AssertString(this string value, string message)
+		public static void AssertString(string value, string message)
 		{
 			AssertCondition(!string.IsNullOrEmpty(value), "empty string: " + message);
 		}
@@ -64,6 +64,18 @@ namespace IXRARIX.Core.Utility
 			if (Debugger.IsAttached && !UNITTEST_EXPECTED)
 				Debugger.Break();
 #endif
+		}
+	}
+
+	/// <summary>
+	/// The extension form of Debugging.AssertString, which is not an extension so that files
+	/// with "using static Debugging" can call it bare.
+	/// </summary>
+	public static class DebuggingExtensions
+	{
+		public static void AssertString(this string value, string message)
+		{
+			Debugging.AssertString(value, message);
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace IXRARIX.Core.Utility
 			return Math.Abs(a - b) <= tolerance;
 		}
 
-		public static bool IsZero(this double x)
+		public static bool IsZero(double x)
 		{
 			return Math.Abs(x) < Tolerance;
 		}
@@ -108,6 +108,18 @@ namespace IXRARIX.Core.Utility
 
 			// Values equal within the tolerance may differ in every bit, so all share one hash.
 			public int GetHashCode(double obj) => 0;
+		}
+	}
+
+	/// <summary>
+	/// The extension form of DoubleUtility.IsZero. That one is not an extension, so that files
+	/// with "using static DoubleUtility" can call it bare.
+	/// </summary>
+	public static class DoubleExtensions
+	{
+		public static bool IsZero(this double x)
+		{
+			return DoubleUtility.IsZero(x);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace IXRARIX.Core.Utility
 	/// </summary>
 	public static class MoreLinq
 	{
-		public static IEnumerable<T> SequenceOne<T>(this T item)
+		public static IEnumerable<T> SequenceOne<T>(T item)
 		{
 			yield return item;
 		}
@@ -124,8 +124,20 @@ namespace IXRARIX.Core.Utility
 		public static IEnumerable<double> InclusiveRange_Count(this double start, double end, int count)
 		{
 			if (count == 1)
-				return start.SequenceOne();
+				return SequenceOne(start);
 			return Enumerable.Range(0, count).Select(i => start + (end - start) * i / (count - 1));
+		}
+	}
+
+	/// <summary>
+	/// The extension form of MoreLinq.SequenceOne, which is not an extension so that files with
+	/// "using static MoreLinq" can call it bare.
+	/// </summary>
+	public static class MoreLinqExtensions
+	{
+		public static IEnumerable<T> SequenceOne<T>(this T item)
+		{
+			return MoreLinq.SequenceOne(item);
 		}
 	}
 }
