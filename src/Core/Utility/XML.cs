@@ -12,7 +12,7 @@ namespace IXRARIX.Core.Utility
 	{
 		public static double ParseDouble(this XElement element, string name)
 		{
-			return double.Parse(Value(element, name), NumberStyles.Float, CultureInfo.InvariantCulture);
+			return Parse(element, name, Value(element, name), text => double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture));
 		}
 
 		/// <summary>
@@ -21,17 +21,17 @@ namespace IXRARIX.Core.Utility
 		public static double? ParseNullDouble(this XElement element, string name)
 		{
 			string text = Value(element, name, true);
-			return text == null ? (double?)null : double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+			return text == null ? (double?)null : Parse(element, name, text, t => double.Parse(t, NumberStyles.Float, CultureInfo.InvariantCulture));
 		}
 
 		public static int ParseInt(this XElement element, string name)
 		{
-			return int.Parse(Value(element, name), NumberStyles.Integer, CultureInfo.InvariantCulture);
+			return Parse(element, name, Value(element, name), text => int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture));
 		}
 
 		public static bool ParseBool(this XElement element, string name)
 		{
-			return bool.Parse(Value(element, name));
+			return Parse(element, name, Value(element, name), bool.Parse);
 		}
 
 		/// <summary>
@@ -50,9 +50,19 @@ namespace IXRARIX.Core.Utility
 			string text = Value(element, name, optional);
 			if (text == null)
 				return defaultValue;
-			if (!Enum.TryParse(text.Trim(), true, out TEnum value))
-				throw new IXRARIXException("The XML value of " + name + " (" + text + ") is not a valid " + typeof(TEnum).Name + ".");
-			return value;
+			return Parse(element, name, text, t => Enum.TryParse(t.Trim(), true, out TEnum value) ? value : throw new FormatException());
+		}
+
+		private static T Parse<T>(XElement element, string name, string text, Func<string, T> parse)
+		{
+			try
+			{
+				return parse(text);
+			}
+			catch (Exception e) when (e is FormatException || e is OverflowException)
+			{
+				throw new IXRARIXException("The XML value of " + name + " in " + element.Name + " is not valid: \"" + text + "\".");
+			}
 		}
 
 		private static string Value(XElement element, string name, bool optional = false)
