@@ -307,9 +307,9 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
         table.SetData(loadKey);
         // Single throws unless exactly one design load has this result's key.
         var load = DesignLoads().Single(l => l.Key == result.LoadKey);
-        table.SetData(Unit.show(ETUnit.FORCE_UNIT, load.Fyu, ETUnitFormat.NICE_UNIT, NumDigits: -1, ShowUnit: ETShowUnit.NO_UNIT));
-        table.SetData(Unit.show(ETUnit.FORCE_UNIT, cls.Demand, ETUnitFormat.NICE_UNIT, NumDigits: -1, ShowUnit: ETShowUnit.NO_UNIT));
-        table.SetData(Unit.show(ETUnit.FORCE_UNIT, cls.Strength, ETUnitFormat.NICE_UNIT, NumDigits: -1, ShowUnit: ETShowUnit.NO_UNIT));
+        table.SetData(Unit.show(ETUnit.FORCE_UNIT, load.Fyu, ETUnitFormat.NICE_UNIT, precision: -1, showUnit: ETShowUnit.NO_UNIT));
+        table.SetData(Unit.show(ETUnit.FORCE_UNIT, cls.Demand, ETUnitFormat.NICE_UNIT, precision: -1, showUnit: ETShowUnit.NO_UNIT));
+        table.SetData(Unit.show(ETUnit.FORCE_UNIT, cls.Strength, ETUnitFormat.NICE_UNIT, precision: -1, showUnit: ETShowUnit.NO_UNIT));
         table.SetData(cls.UnityDisplay);
         table.SetData(cls.Title);
       }
