@@ -1,7 +1,4 @@
 using Microsoft.Reporting.WinForms;
-using IXRARIX.VAConnect.Interfaces;
-using IXRARIX.VAConnect.BasePlate;
-using IXRARIX.VisualAnalysis.Data.Structure;
 using System.IO;
 
 namespace IXRARIX.VAConnect
