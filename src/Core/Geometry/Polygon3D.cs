@@ -252,22 +252,30 @@ namespace IXRARIX.Core.Geometry
         }
 
         /// <summary>
-        /// The points where the segment crosses the sides, nearest the segment's start first.
+        /// The pieces of the segment that lie inside the polygon, nearest the segment's start first.
         /// </summary>
-        public IEnumerable<IPoint3D> Intersect(ILine3D line)
+        public IEnumerable<ILine3D> Intersect(ILine3D line)
         {
             var start = line.StartPoint;
             double len = line.Length;
             if (len <= Tolerance)
-                return Enumerable.Empty<IPoint3D>();
+                return Enumerable.Empty<ILine3D>();
             double ux = line.X / len, uy = line.Y / len;
-            var hits = new List<double>();
+            var cuts = new List<double> { 0, len };
             for (int i = 0; i < SideCount; i++)
             {
-                if (RaySegment(start.X, start.Y, ux, uy, mCorners[i], mCorners[(i + 1) % mCorners.Count], out double t) && t <= len + Tolerance)
-                    hits.Add(t);
+                if (RaySegment(start.X, start.Y, ux, uy, mCorners[i], mCorners[(i + 1) % mCorners.Count], out double t) && t < len)
+                    cuts.Add(t);
             }
-            return hits.OrderBy(t => t).Select(t => (IPoint3D)new Point3D(start.X + t * ux, start.Y + t * uy, start.Z)).ToList();
+            cuts.Sort();
+            var pieces = new List<ILine3D>();
+            for (int i = 0; i + 1 < cuts.Count; i++)
+            {
+                double a = cuts[i], b = cuts[i + 1], m = 0.5 * (a + b);
+                if (b - a > Tolerance && IsPointContained(new Point3D(start.X + m * ux, start.Y + m * uy, start.Z)))
+                    pieces.Add(new Line3D(line.PointAtRatio(a / len), line.PointAtRatio(b / len)));
+            }
+            return pieces;
         }
 
         #endregion

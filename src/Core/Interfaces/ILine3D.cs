@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using IXRARIX.Core.Geometry;
 
 namespace IXRARIX.Core.Interfaces
 {
@@ -21,6 +22,9 @@ namespace IXRARIX.Core.Interfaces
         double ShortestDistanceToSegment(IPoint3D p);
 
         double ShortestDistanceToInfiniteLine(IPoint3D p);
+
+        /// <summary>A copy moved by the distance along the direction.</summary>
+        Line3D WithOffset(double distance, IVector3D direction);
 
         /// <summary>True when the point is at either end.</summary>
         bool IsPointOnEndPoints(IPoint3D p);

@@ -1,6 +1,5 @@
 using System;
 using IXRARIX.Core;
-using IXRARIX.Core.Utility.Expressions;
 
 namespace IXRARIX.Data.Report
 {

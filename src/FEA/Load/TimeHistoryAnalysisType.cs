@@ -1,16 +1,6 @@
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
-using IXRARIX.VisualAnalysis.Data.Structure;
-using IXRARIX.VisualAnalysis.Data.Loads;
-using IXRARIX.Core.Utility;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Engineering;
-using IXRARIX.Core.Analysis;
-using IXRARIX.Core.Api;
 using IXRARIX.Core.Geometry;
-using IXRARIX.ObservableTree.Collections;
-using IXRARIX.ObservableTree.Collections.Attributes;
-using IXRARIX.VisualAnalysis.Data.Loads.DisplacementAccelerationTimeHistory;
 
 namespace IXRARIX.FEA.Load
 {
