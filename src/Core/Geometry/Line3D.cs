@@ -67,9 +67,9 @@ namespace IXRARIX.Core.Geometry
 
         #region Points and pieces
 
-        public IPoint3D MidPoint() => PointAtRatio(0.5);
+        public Point3D MidPoint() => PointAtRatio(0.5);
 
-        public IPoint3D PointAtRatio(double ratio) => mStart.WithAdd(ratio * X, ratio * Y, ratio * Z);
+        public Point3D PointAtRatio(double ratio) => mStart.WithAdd(ratio * X, ratio * Y, ratio * Z);
 
         public IEnumerable<ILine3D> SubLines(int n)
         {
@@ -135,7 +135,7 @@ namespace IXRARIX.Core.Geometry
 
         #region Moves
 
-        public void MoveBy(double dx, double dy, double dz)
+        public void MoveBy(double dx, double dy, double dz = 0)
         {
             mStart.MoveBy(dx, dy, dz);
             mEnd.MoveBy(dx, dy, dz);

@@ -34,7 +34,7 @@ namespace IXRARIX.Core.Geometry
         public double Y { get; set; }
         public double Z { get; set; }
 
-        public void MoveBy(double dx, double dy, double dz)
+        public void MoveBy(double dx, double dy, double dz = 0)
         {
             X += dx;
             Y += dy;
@@ -72,6 +72,8 @@ namespace IXRARIX.Core.Geometry
             Y = stream.ReadDouble();
             Z = stream.ReadDouble();
         }
+
+        public static Point3D operator +(Point3D a, Point3D b) => new Point3D(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
 
         public override string ToString() => $"({X}, {Y}, {Z})";
     }

@@ -138,7 +138,7 @@ namespace IXRARIX.Core.Geometry
 
         #region Moves
 
-        public void MoveBy(double dx, double dy, double dz)
+        public void MoveBy(double dx, double dy, double dz = 0)
         {
             foreach (var c in mCorners)
                 c.MoveBy(dx, dy, dz);

@@ -19,6 +19,8 @@ namespace IXRARIX.Core.Interfaces
         /// <summary>The extent along Y.</summary>
         public static double Height(this IBox3D box) => box.MaximumPoint.Y - box.MinimumPoint.Y;
 
+        public static double CenterX(this IBox3D box) => 0.5 * (box.MinimumPoint.X + box.MaximumPoint.X);
+
         public static Point3D Center(this IBox3D box) =>
             new Point3D(0.5 * (box.MinimumPoint.X + box.MaximumPoint.X),
                         0.5 * (box.MinimumPoint.Y + box.MaximumPoint.Y),

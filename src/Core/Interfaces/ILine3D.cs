@@ -11,10 +11,10 @@ namespace IXRARIX.Core.Interfaces
         IPoint3D StartPoint { get; }
         IPoint3D EndPoint { get; }
 
-        IPoint3D MidPoint();
+        Point3D MidPoint();
 
         /// <summary>Start + ratio·(End − Start).</summary>
-        IPoint3D PointAtRatio(double ratio);
+        Point3D PointAtRatio(double ratio);
 
         /// <summary>The segment cut into n equal consecutive pieces; none when n is zero.</summary>
         IEnumerable<ILine3D> SubLines(int n);

@@ -27,7 +27,7 @@ namespace IXRARIX.Core.Interfaces
         /// <summary>
         /// A new point moved by the given amounts.
         /// </summary>
-        public static Point3D WithAdd(this IPoint3D p, double dx, double dy, double dz) =>
+        public static Point3D WithAdd(this IPoint3D p, double dx, double dy = 0, double dz = 0) =>
             new Point3D(p.X + dx, p.Y + dy, p.Z + dz);
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace IXRARIX.Core.Interfaces
         /// <summary>
         /// "(x, y)" with the given number of decimals; a negative precision gives three.
         /// </summary>
-        public static string PrintXY(this IPoint3D p, int precision)
+        public static string PrintXY(this IPoint3D p, int precision = -1)
         {
             string format = "F" + (precision < 0 ? 3 : precision);
             return $"({p.X.ToString(format, CultureInfo.CurrentCulture)}, {p.Y.ToString(format, CultureInfo.CurrentCulture)})";
@@ -98,7 +98,7 @@ namespace IXRARIX.Core.Interfaces
         /// <summary>
         /// The points in order, leaving out each one that lies within the tolerance of an earlier one.
         /// </summary>
-        public static IEnumerable<T> DistinctByLocation<T>(this IEnumerable<T> points, double tolerance) where T : IPoint3D
+        public static IEnumerable<T> DistinctByLocation<T>(this IEnumerable<T> points, double tolerance = 1e-6) where T : IPoint3D
         {
             var kept = new List<T>();
             foreach (var p in points)
