@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using IXRARIX.Core.Utility;
 
 namespace IXRARIX.Data
 {
@@ -58,6 +59,18 @@ namespace IXRARIX.Data
         /// The choices of a string property shown as a drop-down, or null for free text.
         /// </summary>
         public virtual IReadOnlyList<string> StringDropDownOptions(string propertyName) => null;
+
+        /// <summary>
+        /// The properties the inspector shows: the public ones not marked [Browsable(false)].
+        /// </summary>
+        public virtual IEnumerable<IXRARIXPropertyInfo> BrowsableProperties() =>
+            ReflectionUtility.BrowsableProperties(GetType()).Select(p => (IXRARIXPropertyInfo)new UIPropertyInfo(this, p));
+
+        /// <summary>
+        /// The property's value as text, formatted through its attributes and the unit style.
+        /// </summary>
+        public virtual string DisplayValue(string propertyName, bool showUnit) =>
+            propertyName.DisplayValue(GetType(), this, showUnit);
 
         #endregion
 

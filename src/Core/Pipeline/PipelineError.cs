@@ -16,12 +16,18 @@ namespace IXRARIX.Core.Pipeline
             Details = details?.ToImmutableArray() ?? ImmutableArray<string>.Empty;
         }
 
+        /// <param name="details">The details as one text, e.g. an exception's messages.</param>
+        public PipelineError(string heading, string details)
+            : this(heading, string.IsNullOrEmpty(details) ? null : new[] { details })
+        {
+        }
+
         public string Heading { get; }
 
         public IReadOnlyList<string> Details { get; }
 
         public static implicit operator PipelineError(string heading) =>
-            new PipelineError(heading, null);
+            new PipelineError(heading, (string)null);
 
         public override string ToString() =>
             string.Join(System.Environment.NewLine, Enumerable.Repeat(Heading, 1).Concat(Details));
