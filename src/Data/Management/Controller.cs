@@ -298,9 +298,11 @@ namespace IXRARIX.Data.Management
         }
 
         /// <summary>
-        /// Saves to the project's file, or asks where when it has none.
+        /// Saves to the project's file, or asks where when it has none or it is of another format
+        /// (an older one that was opened and converted).
         /// </summary>
-        public bool SaveProject() => mFullFileName == null ? SaveProjectAs() : SaveProjectAs(mFullFileName);
+        public bool SaveProject() =>
+            mFullFileName == null || !mProjectFile.IsProjectPath(mFullFileName) ? SaveProjectAs() : SaveProjectAs(mFullFileName);
 
         /// <summary>
         /// Saves to the given path, or to one the user picks when it is null.
