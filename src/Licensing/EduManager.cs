@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using IXRARIX.Core.Utility;
 using IXRARIX.UI.Licensing;
-using Newtonsoft.Json;
 
 
 namespace IXRARIX.Licensing

@@ -43,7 +43,7 @@ namespace IXRARIX.Licensing {
 
         static DateTime? GetInternetToday()
         {
-            var input = HttpUtility.GetTextFile( "https://www.trialserver.example/freetrial/date" );
+            var input = Internet.GetTextFile( "https://www.trialserver.example/freetrial/date" );
             if (input != null)
             {
                 DateTime date = new DateTime();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using IXRARIX.Core.Licensing;
 using IXRARIX.Core.Utility;
 
 namespace IXRARIX.Data.Management
@@ -55,12 +56,13 @@ namespace IXRARIX.Data.Management
         }
 
         /// <summary>
-        /// The product and version of the assembly that holds the project classes.
+        /// The running product and its major version (Product.Information); headless, where the
+        /// program never set it, those of the assembly that holds the project classes.
         /// </summary>
-        public static string ProductName =>
+        public static string ProductName => Product.Information?.Name ??
             typeof(TProject).Assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product;
 
-        public static int MajorVersion => typeof(TProject).Assembly.GetName().Version.Major;
+        public static int MajorVersion => Product.Information?.MajorVersion ?? typeof(TProject).Assembly.GetName().Version.Major;
 
         public bool IsProjectOpen => mCurrentProject != null;
 
