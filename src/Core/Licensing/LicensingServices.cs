@@ -69,7 +69,6 @@ namespace IXRARIX.Core.Licensing
 				SoloLicensing.Release(mCommercial);
 			}
 			mCommercial = null;
-			LicenseeInformation.Licensee = null;
 		}
 
 		#endregion
