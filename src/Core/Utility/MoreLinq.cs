@@ -127,6 +127,14 @@ namespace IXRARIX.Core.Utility
 				return SequenceOne(start);
 			return Enumerable.Range(0, count).Select(i => start + (end - start) * i / (count - 1));
 		}
+
+		/// <summary>
+		/// The values of InclusiveRange_Count without its two end points: count - 2 values.
+		/// </summary>
+		public static IEnumerable<double> ExclusiveRange_Count(this double start, double end, int count)
+		{
+			return Enumerable.Range(1, Math.Max(0, count - 2)).Select(i => start + (end - start) * i / (count - 1));
+		}
 	}
 
 	/// <summary>
