@@ -46,7 +46,7 @@ namespace IXRARIX.Core.Utility
 					var text = prop.GetCustomAttribute<BooleanTextAttribute>();
 					return text == null ? b.ToString() : b ? text.TrueText : text.FalseText;
 				case Enum e:
-					return e.ToString();
+					return e.GetNiceName();
 				case double _:
 				case float _:
 				case int _ when units != null:
