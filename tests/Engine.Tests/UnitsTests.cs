@@ -1,5 +1,7 @@
 using System.Linq;
 using IXRARIX.Core.Units;
+using IXRARIX.Core.Utility;
+using IXRARIX.VAConnect;
 using Xunit;
 
 namespace IXRARIX.Tests
@@ -49,6 +51,17 @@ namespace IXRARIX.Tests
             Assert.NotEqual(0, Unit.LastParseError);
             Unit.parse(ETUnit.FORCE_UNIT, "twelve", ETUnitRange.ANY_VALUE);
             Assert.NotEqual(0, Unit.LastParseError);
+        }
+
+        [Fact]
+        public void DisplayValueFormatsAPropertyThroughItsAttributes()
+        {
+            var ls = new PlateTensionYieldLS("Plate", 36, 0.5, 2, 10, 100, "Set", "1.2D+1.6L", 0);
+            var type = ls.GetType();
+            Assert.Equal("36 ksi", ReflectionUtility.DisplayValue(nameof(ls.Fy), type, ls, true));
+            Assert.Equal("324", ReflectionUtility.DisplayValue(nameof(ls.PhiTimesCapacity), type, ls, false));
+            Assert.Equal("0.90", ReflectionUtility.DisplayValue(nameof(ls.Phi), type, ls, true));
+            Assert.Equal("error", ReflectionUtility.DisplayValue("NoSuchProperty", type, ls, true));
         }
     }
 }
