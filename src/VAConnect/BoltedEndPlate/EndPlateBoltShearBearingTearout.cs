@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
 using static IXRARIX.Core.Utility.MoreLinq;
 using Model = IXRARIX.VAConnect.BoltedEndPlate.BoltedEndPlate;

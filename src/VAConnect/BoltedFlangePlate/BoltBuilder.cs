@@ -6,6 +6,7 @@ using System.IO;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Core.Interfaces;
 

@@ -4,6 +4,7 @@ using IXRARIX.Core;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
+using Utility = IXRARIX.Core.Utility;
 
 namespace IXRARIX.VAConnect.DoubleAngleWelded;
 

@@ -3,6 +3,7 @@ using IXRARIX.Core.Reporting;
 using IXRARIX.Core.Templates.MasterUI;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Data.Model;
 using IXRARIX.PLUS.Model;
