@@ -218,7 +218,7 @@ namespace IXRARIX.VAConnect
                 IPoint3D pt = sbd.point;
 
                 // ++++ compute the shear breakout shape in the +Y direction
-                IPoint3D p1, p2;
+                Point3D p1, p2;
                 // rotate to get breakout wedge
                 double theta = Math.Atan2(1.5, 1.0);
                 // For plus Y the central ray points down (3PI/2), so a = pt.Y - p.Y. Caps are

@@ -2,8 +2,6 @@ using System.ComponentModel;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
-using IXRARIX.VAConnect.Code.Phi;
-using IXRARIX.VAConnect.Design.Steel.Shared;
 
 namespace IXRARIX.VAConnect
 {

@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
-using IXRARIX.Core.Design;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Design.LimitStates;
 
 namespace IXRARIX.VAConnect
 {

@@ -1,9 +1,6 @@
-using IXRARIX.Core.DataTypes;
 using System;
 using System.ComponentModel;
 using System.Linq;
-using IXRARIX.Core.Design;
-using IXRARIX.Core.Design.LimitStates;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 
-using IXRARIX.Core.Commands;
 using IXRARIX.Core.Geometry;
 
-using IXRARIX.Core.UI;
 
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;

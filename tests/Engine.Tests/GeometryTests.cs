@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
+using IXRARIX.VAConnect;
 using Xunit;
 
 namespace IXRARIX.Tests
@@ -8,60 +9,59 @@ namespace IXRARIX.Tests
     public class GeometryTests
     {
         /// <summary>
-        /// Two anchors 6 apart with hef' = 4: each projected cone is a 12 x 12 square. Their union
-        /// is 18 x 12 = 216; cut by a pedestal edge at x = 20 and y = 14 it is 16 x 10 = 160, the
-        /// same as the group's 1.5 hef' hull cut by the pedestal.
+        /// Pedestal 20 x 14. Tension anchors at (10, 10) and (16, 10) with hef' = 4 have 12 x 12
+        /// cones: one cut by the pedestal is 10 x 10 = 100, the group 16 x 10 = 160. Shear anchors at
+        /// (4, 5) and (4, 9) break out toward x = 0: each shape is 71/3, and their union, which
+        /// overlaps by 32/3, is 110/3.
         /// </summary>
         [Fact]
-        public void OverlappingAnchorConesGiveTheUnionCutByThePedestal()
+        public void OverlappingAnchorConesGiveTheirUnionCutByThePedestal()
         {
-            var cone1 = Cone(10, 10, 4);
-            var cone2 = Cone(16, 10, 4);
             var pedestal = Polygon3D.TryConstructRectangle(0, 20, 0, 14);
+            var tension = new List<AnchorGeometryBolt> { Bolt(10, 10, "T1"), Bolt(16, 10, "T2") };
+            var shearX = new List<AnchorGeometryBolt> { Bolt(4, 5, "S1"), Bolt(4, 9, "S2") };
 
-            Assert.True(Polygon3DClipper.Default.Merge(cone1, cone2, out List<Polygon3D> union, true));
-            Assert.Single(union);
-            Assert.Equal(216, union[0].Area, 6);
-            Assert.True(Polygon3DClipper.Default.Intersect(union[0], pedestal, out List<Polygon3D> cut));
-            Assert.Equal(160, Assert.Single(cut).Area, 6);
+            var geometry = new AnchorGeometryClass(tension, shearX, new List<AnchorGeometryBolt>(), pedestal, 30);
 
-            var hull = new Convex2DHull(1.5 * 4);
-            hull.AddPoint(10, 10);
-            hull.AddPoint(16, 10);
-            Polygon3DClipper.Default.Intersect(hull.Hull, pedestal, out List<Polygon3D> groupArea);
-            Assert.Equal(160, Assert.Single(groupArea).Area, 6);
+            Assert.Equal(100, geometry.SingleAncBoundaryArea(tension[1], 4), 6);
+            Assert.Equal(160, geometry.AncGroup(4, out double eccentricity).Area, 6);
+            Assert.Equal(0, eccentricity, 6);
 
-            Assert.False(Polygon3DClipper.Default.Merge(cone1, Cone(30, 10, 4), out _, true));
+            var minus = AnchorGeometryClass.MINUS_DIRECTION;
+            Assert.Equal(71.0 / 3, geometry.shearXBreakoutData[0].singlePoly[minus].Area, 6);
+            Assert.All(geometry.shearXBreakoutData, d => Assert.Equal(110.0 / 3, d.groupPoly[minus].Area, 6));
+            Assert.All(geometry.shearXBreakoutData, d => Assert.Equal(2, d.groupIndices[minus].Count));
         }
 
         /// <summary>
-        /// A bolt outline whose edge lies on the plate edge, and a point on that edge: a strict
-        /// containment refuses them, a containment that allows boundary contact takes them.
+        /// A plate whose edge lies on the pedestal edge, and a point on that edge: strict containment
+        /// refuses them, containment that allows boundary contact takes them. The bearing area A2 of
+        /// a plate 4 x 4 grows until it touches the pedestal (3.5 times, 196), and stays A1 (16) for
+        /// a plate already on the edge.
         /// </summary>
         [Fact]
         public void APointOnThePolygonEdgeCountsOnlyWhenBoundaryContactIsAllowed()
         {
-            var plate = Polygon3D.TryConstructRectangle(0, 10, 0, 10);
-            var atEdge = Polygon3D.TryConstructRectangle(9, 10, 4, 5);
-            IPolygon3D asInterface = plate;
+            var pedestal = Polygon3D.TryConstructRectangle(0, 20, 0, 14);
+            var atEdge = Polygon3D.TryConstructRectangle(0, 4, 5, 9);
+            IPolygon3D asInterface = pedestal;
 
             Assert.False(asInterface.IsPolygonContained(atEdge, strictContainment: true));
             Assert.True(asInterface.IsPolygonContained(atEdge, strictContainment: false));
-            Assert.True(plate.IsPolygonContained(atEdge, allowIntersection: true));
-            Assert.False(plate.IsPolygonContained(atEdge, allowIntersection: false));
+            Assert.True(pedestal.IsPolygonContained(atEdge, allowIntersection: true));
+            Assert.False(pedestal.IsPolygonContained(atEdge, allowIntersection: false));
 
-            var onEdge = new Point3D(10, 4.5);
-            Assert.False(plate.IsPointContained(onEdge, false, out bool onBoundary, out bool atCorner, out int side, 1e-9));
+            var onEdge = new Point3D(0, 7);
+            Assert.False(pedestal.IsPointContained(onEdge, false, out bool onBoundary, out bool atCorner, out int side, 1e-9));
             Assert.True(onBoundary);
             Assert.False(atCorner);
-            Assert.Equal(1, side);
-            Assert.True(plate.IsPointContained(onEdge, true, out _, out _, out _, 1e-9));
+            Assert.Equal(3, side);
+            Assert.True(pedestal.IsPointContained(onEdge, true, out _, out _, out _, 1e-9));
+
+            Assert.Equal(196, ConcreteBearingLS.LargestBoundedArea(Polygon3D.TryConstructRectangle(8, 12, 5, 9), pedestal), 3);
+            Assert.Equal(16, ConcreteBearingLS.LargestBoundedArea(atEdge, pedestal), 3);
         }
 
-        private static Polygon3D Cone(double x, double y, double hefPrime)
-        {
-            double h = 1.5 * hefPrime;
-            return Polygon3D.TryConstructRectangle(x - h, x + h, y - h, y + h);
-        }
+        private static AnchorGeometryBolt Bolt(double x, double y, string name) => new AnchorGeometryBolt(new Point3D(x, y), name);
     }
 }
