@@ -23,10 +23,10 @@ public static class Spec
         return bolt.BoltType switch
         {
             BoltMaterial.A307 => 27.0,
-            BoltMaterial.Group120 => bolt.ThreadType == BoltThreadType.Included ? 54.0 : 68.0,
-            BoltMaterial.Group144 => bolt.ThreadType == BoltThreadType.Included ? 65.0 : 81.0,
-            BoltMaterial.Group150 => bolt.ThreadType == BoltThreadType.Included ? 68.0 : 84.0,
-            BoltMaterial.Group200 => bolt.ThreadType == BoltThreadType.Included ? 90.0 : 113.0,
+            BoltMaterial.Group120 => bolt.ThreadType == Threads.N ? 54.0 : 68.0,
+            BoltMaterial.Group144 => bolt.ThreadType == Threads.N ? 65.0 : 81.0,
+            BoltMaterial.Group150 => bolt.ThreadType == Threads.N ? 68.0 : 84.0,
+            BoltMaterial.Group200 => bolt.ThreadType == Threads.N ? 90.0 : 113.0,
             _ => throw new IXRARIXException("Add a new Bolt Material?"),
         };
     }
@@ -148,12 +148,12 @@ public static class Spec
         return size switch
         {
             // Table J3.3 Bolt hole dimensions
-            BoltDiameter._0_4375_7_16_ or
-            BoltDiameter._0_5_1_2_ or
-            BoltDiameter._0_5625_9_16_ or
-            BoltDiameter._0_625_5_8_ or
-            BoltDiameter._0_75_3_4_ or
-            BoltDiameter._0_875_7_8_
+            BoltDiameter.D0250 or
+            BoltDiameter.D0375 or
+            BoltDiameter.D0500 or
+            BoltDiameter.D0625 or
+            BoltDiameter.D0750 or
+            BoltDiameter.D0875
                 => BoltUtilities.Diameter(size) + 0.0625 + materialDamageAllowance,
 
             _ => BoltUtilities.Diameter(size) + 0.125 + materialDamageAllowance

@@ -17,7 +17,7 @@ namespace IXRARIX.VAConnect.Design.Wood
         private readonly string mReference;
         private readonly IReadOnlyCollection<Detail> mDetails;
 
-        public CFactorCalc(string name, double c, string codeRef, IEnumerable<Detail> details)
+        public CFactorCalc(string name, double c, string codeRef, IEnumerable<Detail> details = null)
         {
             Debugging.AssertString(name, "name sent to CFactorCalc");
             Debugging.AssertCondition(c >= 0, "c factor sent to CFactorCalc cannot be negative");

@@ -167,6 +167,11 @@ namespace IXRARIX.VAConnect.Design.Wood
         {
         }
 
+        public CFactorDetail(WoodFactor factor)
+                : base(factor.Name, factor.UnitType, factor.Value)
+        {
+        }
+
         /// <summary>
         /// A factor other than 1.0 keeps the base display. A value of 1.0 is shown fixed to one
         /// decimal with its unit, and Trim drops the trailing blank a unitless value leaves.

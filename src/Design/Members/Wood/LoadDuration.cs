@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using IXRARIX.Core.Utility;
+using IXRARIX.Data.Load;
+using IXRARIX.Design.Model;
+
+namespace IXRARIX.Design.Members.Wood
+{
+    /// <summary>
+    /// The load duration factor CD of NDS 2.3.2.
+    /// </summary>
+    public static class LoadDuration
+    {
+        /// <summary>
+        /// CD of a combination is that of its shortest-duration load (NDS 2.3.2). A combination
+        /// without cases is taken as permanent.
+        /// </summary>
+        public static double Cd(IReadOnlyList<CombinationCase> cases) =>
+                cases.Select(c => Cd(c.Source)).DefaultIfEmpty(0.9).Max();
+
+        /// <summary>
+        /// NDS Table 2.3.2: permanent (dead) 0.9, ten years (occupancy live) 1.0, ten minutes
+        /// (wind, earthquake) 1.6. Loads of unknown duration are taken as permanent.
+        /// </summary>
+        private static double Cd(LoadSource source)
+        {
+            switch (source)
+            {
+                case LoadSource.Dead_Loads:
+                case LoadSource.Other_Loads:
+                    return 0.9;
+                case LoadSource.Live_Loads:
+                    return 1.0;
+                case LoadSource.Internal_Wind_Pressure_Flexible:
+                case LoadSource.Wind_Speed:
+                case LoadSource.Minimum_Ev_Seismic_Design_Load:
+                case LoadSource.Unspecified_Seismic:
+                    return 1.6;
+                default:
+                    throw new IXRARIXException("added a new LoadSource");
+            }
+        }
+    }
+}
