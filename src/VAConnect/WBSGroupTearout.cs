@@ -3,7 +3,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.VAConnect.Wood.BoltedShear;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Design.Wood;
-using IXRARIX.Wood.Material.Calculations;
 
 namespace IXRARIX.VAConnect
 {

@@ -6,7 +6,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Resources;
 using System.Runtime.CompilerServices;
-using IXRARIX.CustomTypes;
 using IXRARIX.Design.Members.Wood;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Design.Wood;
@@ -15,8 +14,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using static System.String;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.Interfaces;
-using IXRARIX.Design.Loads;
 
 namespace IXRARIX.VAConnect
 {
