@@ -45,11 +45,16 @@ namespace IXRARIX.Tests
         [Theory]
         [InlineData(LoadSource.Dead_Loads, 0.9)]
         [InlineData(LoadSource.Live_Loads, 1.0)]
+        [InlineData(LoadSource.Roof_Live_Loads, 1.25)]
+        [InlineData(LoadSource.Snow_Loads, 1.15)]
+        [InlineData(LoadSource.Rain_Loads, 1.25)]
+        [InlineData(LoadSource.Other_Loads, 0.9)]
         [InlineData(LoadSource.Internal_Wind_Pressure_Flexible, 1.6)]
+        [InlineData(LoadSource.Wind_Loads, 1.6)]
         [InlineData(LoadSource.Wind_Speed, 1.6)]
         [InlineData(LoadSource.Minimum_Ev_Seismic_Design_Load, 1.6)]
+        [InlineData(LoadSource.Seismic_Loads, 1.6)]
         [InlineData(LoadSource.Unspecified_Seismic, 1.6)]
-        [InlineData(LoadSource.Other_Loads, 0.9)]
         public void LoadDurationFactorOfEachSourceAndOfTheShortestInACombination(LoadSource source, double cd)
         {
             Assert.Equal(cd, LoadDuration.Cd(new[] { new CombinationCase(1, source, 1.0) }));
