@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace IXRARIX.Data.Shapes.Database
+{
+	/// <summary>
+	/// The built-in shape library, read once from the Shapes.csv resource that ships with the
+	/// engine. Shapes are found by name, e.g. "W4x13" or "HSS2x2x.125".
+	/// </summary>
+	public class ShapeDatabase
+	{
+		private const string cResource = "IXRARIX.Data.Shapes.Database.Shapes.csv";
+
+		/// <summary>
+		/// The material each family is usually rolled from (AISC preferred grades), by short name.
+		/// </summary>
+		private static readonly Dictionary<string, (string material, Func<string, string, IReadOnlyDictionary<string, double>, DB_Base> make)> mFamilies = new()
+		{
+			["W"] = ("A992", (n, m, v) => new DB_WShape(n, m, v)),
+			["M"] = ("A36", (n, m, v) => new DB_IShape(n, m, v)),
+			["S"] = ("A36", (n, m, v) => new DB_IShape(n, m, v)),
+			["HP"] = ("A572 Gr 50", (n, m, v) => new DB_IShape(n, m, v)),
+			["C"] = ("A36", (n, m, v) => new DB_Channel(n, m, v)),
+			["MC"] = ("A36", (n, m, v) => new DB_Channel(n, m, v)),
+			["L"] = ("A36", (n, m, v) => new DB_Angle(n, m, v)),
+			["WT"] = ("A992", (n, m, v) => new DB_Tee(n, m, v)),
+			["HSS"] = ("A500 Gr C", (n, m, v) => new DB_RectangularTube(n, m, v)),
+			["HSSR"] = ("A500 Gr C Round", (n, m, v) => new DB_Pipe(n, m, v)),
+			["PIPE"] = ("A53 Gr B", (n, m, v) => new DB_Pipe(n, m, v)),
+			["SAWN"] = ("Douglas Fir-Larch No.2", (n, m, v) => new DB_Rectangle(n, m, v)),
+		};
+
+		private static ShapeDatabase mDB;
+
+		private readonly List<DB_Base> mShapes = new();
+
+		public static ShapeDatabase DB => mDB;
+
+		public static bool HasBeenLoaded => mDB != null;
+
+		/// <summary>
+		/// Reads the library; a loaded library is kept unless forceReload. Lines that can't be
+		/// read are skipped and reported.
+		/// </summary>
+		public static IReadOnlyList<BaseDataError> LoadDatabase(bool forceReload)
+		{
+			var errors = new List<BaseDataError>();
+			if (HasBeenLoaded && !forceReload)
+				return errors;
+
+			var db = new ShapeDatabase();
+			using var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(cResource);
+			if (stream == null)
+			{
+				errors.Add(new BaseDataError("The shape database is missing.", cResource, true));
+				return errors;
+			}
+
+			using var reader = new StreamReader(stream);
+			string[] header = null;
+			for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+			{
+				if (line.Length == 0 || line.StartsWith("#"))
+					continue;
+				string[] cells = line.Split(',');
+				if (header == null)
+				{
+					header = cells;
+					continue;
+				}
+				if (cells.Length != header.Length || !mFamilies.TryGetValue(cells[0], out var family))
+				{
+					errors.Add(new BaseDataError($"Cannot read the line '{line}'.", cResource));
+					continue;
+				}
+				var values = new Dictionary<string, double>();
+				for (int i = 2; i < cells.Length; i++)
+					if (cells[i].Length > 0)
+						values[header[i]] = double.Parse(cells[i], CultureInfo.InvariantCulture);
+				db.mShapes.Add(family.make(cells[1], family.material, values));
+			}
+			mDB = db;
+			return errors;
+		}
+
+		/// <summary>
+		/// The shape of that name, or null. ignoreCase and ignoreSpaces let "W18X35" and
+		/// "W 18x35" find W18x35.
+		/// </summary>
+		public DB_Base FindShape(string name, bool ignoreCase = false, bool ignoreSpaces = false)
+		{
+			string Key(string s) => ignoreSpaces ? new string(s.Where(c => !char.IsWhiteSpace(c)).ToArray()) : s;
+			var comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+			return name == null ? null : mShapes.FirstOrDefault(s => string.Equals(Key(s.Name), Key(name), comparison));
+		}
+	}
+}
