@@ -170,8 +170,9 @@ namespace IXRARIX.VAConnect
             bool hasCapacity = version >= 20170801 && stream.ReadBoolean();
             if (version >= 20170801)
                 ScrapeInt(stream); //SlabLoadType
-            // A negative stored load pattern is clamped to 0.
-            ConnectionServiceCase sc = new ConnectionServiceCase(caseName, ls, isSelfWeighted, is3D, hasCapacity)
+            // A negative stored load pattern is clamped to 0. The self-weight, 3D and capacity flags
+            // have no counterpart here; the case takes part in building codes as a user case.
+            ConnectionServiceCase sc = new ConnectionServiceCase(caseName, ls, false, true, true)
             {
                 LoadPattern = Math.Max(0, loadPattern),
             };
@@ -281,8 +282,10 @@ namespace IXRARIX.VAConnect
                 ScrapeInt(stream); //AddOppositeBearingLoad
             }
 
-            var fc = new ConnectionFactoredCombination(factoredCaseName, notes, combinationType, m_DoNotSendToStaad,
-                m_DoNotPrint);
+            // Notes that hold a known code name keep it as the code of an edited code combination;
+            // any other combination is custom and, as custom ones do, takes part in the analysis.
+            string codeName = BuildingCodes.Combos.Contains(notes) ? notes : mLoadManager.CustomCodeLabel;
+            var fc = new ConnectionFactoredCombination(factoredCaseName, codeName, combinationType, false, true);
             // The file's ID is kept so later references and SetIDs respect it.
             fc.PrivateProjectSetID(id);
             foreach (var scf in factoredCases)

@@ -199,7 +199,7 @@ namespace IXRARIX.VAConnect
                     // Non-strength combinations return null, and the loop below skips them.
                     if (!IsStrength(xCombo))
                         return null;
-                    ConnectionFactoredCombination combo = new ConnectionFactoredCombination(xCombo.ParseString("Name"), this.mLoadManager.CustomCodeLabel, IXRARIX.Data.Load.CombinationType.Strength);
+                    ConnectionFactoredCombination combo = new ConnectionFactoredCombination(xCombo.ParseString("Name"), this.mLoadManager.CustomCodeLabel, IXRARIX.Data.Load.CombinationType.Strength, false, true);
                     foreach (System.Xml.Linq.XElement order in xCombo.Descendants("ServiceCase"))
                     {
                         Return<ConnectionServiceCase> sc = this.GetOrAddCase(order);
@@ -312,7 +312,7 @@ namespace IXRARIX.VAConnect
             ConnectionServiceCase sc = this.mLoadManager.ServiceCases.FirstOrDefault(s => s.Name == name);
             if (sc == null)
             {
-                sc = new ConnectionServiceCase(name, source, inAnalysis, inCombos);
+                sc = new ConnectionServiceCase(name, source, inAnalysis, inCombos, true);
                 if (pattern > 0)
                     sc.LoadPattern = pattern;
                 string err = this.mLoadManager.AddServiceCase(sc);
