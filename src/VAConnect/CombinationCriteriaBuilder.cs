@@ -6,7 +6,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
-using IXRARIX.Data.StrandSupport;
 
 namespace IXRARIX.VAConnect
 {

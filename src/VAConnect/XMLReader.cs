@@ -3,7 +3,6 @@ namespace IXRARIX.VAConnect
     using System;
     using IXRARIX.Core.Utility;
     using IXRARIX.Core.Interfaces;
-    using IXRARIX.Core.InputOutput;
     using System.Linq;
     public abstract class XMLReader
     {
