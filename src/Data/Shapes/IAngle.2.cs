@@ -1,7 +1,11 @@
 using System.ComponentModel;
 using IXRARIX.Core.Interfaces;
+using IXRARIX.Core.Geometry.Booleans;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces.Common;
+using IXRARIX.Core.Reflection;
 using IXRARIX.Data.Shapes;
+using IXRARIX.Core.Geometry.Primitives;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 
