@@ -13,5 +13,10 @@ namespace IXRARIX.VAConnect
         {
             LastOpenProjectPath = new StringPreference("Last Open Path", "");
         }
+
+        public Settings()
+        {
+            AddCategory("Settings").AddPreference(LastOpenProjectPath);
+        }
     }
 }

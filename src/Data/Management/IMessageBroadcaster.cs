@@ -1,4 +1,5 @@
 using System.IO;
+using IXRARIX.Data.Preferences;
 
 namespace IXRARIX.Data.Management
 {
@@ -17,5 +18,10 @@ namespace IXRARIX.Data.Management
         void ReadUI(BinaryReader stream);
 
         void WriteUI(BinaryWriter stream);
+
+        /// <summary>
+        /// Shows the preferences and the settings for editing, and saves them when the user accepts.
+        /// </summary>
+        void ShowPreferencesUI(UserPreferences prefs, UserPreferences settings);
     }
 }

@@ -8,10 +8,11 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     public static class BEPPreferences
     {
         /// <summary>
-        /// Defaults are stored as the enum's int value and displayed through BoltUtilities names.
+        /// Defaults are given as the enum's int value (its index in the list) or, for the bolt
+        /// materials, which are listed by name, as the value itself; shown through BoltUtilities names.
         /// </summary>
         public static readonly OptionPreference<BoltMaterial> BoltType = new OptionPreference<BoltMaterial>(
-            "Bolt Type", (int)BoltMaterial.Group120, BoltUtilities.BoltMaterials, t => BoltUtilities.Name(t));
+            "Bolt Type", BoltMaterial.Group120, BoltUtilities.BoltMaterials, t => BoltUtilities.Name(t));
 
         public static readonly OptionPreference<Threads> ThreadType = new OptionPreference<Threads>(
             "Thread Type", (int)Threads.N, BoltUtilities.ThreadTypes, t => BoltUtilities.Name(t));

@@ -6,7 +6,8 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
 {
     /// <summary>
     /// These are the defaults for new bolted flange plate connections; the option defaults are
-    /// stored as the enum's int value.
+    /// given as the enum's int value (its index in the list), the bolt material, listed by name,
+    /// as the value itself.
     /// </summary>
     public static class BFPPreferences
     {
@@ -14,7 +15,7 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
         /// Preference for bolt type (material group 1, 2, etc...)
         /// </summary>
         public static readonly OptionPreference<BoltMaterial> BoltType = new OptionPreference<BoltMaterial>(
-                          "Flange Bolt Type", (int)BoltMaterial.Group120, BoltUtilities.BoltMaterials, t => BoltUtilities.Name(t));
+                          "Flange Bolt Type", BoltMaterial.Group120, BoltUtilities.BoltMaterials, t => BoltUtilities.Name(t));
 
         /// <summary>
         /// Preference for thread included/excluded from shear plane

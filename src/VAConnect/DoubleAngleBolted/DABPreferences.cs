@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using IXRARIX.Core.Unit;
 using IXRARIX.Core.Units;
 using IXRARIX.Data.Preferences;
-using IXRARIX.VAConnect.Plus.Progress.Preferences;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {
@@ -14,8 +12,8 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
         /// Defaults are used when a new bolt is built; changing them affects only bolts created
         /// afterwards.
         /// </summary>
-        public static readonly OptionPreference<BoltMaterial> BoltType = new OptionPreference<BoltMaterial>("Bolt Type", BoltMaterial.A325X, BoltUtilities.BoltMaterials, t => BoltUtilities.Name(t));
-        public static readonly OptionPreference<Threads> ThreadType = new OptionPreference<Threads>("Thread Type", Threads.INCLUDED, BoltUtilities.ThreadTypes, t => BoltUtilities.Name(t));
+        public static readonly OptionPreference<BoltMaterial> BoltType = new OptionPreference<BoltMaterial>("Bolt Type", BoltMaterial.Group120, BoltUtilities.BoltMaterials, t => BoltUtilities.Name(t));
+        public static readonly OptionPreference<Threads> ThreadType = new OptionPreference<Threads>("Thread Type", Threads.N, BoltUtilities.ThreadTypes, t => BoltUtilities.Name(t));
 
         /// <summary>
         /// Thickness defaults to 0.25 in the small length unit, and Fy/Fu default to 36 and 58 in

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 
 using IXRARIX.Data.Preferences;
 using IXRARIX.Core.Units;
-using IXRARIX.Reporting.Units;
-using IXRARIX.Reporting;
-using IXRARIX.Reporting.Units.US;
-using IXRARIX.Presentation.NumericConversion;
-using IXRARIX.Core.Units.US;
 using IXRARIX.Core.Units;
 
 namespace IXRARIX.VAConnect.ShearTab
@@ -18,11 +13,11 @@ namespace IXRARIX.VAConnect.ShearTab
     /// Defaults apply when a new BoltBuilder is made. Changing them does not alter bolts that
     /// already exist.
     /// </summary>
-    public static readonly OptionPreference<BoltMaterial> BoltType = new OptionPreference<BoltMaterial>("Bolt Type", BoltMaterial.HS3BOLT,
+    public static readonly OptionPreference<BoltMaterial> BoltType = new OptionPreference<BoltMaterial>("Bolt Type", BoltMaterial.Group120,
       BoltUtilities.BoltMaterials,
       t =>BoltUtilities.Name( t));
 
-    public static readonly OptionPreference<Threads> ThreadType = new OptionPreference<Threads>("Thread Type", Threads.INCLUDED,
+    public static readonly OptionPreference<Threads> ThreadType = new OptionPreference<Threads>("Thread Type", Threads.N,
       BoltUtilities.ThreadTypes,
       t => BoltUtilities.Name(t));
 
