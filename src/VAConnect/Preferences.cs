@@ -1,33 +1,34 @@
 namespace IXRARIX.VAConnect
 {
-    using System;
     using System.Collections.Generic;
-    using System.Linq;
-    using System.Reflection;
     using IXRARIX.Core.Utility;
     using IXRARIX.Data.Preferences;
 
     public class Preferences : UserPreferences
     {
         /// <summary>
-        /// A section per connection type, in the order of Connection, holding the list that the
-        /// static Preferences() of the connection's *Preferences class yields (the class in the
-        /// connection's namespace: IXRARIX.VAConnect.BasePlate, ..., IXRARIX.VAConnect.Wood.BoltedShear).
+        /// The connections' preference classes under IXRARIX.VAConnect, in the order of Connection.
+        /// </summary>
+        private static readonly string[] mSections =
+        {
+            "BasePlate.BasePlatePreferences", "ShearTab.ShearTabPreferences", "WeldedFlangePlate.WFPPreferences",
+            "BoltedFlangePlate.BFPPreferences", "Wood.BoltedShear.WBSPreferences", "BoltedEndPlate.BEPPreferences",
+            "DoubleAngleBolted.DABPreferences", "ColumnSplice.ColumnSplicePreferences", "BeamOverHSS.BOHPreferences",
+            "DoubleAngleWeldedBolted.DAWBPreferences", "DoubleAngleWelded.DAWPreferences", "DoubleAngleBoltedWelded.DABWPreferences"
+        };
+
+        /// <summary>
+        /// A section per connection ("Wood Bolted Shear"), holding what its class's Preferences()
+        /// yields; a class that is not in the build yet gives none.
         /// </summary>
         public Preferences()
         {
-            string prefix = typeof(Preferences).Namespace + ".";
-            var types = typeof(Preferences).Assembly.GetTypes();
-            foreach (Connection cxn in Enum.GetValues<Connection>())
+            foreach (string name in mSections)
             {
-                var list = types
-                    .Where(t => t.Name.EndsWith(nameof(Preferences)) && t.Namespace != null && t.Namespace.StartsWith(prefix)
-                        && t.Namespace.Substring(prefix.Length).Replace(".", "") == cxn.ToString())
-                    .Select(t => t.GetMethod(nameof(Preferences), BindingFlags.Public | BindingFlags.Static, Type.EmptyTypes))
-                    .FirstOrDefault(m => m != null);
+                var list = typeof(Preferences).Assembly.GetType(typeof(Preferences).Namespace + "." + name)?.GetMethod(nameof(Preferences));
                 if (list != null)
                 {
-                    AddSection(cxn.GetNiceName(), (IEnumerable<IPreferenceItem>)list.Invoke(null, null));
+                    AddSection(name.Substring(0, name.LastIndexOf('.')).Replace(".", "").SplitCamelCase(), (IEnumerable<IPreferenceItem>)list.Invoke(null, null));
                 }
             }
         }
