@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using IXRARIX.Core.Gui;
 using IXRARIX.Core.Utility.Common;
+using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Preferences.Steel;

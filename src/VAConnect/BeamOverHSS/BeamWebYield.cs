@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using IXRARIX.Core.Gui;
 using IXRARIX.Core.Utility.Common;
+using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Preferences.Steel;

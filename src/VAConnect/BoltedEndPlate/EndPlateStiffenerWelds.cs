@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Summary = IXRARIX.Core.Utility.Reflection.SummaryAttribute;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {
