@@ -2,13 +2,9 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.Interfaces;
-using IXRARIX.Design.Members.Steel;
-using IXRARIX.Design.Members.Utility;
 
 namespace IXRARIX.VAConnect
 {
-    using IXRARIX.CustomTypes;
 
     /// <summary>
     /// Immutable supported-beam geometry and material; edit it through BeamBuilder and rebuild with

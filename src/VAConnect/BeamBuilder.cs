@@ -4,12 +4,9 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.Members.Utility;
-using IXRARIX.Design.Interfaces;
 
 namespace IXRARIX.VAConnect
 {
-    using IXRARIX.CustomTypes;
 
     /// <summary>
     /// Mutable, serialisable edit form of Beam that feeds a property grid through its attributes.

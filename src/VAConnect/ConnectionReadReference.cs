@@ -1,7 +1,6 @@
 namespace IXRARIX.VAConnect
 {
     using IXRARIX.Core.Interfaces;
-    using IXRARIX.Core.InputOutput;
     using IXRARIX.Core.Utility;
     using System.Collections.Generic;
     using System.IO;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IXRARIX.Design.Results;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;

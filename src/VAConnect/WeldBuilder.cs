@@ -2,13 +2,9 @@ using System.ComponentModel;
 using System.IO;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.CustomTypes.Weld;
-using IXRARIX.Design.Members.Utility;
-using IXRARIX.Design.Interfaces;
 
 namespace IXRARIX.VAConnect
 {
-    using IXRARIX.CustomTypes;
 
     /// <summary>
     /// Mutable edit form of FilletWeld: electrode strength, leg size and one or two sides.

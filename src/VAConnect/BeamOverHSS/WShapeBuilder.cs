@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Utility.Common;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.Results;
 
 namespace IXRARIX.VAConnect.BeamOverHSS {
 

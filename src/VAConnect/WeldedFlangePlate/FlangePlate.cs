@@ -1,6 +1,4 @@
-using IXRARIX.Core.Connect;
 using IXRARIX.Core.Utility;
-using static IXRARIX.Core.Utility.ModelObject;
 
 namespace IXRARIX.VAConnect.WeldedFlangePlate
 {

@@ -7,7 +7,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data.Preferences;
-using IXRARIX.VAConnect.ShearTab;
 
 namespace IXRARIX.VAConnect.WeldedFlangePlate {
 	/// <summary>
