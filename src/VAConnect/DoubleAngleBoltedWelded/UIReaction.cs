@@ -3,7 +3,6 @@ using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Units.SpecializedTypes;
 using IXRARIX.VAConnect.DoubleAngleBoltedWelded;
 
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded

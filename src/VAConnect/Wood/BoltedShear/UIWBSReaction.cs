@@ -2,12 +2,9 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Reporting;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Engineering.Loads;
-using extIXRARIX.GUI;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear {
   /// <summary>
