@@ -1,3 +1,4 @@
+using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
 using Xunit;
@@ -9,6 +10,7 @@ namespace IXRARIX.Tests
         public MaterialsShapesTests()
         {
             Assert.Empty(ShapeDatabase.LoadDatabase(false));
+            Assert.Empty(MaterialDatabase.LoadDatabase());
         }
 
         [Fact]
@@ -26,10 +28,20 @@ namespace IXRARIX.Tests
         }
 
         [Fact]
+        public void GradesAreFoundByShortName()
+        {
+            Assert.Equal(65.0, MaterialDatabase.DB.FromShortName<Steel>("A992").Fu);
+            Assert.Equal(58.0, MaterialDatabase.DB.FromShortName<Steel>("a500 gr b").Fu);
+            Assert.Equal(0.900, MaterialDatabase.DB.FromShortName<Lumber>("Douglas Fir-Larch No.2").Fb);
+        }
+
+        [Fact]
         public void UnknownNamesFindNothing()
         {
             Assert.Null(ShapeDatabase.DB.FindShape("W99x999", true, true));
             Assert.Null(ShapeDatabase.DB.FindShape("w4x13"));
+            Assert.Null(MaterialDatabase.DB.FromShortName<Steel>("A9999"));
+            Assert.Null(MaterialDatabase.DB.FromShortName<Steel>("Hem-Fir No.2"));
         }
     }
 }
