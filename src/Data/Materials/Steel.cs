@@ -1,3 +1,5 @@
+using IXRARIX.Data.Materials.Builders;
+
 namespace IXRARIX.Data.Materials
 {
 	/// <summary>
@@ -38,28 +40,5 @@ namespace IXRARIX.Data.Materials
 			Fu < Fy ? $"The steel {ShortName} has Fu below Fy." : null;
 
 		public SteelBuilder ToBuilder() => new SteelBuilder(this);
-	}
-
-	/// <summary>
-	/// Mutable counterpart of <see cref="Steel"/>.
-	/// </summary>
-	public class SteelBuilder
-	{
-		public SteelBuilder(Steel steel)
-		{
-			ShortName = steel.ShortName;
-			ASTMDesignation = steel.ASTMDesignation;
-			Fy = steel.Fy;
-			Fu = steel.Fu;
-			IsCustom = steel.IsCustom;
-		}
-
-		public string ShortName { get; set; }
-		public string ASTMDesignation { get; set; }
-		public double Fy { get; set; }
-		public double Fu { get; set; }
-		public bool IsCustom { get; set; }
-
-		public Steel ToSteel() => new Steel(ShortName, ASTMDesignation, Fy, Fu, IsCustom);
 	}
 }
