@@ -9,7 +9,7 @@ namespace IXRARIX.Data.Materials
 {
 	/// <summary>
 	/// The built-in material library: the steel grades of Steel.csv and the wood species and
-	/// grades of Lumber.csv, Timber.csv and Glulam.csv, resources that ship with the engine.
+	/// grades of Lumber.csv, Timber.csv, Glulam.csv and Piles.csv, resources that ship with the engine.
 	/// Materials are found by short name, e.g. "A992" or "Hem-Fir No.2".
 	/// </summary>
 	public class MaterialDatabase
@@ -24,6 +24,7 @@ namespace IXRARIX.Data.Materials
 			("IXRARIX.Data.Materials.Lumber.csv", nameof(Lumber), new[] { "Species", "Grade" }),
 			("IXRARIX.Data.Materials.Timber.csv", nameof(Timber), new[] { "Species", "Grade", "Size" }),
 			("IXRARIX.Data.Materials.Glulam.csv", nameof(Glulam), new[] { "Combination", "Species", "StressClass" }),
+			("IXRARIX.Data.Materials.Piles.csv", nameof(PilesAndPoles), new[] { "Species", "Designation" }),
 		};
 
 		private readonly List<Material> mMaterials = new();

@@ -53,6 +53,9 @@ namespace IXRARIX.Data.Materials
 			nameof(Lumber) => new Lumber(texts[0], texts[1], values, isCustom),
 			nameof(Timber) => new Timber(texts[0], texts[1], texts[2], values, isCustom),
 			nameof(Glulam) => new Glulam(texts[0], texts[1], texts[2], values, isCustom),
+			nameof(LVL) => new LVL(texts[0], texts[1], values, isCustom),
+			nameof(CLT) => new CLT(texts[0], values, isCustom),
+			nameof(PilesAndPoles) => new PilesAndPoles(texts[0], texts[1], values, isCustom),
 			_ => throw new InvalidDataException($"Unknown wood kind '{kind}'.")
 		};
 
@@ -69,6 +72,9 @@ namespace IXRARIX.Data.Materials
 				case nameof(Lumber):
 				case nameof(Timber):
 				case nameof(Glulam):
+				case nameof(LVL):
+				case nameof(CLT):
+				case nameof(PilesAndPoles):
 					bool isCustom = stream.ReadBoolean();
 					var texts = new string[stream.ReadInt32()];
 					for (int i = 0; i < texts.Length; i++)
