@@ -9,8 +9,8 @@ namespace IXRARIX.Data.Materials
 {
 	/// <summary>
 	/// The built-in material library: the steel grades of Steel.csv and the wood species and
-	/// grades of Lumber.csv, Timber.csv, Glulam.csv and Piles.csv, resources that ship with the engine.
-	/// Materials are found by short name, e.g. "A992" or "Hem-Fir No.2".
+	/// grades of Lumber.csv, Timber.csv, Glulam.csv and Piles.csv, resources that ship with the
+	/// engine. Materials are found by short name, e.g. "A992" or "Hem-Fir No.2".
 	/// </summary>
 	public class MaterialDatabase
 	{

@@ -16,7 +16,8 @@ namespace IXRARIX.Data.Shapes.Database
 		private const string cResource = "IXRARIX.Data.Shapes.Database.Shapes.csv";
 
 		/// <summary>
-		/// The material each family is usually rolled from (AISC preferred grades), by short name.
+		/// Each family's record and the short name of the material it is usually made of (AISC
+		/// preferred grades; Douglas Fir-Larch No.2 for sawn sizes).
 		/// </summary>
 		private static readonly Dictionary<string, (string material, Func<string, string, IReadOnlyDictionary<string, double>, DB_Base> make)> mFamilies = new()
 		{
