@@ -6,16 +6,11 @@ using System.Windows;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Management;
-using IXRARIX.Data.Plus;
 using IXRARIX.Design;
-using IXRARIX.Design.RFactorDB;
-using IXRARIX.Design.Validation;
 using IXRARIX.Core;
 using IXRARIX.Core.Pipeline;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Validation;
-using IS_Connect;
 using VerticalAlignment = System.Windows.VerticalAlignment;
 
 namespace IXRARIX.VAConnect
