@@ -66,6 +66,11 @@ namespace IXRARIX.Data.Load
             return null;
         }
 
+        /// <summary>
+        /// The name the load helper and its user loads file give a source: its long name.
+        /// </summary>
+        public static string LoadHelperSourceName(LoadSource source) => source.LoadSourceNameLong();
+
         public static bool IsWindSource(LoadSource source)
             => source >= LoadSource.Internal_Wind_Pressure_Flexible && source <= LoadSource.Wind_Speed;
 

@@ -1,9 +1,5 @@
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Geometry.Booleans;
-using IXRARIX.Core.Interfaces.Common;
-using IXRARIX.Core.Reflection;
-using IXRARIX.Core.Geometry.Primitives;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.Data.Shapes.Parametric;

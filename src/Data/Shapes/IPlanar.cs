@@ -1,10 +1,4 @@
-using Common = IXRARIX.Core.Interfaces.Common.Common;
-using IXRARIX.Core.Geometry.Factories;
-using IXRARIX.Core.Geometry.Primitives;
-using IXRARIX.Core.Interfaces.Common;
 using System.Collections.Generic;
-using Prims = IXRARIX.Core.Geometry.Primitives.Primitives;
-using IXRARIX.Core.Geometry.Enum;
 using IXRARIX.Data.Shapes;
 namespace IXRARIX.Data.Shapes
 {

@@ -1,6 +1,5 @@
 using IXRARIX.Core.Utility.Reflection;
 using System.Security;
-using IXRARIX.Data.Load.Interface;
 using IXRARIX.Core.Units;
 using System.ComponentModel;
 

@@ -6,18 +6,8 @@ using System.IO;
 using System.Linq;
 
 using IXRARIX.Core;
-using IXRARIX.Core.ComputationEngines;
-using IXRARIX.Core.ContinuumModelTypes;
-using IXRARIX.Core.DataBase;
-using IXRARIX.Core.Enumerations;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Results.ResultSets;
-using IXRARIX.Core.Results.VariableTypes;
-using IXRARIX.Core.Results.VariableTypes.Forces;
-using IXRARIX.Core.Results.VariableTypes.Stresses;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Units.Converter;
-using IXRARIX.Core.Units.PhysicalQuantity;
 
 using System.Xml.Linq;
 using IXRARIX.Core.Utility;
