@@ -1,8 +1,5 @@
-using IXRARIX.VisualAnalysis.Data.Results;
 using IXRARIX.Core.Utility;
-using IXRARIX.VisualAnalysis.Data.Structure;
 using IXRARIX.Core.Geometry;
-using IXRARIX.VisualAnalysis.Reports;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.VisualAnalysis.Data.Loads;

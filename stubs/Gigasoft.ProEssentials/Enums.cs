@@ -1,0 +1,26 @@
+// STAND-IN for the Gigasoft ProEssentials charting library, which no registry serves. Only the
+// enums that IXRARIX.UI.Graphics.Plotting.IPlotBase names as property types.
+namespace Gigasoft.ProEssentials.Enums
+{
+	/// <summary>
+	/// How a chart draws its grid lines.
+	/// </summary>
+	public enum GridStyle
+	{
+		Thin,
+		Thick,
+		Dot,
+		Dash,
+		OnePixel
+	}
+
+	/// <summary>
+	/// How a chart shades its data.
+	/// </summary>
+	public enum DataShadows
+	{
+		None,
+		Shadows,
+		ThreeDimensional
+	}
+}
