@@ -403,13 +403,13 @@ namespace IXRARIX.VAConnect
             // larger one.
             var strongSide =
                 connection.TensionSideInfo(isWeakBending: false,
-                    isCompression: false);
+                    isNegativeMoment: false);
             mBoltCountStrong = strongSide.Bolts.Count();
             mLeverStrong = strongSide.x;
             mWidthStrong = strongSide.EffectiveWidth;
             var weakSide =
                 connection.TensionSideInfo(isWeakBending: true,
-                    isCompression: false);
+                    isNegativeMoment: false);
             mBoltCountWeak = weakSide.Bolts.Count();
             mLeverWeak = weakSide.x;
             mWidthWeak = weakSide.EffectiveWidth;
