@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Interfaces;
 using IXRARIX.VAConnect;
+using IXRARIX.VAConnect.BasePlate;
 using Xunit;
 
 namespace IXRARIX.Tests
@@ -34,32 +34,27 @@ namespace IXRARIX.Tests
         }
 
         /// <summary>
-        /// A plate whose edge lies on the pedestal edge, and a point on that edge: strict containment
-        /// refuses them, containment that allows boundary contact takes them. The bearing area A2 of
-        /// a plate 4 x 4 grows until it touches the pedestal (3.5 times, 196), and stays A1 (16) for
-        /// a plate already on the edge.
+        /// An outline on the edge of another: the base plate model takes an anchor bolt whose
+        /// outline reaches the plate edge (edge distance = radius) and refuses a column as wide as
+        /// the plate (strict containment). The bearing area A2 of a 4 x 4 plate grows until it
+        /// touches the pedestal (3.5 times, 196) and stays A1 (16) for a plate already on its edge.
         /// </summary>
         [Fact]
-        public void APointOnThePolygonEdgeCountsOnlyWhenBoundaryContactIsAllowed()
+        public void AnOutlineOnTheEdgeCountsOnlyWhereBoundaryContactIsAllowed()
         {
+            var boltsOnEdge = new ModelBuilder();
+            boltsOnEdge.Anchorage.EX = boltsOnEdge.Anchorage.EY = 0.375;
+            Assert.Equal(0.75, boltsOnEdge.ToImmutable().Anchorage.Bolt.Diameter);
+            Assert.Null(boltsOnEdge.ToImmutable().IsValid());
+
+            var columnOnEdge = new ModelBuilder();
+            columnOnEdge.Plate.LengthX = columnOnEdge.Column.Width;
+            columnOnEdge.Plate.LengthY = columnOnEdge.Column.Depth;
+            Assert.Equal("Column must be on the base plate.", columnOnEdge.ToImmutable().IsValid());
+
             var pedestal = Polygon3D.TryConstructRectangle(0, 20, 0, 14);
-            var atEdge = Polygon3D.TryConstructRectangle(0, 4, 5, 9);
-            IPolygon3D asInterface = pedestal;
-
-            Assert.False(asInterface.IsPolygonContained(atEdge, strictContainment: true));
-            Assert.True(asInterface.IsPolygonContained(atEdge, strictContainment: false));
-            Assert.True(pedestal.IsPolygonContained(atEdge, allowIntersection: true));
-            Assert.False(pedestal.IsPolygonContained(atEdge, allowIntersection: false));
-
-            var onEdge = new Point3D(0, 7);
-            Assert.False(pedestal.IsPointContained(onEdge, false, out bool onBoundary, out bool atCorner, out int side, 1e-9));
-            Assert.True(onBoundary);
-            Assert.False(atCorner);
-            Assert.Equal(3, side);
-            Assert.True(pedestal.IsPointContained(onEdge, true, out _, out _, out _, 1e-9));
-
             Assert.Equal(196, ConcreteBearingLS.LargestBoundedArea(Polygon3D.TryConstructRectangle(8, 12, 5, 9), pedestal), 3);
-            Assert.Equal(16, ConcreteBearingLS.LargestBoundedArea(atEdge, pedestal), 3);
+            Assert.Equal(16, ConcreteBearingLS.LargestBoundedArea(Polygon3D.TryConstructRectangle(0, 4, 5, 9), pedestal), 3);
         }
 
         private static AnchorGeometryBolt Bolt(double x, double y, string name) => new AnchorGeometryBolt(new Point3D(x, y), name);
