@@ -74,6 +74,7 @@ namespace IXRARIX.Data.Materials
                 ILumber lumber => lumber.Species,
                 ITimber timber => timber.Species,
                 IPilesAndPoles pole => pole.Species,
+                IGlulamSoftwoodBending glulam => glulam.Species,
                 _ => null
             };
             if (species != null && sTable.TryGetValue(Key(species), out double g))
