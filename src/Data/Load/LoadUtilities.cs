@@ -43,8 +43,8 @@ namespace IXRARIX.Data.Load
         public static string LoadSourceNameShort(LoadSource source) => mNames[(int)source].Short;
 
         /// <summary>
-        /// Finds a source by its long or short name or its member name, ignoring case; null when
-        /// none matches.
+        /// Finds a source by its long or short name or its member name (with "_" or spaces),
+        /// ignoring case; null when none matches.
         /// </summary>
         public static LoadSource? FindLoadSourceFromName(string name)
         {
@@ -53,10 +53,10 @@ namespace IXRARIX.Data.Load
                 return null;
             }
 
-            string trimmed = name.Trim();
+            string trimmed = name.Trim().Replace('_', ' ');
             for (int i = 0; i < mNames.Length; i++)
             {
-                if (new[] { mNames[i].Long, mNames[i].Short, ((LoadSource)i).ToString() }
+                if (new[] { mNames[i].Long, mNames[i].Short, ((LoadSource)i).ToString().Replace('_', ' ') }
                     .Any(n => string.Equals(n, trimmed, StringComparison.OrdinalIgnoreCase)))
                 {
                     return (LoadSource)i;
