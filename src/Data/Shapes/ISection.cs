@@ -2,9 +2,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Data.Shapes;
-using ACG = IXRARIX.Core.Geometry.Parse;
 using IXRARIX.Core.Utility.Reflection;
-using ShapeInterfaces = IXRARIX.Data.Shapes.Interfaces;
 
 namespace IXRARIX.Data.Shapes
 {
