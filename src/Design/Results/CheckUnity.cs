@@ -17,6 +17,7 @@ namespace IXRARIX.Design.Results
         private readonly ETUnit mUnit;
         private readonly string mSpecReference;
         private readonly string mError;
+        private readonly string mWarning;
         private readonly DetailCollection mDetails;
 
         /// <summary>
@@ -56,6 +57,14 @@ namespace IXRARIX.Design.Results
             mError = error;
         }
 
+        /// <summary>
+        /// A unity found directly, such as a pass (0) or fail (10) flag of a detailing rule.
+        /// </summary>
+        public CheckUnity(double unity, string specReference)
+            : this(unity, 1, ETUnit.UNITLESS_UNIT, specReference)
+        {
+        }
+
         private CheckUnity(CheckUnity toCopy, DetailCollection details)
         {
             mDemand = toCopy.mDemand;
@@ -63,7 +72,13 @@ namespace IXRARIX.Design.Results
             mUnit = toCopy.mUnit;
             mSpecReference = toCopy.mSpecReference;
             mError = toCopy.mError;
+            mWarning = toCopy.mWarning;
             mDetails = details;
+        }
+
+        private CheckUnity(CheckUnity toCopy, string warning) : this(toCopy, toCopy.mDetails)
+        {
+            mWarning = warning;
         }
 
         public double Demand => mDemand;
@@ -76,6 +91,11 @@ namespace IXRARIX.Design.Results
         /// Null when the check applies.
         /// </summary>
         public string Error => mError;
+
+        /// <summary>
+        /// Null unless the check has something to tell the user beside its unity.
+        /// </summary>
+        public string Warning => mWarning;
 
         /// <summary>
         /// Demand over capacity. Without capacity any demand fails (+∞), and no demand gives 0.
@@ -96,6 +116,8 @@ namespace IXRARIX.Design.Results
         public CheckUnity WithDetail(string name, double value) => WithDetail(name, value, ETUnit.UNITLESS_UNIT);
 
         public CheckUnity WithDetails(IEnumerable<Detail> details) => new CheckUnity(this, mDetails.AddRange(details));
+
+        public CheckUnity WithWarning(string warning) => new CheckUnity(this, warning);
 
         public CheckUnity WithReplacedDetails(IEnumerable<Detail> details) => new CheckUnity(this, details.ToDetailCollection());
     }

@@ -6,7 +6,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.Core;
 using IXRARIX.Design.Members;
 
 namespace IXRARIX.Design.Members.Concrete

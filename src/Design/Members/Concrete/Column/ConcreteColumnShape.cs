@@ -6,7 +6,6 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.Design.Results;
 using IXRARIX.Design.Members.Results;
-using IXRARIX.Design.SteelShapes.ASTM;
 
 namespace IXRARIX.Design.Members.Concrete.Column
 {
