@@ -282,7 +282,7 @@ namespace IXRARIX.Design.Members.Concrete
     /// <summary>
     /// The design parameters of a concrete beam or column, edited through the concrete panels.
     /// </summary>
-    public sealed class ConcreteParametersBuilder
+    public sealed class ConcreteParametersBuilder : IMemberParametersBuilder
     {
         public ConcreteParametersBuilder(ConcreteParametersBuilder other)
         {
@@ -305,6 +305,7 @@ namespace IXRARIX.Design.Members.Concrete
             ParmeBeta = other.ParmeBeta;
             MagnifierZ = other.MagnifierZ;
             MagnifierY = other.MagnifierY;
+            WeakDeflection = other.WeakDeflection;
         }
 
         public ConcreteCodes.Specification CodeType { get; set; }
@@ -328,5 +329,6 @@ namespace IXRARIX.Design.Members.Concrete
         public double ParmeBeta { get; set; }
         public double MagnifierZ { get; set; }
         public double MagnifierY { get; set; }
+        public DeflectionLimits WeakDeflection { get; set; }
     }
 }
