@@ -75,6 +75,14 @@ namespace IXRARIX.Data
         #endregion
 
         /// <summary>
+        /// Raised when a change may have shown or hidden whole categories, so the grid lays the
+        /// object out again.
+        /// </summary>
+        public event EventHandler CategoriesInvalidated;
+
+        protected void InvalidateCategories() => CategoriesInvalidated?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>
         /// A display-name map of the given enum values, built on first use.
         /// </summary>
         public static Lazy<IReadOnlyDictionary<string, Enum>> MakeLazyMap<T>(IEnumerable<T> values, Func<T, string> name)

@@ -36,7 +36,22 @@ namespace IXRARIX.Design.Members.Concrete
             }
         }
 
-        public static bool IsACI318Spec(Specification spec) => spec == Specification.ACI318_14 || spec == Specification.ACI318_19;
+        public static bool IsACI318Spec(this Specification spec) => spec == Specification.ACI318_14 || spec == Specification.ACI318_19;
+
+        public static bool IsACI350Spec(this Specification spec) => spec == Specification.ACI350_06;
+
+        /// <summary>
+        /// The section of the specification that sets the minimum flexural steel of slabs.
+        /// </summary>
+        public static string FlexuralAsMinReference(this Specification spec)
+        {
+            switch (spec)
+            {
+                case Specification.ACI318_14:
+                case Specification.ACI318_19: return "ACI 318 7.6.1";
+                default: return "ACI 350 10.5";
+            }
+        }
     }
 
     /// <summary>

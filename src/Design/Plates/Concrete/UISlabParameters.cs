@@ -8,7 +8,6 @@ using IXRARIX.Data;
 using IXRARIX.Design.Env;
 using IXRARIX.Design.Members.Concrete;
 using IXRARIX.Design.Plates.Concrete;
-using IXRARIX.Design.Utility;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
