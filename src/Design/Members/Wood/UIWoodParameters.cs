@@ -7,7 +7,6 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.Data;
 using System.Linq;
-using PLUSManaged;
 
 namespace IXRARIX.Design.Members.Wood
 {

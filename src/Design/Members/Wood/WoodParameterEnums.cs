@@ -58,6 +58,17 @@ namespace IXRARIX.Design.Members.Wood
         private static readonly Lazy<IReadOnlyList<WoodTemp>> mWoodTemps = EnumHelpers.BuildLazyCollection<WoodTemp>();
         private static readonly Lazy<IReadOnlyList<CFactorOption>> mCFactorOptions = EnumHelpers.BuildLazyCollection<CFactorOption>();
 
+        private static readonly Lazy<IReadOnlyList<WoodBeamType>> mBeamTypes = EnumHelpers.BuildLazyCollection<WoodBeamType>();
+        private static readonly Lazy<IReadOnlyList<LoadingPattern>> mLoadingPatterns = EnumHelpers.BuildLazyCollection<LoadingPattern>();
+        private static readonly Lazy<IReadOnlyList<NotchType>> mNotchTypes = EnumHelpers.BuildLazyCollection<NotchType>();
+        private static readonly Lazy<IReadOnlyList<ConditionTreatment>> mConditionTreatments = EnumHelpers.BuildLazyCollection<ConditionTreatment>();
+        private static readonly Lazy<IReadOnlyList<WoodKM>> mWoodKMs = EnumHelpers.BuildLazyCollection<WoodKM>();
+
+        public static IReadOnlyList<WoodBeamType> BeamTypes => mBeamTypes.Value;
+        public static IReadOnlyList<LoadingPattern> LoadingPatterns => mLoadingPatterns.Value;
+        public static IReadOnlyList<NotchType> NotchTypes => mNotchTypes.Value;
+        public static IReadOnlyList<ConditionTreatment> ConditionTreatments => mConditionTreatments.Value;
+        public static IReadOnlyList<WoodKM> WoodKMs => mWoodKMs.Value;
         public static IReadOnlyList<WoodMoisture> WoodMoistures => mWoodMoistures.Value;
         public static IReadOnlyList<WoodTemp> WoodTemps => mWoodTemps.Value;
         public static IReadOnlyList<CFactorOption> CFactorOptions => mCFactorOptions.Value;
@@ -91,5 +102,15 @@ namespace IXRARIX.Design.Members.Wood
         }
 
         public static string Name(CFactorOption option) => option.ToString();
+
+        public static string Name(WoodBeamType beamType) => beamType.GetNiceName();
+
+        public static string Name(LoadingPattern pattern) => pattern.GetNiceName();
+
+        public static string Name(NotchType notch) => notch.GetNiceName();
+
+        public static string Name(ConditionTreatment treatment) => treatment.GetNiceName();
+
+        public static string Name(WoodKM km) => km == WoodKM.Seasoned ? "Seasoned (KM = 2300)" : "Unseasoned (KM = 1200)";
     }
 }
