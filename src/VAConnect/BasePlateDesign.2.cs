@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
-using IXRARIX.VAConnect.Interfaces;
 using IXRARIX.Core.Utility;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAConnect.Design.Wood.Interfaces;
-using IXRARIX.Core.Api;
 using IXRARIX.VAConnect.BasePlate;
 
 namespace IXRARIX.VAConnect

@@ -7,7 +7,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.VAConnect.Design.UserNotification;
 using IXRARIX.VAConnect.Properties;
 
 namespace IXRARIX.VAConnect
@@ -403,13 +402,13 @@ namespace IXRARIX.VAConnect
             // larger one.
             var strongSide =
                 connection.TensionSideInfo(isWeakBending: false,
-                    isCompression: false);
+                    isNegativeMoment: false);
             mBoltCountStrong = strongSide.Bolts.Count();
             mLeverStrong = strongSide.x;
             mWidthStrong = strongSide.EffectiveWidth;
             var weakSide =
                 connection.TensionSideInfo(isWeakBending: true,
-                    isCompression: false);
+                    isNegativeMoment: false);
             mBoltCountWeak = weakSide.Bolts.Count();
             mLeverWeak = weakSide.x;
             mWidthWeak = weakSide.EffectiveWidth;

@@ -135,7 +135,7 @@ namespace IXRARIX.VAConnect
             mPsiC = mDesignSpec.CrackedConcShearFactor( oConcrete.ShearReinforcing, oConcrete.isUncracked );
             // Any shear reinforcing counts as reinforcement at corners for the alternate-equation
             // conditions.
-            mReinfAtCorners = oConcrete.ShearReinforcing != eACIAnchorReinforcing.NONE;
+            mReinfAtCorners = oConcrete.ShearReinforcing != ShearReinforcing.NoReinforcing;
             CalculateVcb( group );
             // Demand comes from the controlling anchors only, sharing the load over the anchors in
             // this direction; the case-3 flag changes how that share is taken.

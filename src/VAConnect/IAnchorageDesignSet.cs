@@ -1,11 +1,6 @@
-using IXRARIX.Core.Api;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.StaticClasses;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.XML;
 using IXRARIX.Data;
-using IXRARIX.VAConnect.Design.Wood.Interfaces;
-using IXRARIX.VAInterface.Core.Interface;
 using System.Collections.Generic;
 using System.Xml.Schema;
 

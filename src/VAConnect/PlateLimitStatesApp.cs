@@ -4,7 +4,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Geometry;
 using System.ComponentModel;
 
 namespace IXRARIX.VAConnect
