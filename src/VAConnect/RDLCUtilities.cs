@@ -76,7 +76,7 @@ namespace IXRARIX.VAConnect
                 this.useBold = false;
                 this.tableData = null;
             }
-            public ReportDataItem(string text, string prefix, double fontSize, bool useBold)
+            public ReportDataItem(string text, string prefix, double fontSize = 9, bool useBold = false)
             {
                 this.itemType = ReportItemType.Text;
                 this.text = text;
@@ -125,7 +125,7 @@ namespace IXRARIX.VAConnect
         /// <summary>
         /// This calls the appropriate RDLC report
         /// </summary>
-        public static void SetReportViewer(List<ReportDataItem> items, LocalReport report, bool includeHeader, bool includeFooter)
+        public static void SetReportViewer(List<ReportDataItem> items, LocalReport report, bool includeHeader = true, bool includeFooter = true)
         {
             Debugging.AssertObject(items, "items sent to SetReportViewer");
             Debugging.AssertObject(report, "report viewer sent to SetReportViewer");
