@@ -58,7 +58,7 @@ namespace IXRARIX.VAConnect
             mDia = bolt.GetDiameter();
             mAse = bolt.GetArea();
             Debugging.AssertCondition(mAse > 0, @"anchor area must be greater than zero.");
-            Phi = anchorDesign.GetPhiFactor(bolt, precast: false);
+            Phi = anchorDesign.GetPhiFactor(bolt, isTensionLS: false);
             mPhiCondition = bolt.ductileSteel ? @"Ductile Anchor" : @"Brittle Anchor";
             // The strength used in the formula comes from anchorDesign from fu and fy, not from fu
             // directly, so it can differ from fu.
