@@ -7,7 +7,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.VAConnect.Design.UserNotification;
 using IXRARIX.VAConnect.Properties;
 
 namespace IXRARIX.VAConnect
