@@ -7,7 +7,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.VAConnect.BasePlate;
-using IXRARIX.VAConnect.Report;
 namespace IXRARIX.VAConnect
 {
     /// <summary>

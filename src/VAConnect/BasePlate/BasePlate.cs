@@ -1,6 +1,5 @@
 #nullable enable
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Data.Engineering;
 
 namespace IXRARIX.VAConnect.BasePlate
 {

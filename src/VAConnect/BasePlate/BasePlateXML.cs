@@ -1,8 +1,6 @@
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Utility;
-using IXRARIX.Data.Engineering.Connections;
 using IXRARIX.Data.Shapes.Parametric;
-using IXRARIX.MVE;
 using System.Linq;
 using System.Xml.Linq;
 

@@ -1,12 +1,9 @@
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using IXRARIX.Core.Display;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Utility.IO;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Support;
 using IXRARIX.Core.Units;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted

@@ -1,10 +1,6 @@
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Utility.Extensions;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Reflection.CustomEditors;
-using IXRARIX.Core.Utility.Reflection.CustomProperty;
-using IXRARIX.Core.Utility.Reflection.CustomTypeDescriptors;
 using IXRARIX.Core.Units;
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {

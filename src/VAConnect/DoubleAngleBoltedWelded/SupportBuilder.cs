@@ -4,9 +4,6 @@ using System.IO;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Reflection.CustomEditors;
-using IXRARIX.Core.Utility.Reflection.CustomProperty;
-using IXRARIX.Core.Utility.Reflection.CustomTypeDescriptors;
 using IXRARIX.Core.Units;
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {
