@@ -47,6 +47,11 @@ namespace IXRARIX.Data
         public bool IsSelected => mIsSelected;
 
         /// <summary>
+        /// Whether the object is shown in the graphic views now, and so can be picked there.
+        /// </summary>
+        public virtual bool IsGraphicsVisible => true;
+
+        /// <summary>
         /// Only the owning project numbers its objects.
         /// </summary>
         public void PrivateProjectSetID(int id)
