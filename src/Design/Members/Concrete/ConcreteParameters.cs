@@ -221,12 +221,19 @@ namespace IXRARIX.Design.Members.Concrete
     #region Column reinforcement
 
     /// <summary>
-    /// The longitudinal bars of a column and the ties or spiral that confine them.
+    /// The longitudinal bars of a column and the ties or spiral that confine them, with the yield
+    /// stress of each. The With methods return a new reinforcement of the same pattern.
     /// </summary>
     public interface IColumnReinforcement
     {
         RebarSize BarSize { get; }
+        double MainFy { get; }
         RebarSize ConfinementSize { get; }
+        double ConfinementFy { get; }
+        /// <summary>
+        /// The tie spacing, or the spiral's pitch.
+        /// </summary>
+        double ConfinementSpacing { get; }
         int TotalBarCount { get; }
 
         bool IsRectanglePattern();
@@ -238,58 +245,66 @@ namespace IXRARIX.Design.Members.Concrete
 
         string LongitudinalBarDetails();
         string ConfinementBarDetails();
+
+        IColumnReinforcement WithBarSize(RebarSize size);
+        IColumnReinforcement WithMainFy(double fy);
+        IColumnReinforcement WithConfinementSize(RebarSize size);
+        IColumnReinforcement WithConfinementFy(double fy);
+        IColumnReinforcement WithConfinementSpacing(double spacing);
     }
 
     /// <summary>
     /// Bars at the four corners of a rectangle and evenly between them: ZIntermediateCount on
     /// each face across the width, YIntermediateCount on each face across the depth; tied.
     /// </summary>
-    public sealed class RectangularPattern : IColumnReinforcement
+    public sealed record RectangularPattern(RebarSize BarSize, int ZIntermediateCount, int YIntermediateCount, RebarSize ConfinementSize,
+        double ConfinementSpacing, double MainFy = 60, double ConfinementFy = 60) : IColumnReinforcement
     {
-        public RectangularPattern(RebarSize barSize, int zIntermediateCount, int yIntermediateCount, RebarSize confinementSize, double confinementSpacing)
-        {
-            BarSize = barSize;
-            ZIntermediateCount = zIntermediateCount;
-            YIntermediateCount = yIntermediateCount;
-            ConfinementSize = confinementSize;
-            ConfinementSpacing = confinementSpacing;
-        }
+        /// <summary>
+        /// Four #6 bars with #3 ties at 12 in, Grade 60.
+        /// </summary>
+        public static RectangularPattern FourNumberSixes { get; } = new RectangularPattern(RebarSize.No6, 0, 0, RebarSize.No3, 12);
 
-        public RebarSize BarSize { get; }
-        public RebarSize ConfinementSize { get; }
-        public int ZIntermediateCount { get; }
-        public int YIntermediateCount { get; }
-        public double ConfinementSpacing { get; }
         public int TotalBarCount => 4 + 2 * ZIntermediateCount + 2 * YIntermediateCount;
 
         public bool IsRectanglePattern() => true;
         public double LongitudinalAs() => TotalBarCount * Rebar.RebarArea(BarSize);
         public string LongitudinalBarDetails() => $"{TotalBarCount}-{Rebar.Name(BarSize)}";
         public string ConfinementBarDetails() => $"{Rebar.Name(ConfinementSize)} ties @ {Unit.show(ETUnit.LENGTH_SMALL_UNIT, ConfinementSpacing)}";
+
+        public RectangularPattern WithZCount(int count) => this with { ZIntermediateCount = count };
+        public RectangularPattern WithYCount(int count) => this with { YIntermediateCount = count };
+        public IColumnReinforcement WithBarSize(RebarSize size) => this with { BarSize = size };
+        public IColumnReinforcement WithMainFy(double fy) => this with { MainFy = fy };
+        public IColumnReinforcement WithConfinementSize(RebarSize size) => this with { ConfinementSize = size };
+        public IColumnReinforcement WithConfinementFy(double fy) => this with { ConfinementFy = fy };
+        public IColumnReinforcement WithConfinementSpacing(double spacing) => this with { ConfinementSpacing = spacing };
     }
 
     /// <summary>
-    /// Bars evenly on a circle, confined by a spiral of the given pitch.
+    /// Bars evenly on a circle, confined by a spiral of the given pitch or by ties.
     /// </summary>
-    public sealed class RoundPattern : IColumnReinforcement
+    public sealed record RoundPattern(RebarSize BarSize, int TotalBarCount, RebarSize ConfinementSize, double ConfinementSpacing,
+        bool IsConfinementSpiral = true, double MainFy = 60, double ConfinementFy = 60) : IColumnReinforcement
     {
-        public RoundPattern(RebarSize barSize, int count, RebarSize confinementSize, double confinementSpacing)
-        {
-            BarSize = barSize;
-            TotalBarCount = count;
-            ConfinementSize = confinementSize;
-            ConfinementSpacing = confinementSpacing;
-        }
-
-        public RebarSize BarSize { get; }
-        public RebarSize ConfinementSize { get; }
-        public int TotalBarCount { get; }
-        public double ConfinementSpacing { get; }
+        /// <summary>
+        /// Six #4 bars in a #3 spiral at a 2 in pitch, Grade 60.
+        /// </summary>
+        public static RoundPattern SixNumberFours { get; } = new RoundPattern(RebarSize.No4, 6, RebarSize.No3, 2);
 
         public bool IsRectanglePattern() => false;
         public double LongitudinalAs() => TotalBarCount * Rebar.RebarArea(BarSize);
         public string LongitudinalBarDetails() => $"{TotalBarCount}-{Rebar.Name(BarSize)}";
-        public string ConfinementBarDetails() => $"{Rebar.Name(ConfinementSize)} spiral @ {Unit.show(ETUnit.LENGTH_SMALL_UNIT, ConfinementSpacing)}";
+        public string ConfinementBarDetails() =>
+            $"{Rebar.Name(ConfinementSize)} {(IsConfinementSpiral ? "spiral" : "ties")} @ {Unit.show(ETUnit.LENGTH_SMALL_UNIT, ConfinementSpacing)}";
+
+        public RoundPattern WithCount(int count) => this with { TotalBarCount = count };
+        public RoundPattern WithSpiralConfinement(bool isSpiral) => this with { IsConfinementSpiral = isSpiral };
+        public IColumnReinforcement WithBarSize(RebarSize size) => this with { BarSize = size };
+        public IColumnReinforcement WithMainFy(double fy) => this with { MainFy = fy };
+        public IColumnReinforcement WithConfinementSize(RebarSize size) => this with { ConfinementSize = size };
+        public IColumnReinforcement WithConfinementFy(double fy) => this with { ConfinementFy = fy };
+        public IColumnReinforcement WithConfinementSpacing(double spacing) => this with { ConfinementSpacing = spacing };
     }
 
     #endregion
