@@ -246,6 +246,11 @@ namespace IXRARIX.Design.Members.Concrete
         string LongitudinalBarDetails();
         string ConfinementBarDetails();
 
+        /// <summary>
+        /// Null when the reinforcement can be built, else what is wrong with it.
+        /// </summary>
+        string Error();
+
         IColumnReinforcement WithBarSize(RebarSize size);
         IColumnReinforcement WithMainFy(double fy);
         IColumnReinforcement WithConfinementSize(RebarSize size);
@@ -272,6 +277,14 @@ namespace IXRARIX.Design.Members.Concrete
         public string LongitudinalBarDetails() => $"{TotalBarCount}-{Rebar.Name(BarSize)}";
         public string ConfinementBarDetails() => $"{Rebar.Name(ConfinementSize)} ties @ {Unit.show(ETUnit.LENGTH_SMALL_UNIT, ConfinementSpacing)}";
 
+        public string Error() =>
+            ZIntermediateCount < 0 || YIntermediateCount < 0 ? "The number of intermediate bars can't be negative." : CommonError();
+
+        private string CommonError() =>
+            ConfinementSpacing <= 0 ? "The confinement spacing must be greater than zero."
+            : MainFy <= 0 || ConfinementFy <= 0 ? "The yield stresses must be greater than zero."
+            : null;
+
         public RectangularPattern WithZCount(int count) => this with { ZIntermediateCount = count };
         public RectangularPattern WithYCount(int count) => this with { YIntermediateCount = count };
         public IColumnReinforcement WithBarSize(RebarSize size) => this with { BarSize = size };
@@ -297,6 +310,19 @@ namespace IXRARIX.Design.Members.Concrete
         public string LongitudinalBarDetails() => $"{TotalBarCount}-{Rebar.Name(BarSize)}";
         public string ConfinementBarDetails() =>
             $"{Rebar.Name(ConfinementSize)} {(IsConfinementSpiral ? "spiral" : "ties")} @ {Unit.show(ETUnit.LENGTH_SMALL_UNIT, ConfinementSpacing)}";
+
+        /// <summary>
+        /// ACI 318 10.7.3.1: at least six bars inside a spiral, four inside circular ties.
+        /// </summary>
+        public string Error() =>
+            TotalBarCount < (IsConfinementSpiral ? 6 : 4)
+                ? $"A round pattern needs at least {(IsConfinementSpiral ? 6 : 4)} bars {(IsConfinementSpiral ? "inside a spiral" : "inside ties")}."
+                : CommonError();
+
+        private string CommonError() =>
+            ConfinementSpacing <= 0 ? "The confinement spacing must be greater than zero."
+            : MainFy <= 0 || ConfinementFy <= 0 ? "The yield stresses must be greater than zero."
+            : null;
 
         public RoundPattern WithCount(int count) => this with { TotalBarCount = count };
         public RoundPattern WithSpiralConfinement(bool isSpiral) => this with { IsConfinementSpiral = isSpiral };
