@@ -1,8 +1,6 @@
 using System;
 using IXRARIX.Core.Utility;
 using IXRARIX.UI.Utilities;
-using IXRARIX.Utility.Extensions;
-using IXRARIX.Utility.MVVM;
 
 namespace IXRARIX.VAConnect
 {
