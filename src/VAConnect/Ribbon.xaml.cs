@@ -9,7 +9,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using IXRARIX.UI.Utilities;
 using IXRARIX.UI.Controls;
-using VAC;
+using static IXRARIX.VAConnect.VAC;
 namespace IXRARIX.VAConnect {
 	
 	public partial class Ribbon : UserControl, INotifyPropertyChanged {
@@ -28,7 +28,8 @@ namespace IXRARIX.VAConnect {
 			if(!mMyChange) {
 				OnPropertyChanged("UnitStyles");
 				OnPropertyChanged("SelectedUnitStyle");
-				mBlueprint.Visibility = (Controller.ConnectionType == ConnectionType.Crane) ? Visibility.Visible : Visibility.Collapsed;
+				// No connection type has a blueprint: the tab stays hidden.
+				mBlueprint.Visibility = Visibility.Collapsed;
 				mRibbon.IsMinimized = !Controller.IsProjectOpen;
 			}
 		}
