@@ -1,94 +1,62 @@
-using System.Collections.Generic;
-
 namespace IXRARIX.UI.Reporting
 {
 	/// <summary>
-	/// A report table: a title, two heading lines per column, the cells row by row and a
-	/// footnote. Headings and cells are filled in order: each SetHeading opens the next column,
-	/// SetSubHeading gives that column its second line, each SetData fills the next cell.
+	/// The cells of a report table: a title, two heading lines per column and the data rows,
+	/// filled in order (headings left to right, then the data row by row).
 	/// </summary>
 	public class TableData
 	{
-		#region Fields
+		readonly string[,] mHeadings;
+		readonly string[][] mRows;
+		int mHeadingCount;
+		int mSubHeadingCount;
+		int mDataCount;
 
-		private readonly string[,] mHeadings;
-		private readonly List<string> mData = new List<string>();
-		private int mHeadingCount;
-
-		#endregion
-
-		#region Constructors
-
-		public TableData(string title, int columns, int rows, string footnote = null)
+		public TableData(string title, int columnCount, int rowCount, string footnote = null)
 		{
 			Title = title;
-			ColumnCount = columns;
-			DataRowCount = rows;
 			Footnote = footnote;
-			mHeadings = new string[2, columns];
+			mHeadings = new string[2, columnCount];
+			mRows = new string[rowCount][];
+			for (int i = 0; i < rowCount; i++)
+				mRows[i] = new string[columnCount];
 		}
-
-		#endregion
-
-		#region Properties
 
 		public string Title { get; }
 
-		public int ColumnCount { get; }
-
-		public int DataRowCount { get; }
-
+		/// <summary>
+		/// The note shown under the table.
+		/// </summary>
 		public string Footnote { get; set; }
 
-		#endregion
+		public int ColumnCount => mHeadings.GetLength(1);
 
-		#region Public Methods
+		public int DataRowCount => mRows.Length;
 
 		/// <summary>
 		/// The first heading line of the next column.
 		/// </summary>
-		public void SetHeading(string heading)
-		{
-			mHeadings[0, mHeadingCount] = heading;
-			mHeadings[1, mHeadingCount] = "";
-			++mHeadingCount;
-		}
+		public void SetHeading(string heading) => mHeadings[0, mHeadingCount++] = heading;
 
 		/// <summary>
-		/// The second heading line of the column that the last SetHeading opened.
+		/// The second heading line (the unit) of the next column.
 		/// </summary>
-		public void SetSubHeading(string subHeading)
-		{
-			mHeadings[1, mHeadingCount - 1] = subHeading;
-		}
+		public void SetSubHeading(string heading) => mHeadings[1, mSubHeadingCount++] = heading;
 
 		/// <summary>
 		/// The next cell, row by row.
 		/// </summary>
-		public void SetData(string data)
+		public void SetData(string value)
 		{
-			mData.Add(data);
+			mRows[mDataCount / ColumnCount][mDataCount % ColumnCount] = value;
+			mDataCount++;
 		}
 
 		/// <summary>
-		/// The two heading lines ([0, column] and [1, column]) of every column.
+		/// The headings: row 0 the titles, row 1 the units.
 		/// </summary>
 		public string[,] GetHeadingObjects() => mHeadings;
 
-		/// <summary>
-		/// The cells of one row; those not filled are empty.
-		/// </summary>
-		public string[] GetDataRow(int row)
-		{
-			var cells = new string[ColumnCount];
-			for (int column = 0; column < ColumnCount; column++)
-			{
-				int index = row * ColumnCount + column;
-				cells[column] = index < mData.Count ? mData[index] : "";
-			}
-			return cells;
-		}
-
-		#endregion
+		public string[] GetDataRow(int row) => mRows[row];
 	}
 }
