@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
-using IXRARIX.Core.Objects;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.Code.Phi;
-using IXRARIX.VAConnect.Design.Steel.Shared;
 
 namespace IXRARIX.VAConnect
 {

@@ -4,9 +4,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.Loads;
-using IXRARIX.Design.Members.Utility;
-using IXRARIX.Design.Interfaces;
 
 namespace IXRARIX.VAConnect
 {

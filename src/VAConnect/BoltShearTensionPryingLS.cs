@@ -1,16 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using CFS14;
-using CFS14.Elements.Steel;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Xml;
-using IXRARIX.Tekla.Base.NCCDevelopment;
 using Microsoft.Reporting.WinForms;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
-using CFS14.Results;
-using IXRARIX.Tekla.Base.TeklaDeveloper;
 
 namespace IXRARIX.VAConnect
 {

@@ -1,9 +1,5 @@
 using System.ComponentModel;
-using CFS14;
-using CFS14.Elements.Steel;
-using CFS14.Results;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Xml;
 using IXRARIX.Core.Utility.Reflection;
 
 namespace IXRARIX.VAConnect

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Properties;
 using IXRARIX.Design;
 using IXRARIX.Design.Results;
 using IXRARIX.Design.Members.Steel;

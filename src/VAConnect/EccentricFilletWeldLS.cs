@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using System.Linq;
-using IXRARIX.Core.Figures;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;

@@ -1,6 +1,5 @@
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Utility.Xml;
 using IXRARIX.Core.Utility.Reflection;
 using System;
 using System.ComponentModel;

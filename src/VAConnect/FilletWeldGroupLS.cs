@@ -1,5 +1,3 @@
-using IXRARIX.Core.Design;
-using IXRARIX.Core.Design.LimitStates;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;

@@ -2,11 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 
-using IXRARIX.Core.Analysis;
 
 using IXRARIX.Core.Geometry;
 
-using IXRARIX.Core.UI;
 
 using IXRARIX.Core.Units;
 

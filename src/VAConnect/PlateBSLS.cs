@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using IXRARIX.Core.DataLookup.Interfaces;
-using IXRARIX.Core.DataLookup.Types;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Inventor;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Materials;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;

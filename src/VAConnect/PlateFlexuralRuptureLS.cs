@@ -3,7 +3,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.TQConnect;
 using System;
 using System.Collections.Generic;
 using System.Linq;

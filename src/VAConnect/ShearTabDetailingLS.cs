@@ -8,10 +8,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Report.Calcs;
-using IXRARIX.Core.Utility.Report.Calcs.GenericLimitStates;
-using IXRARIX.Core.Utility.Report.Calcs.ReportParts;
-using IXRARIX.Core.Utility.Reports;
 using Microsoft.Reporting.WinForms;
 
 namespace IXRARIX.VAConnect

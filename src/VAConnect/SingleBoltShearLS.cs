@@ -2,10 +2,6 @@ using System;
 using System.ComponentModel;
 using Microsoft.Reporting.WinForms;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Report.Calcs;
-using IXRARIX.Core.Utility.Reports;
-using IXRARIX.Core.Utility.Report.Calcs.GenericLimitStates;
-using IXRARIX.Core.Utility.Report.Calcs.ReportParts;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Units;
 

@@ -1,13 +1,6 @@
 using System;
 using System.Linq;
-using Ab3d.Shaders;
-using CFS14.CadToModel.Topology;
-using CFS14.Elements.Steel;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Tools;
-using IXRARIX.Core.Utility.Xml;
-using IXRARIX.Tekla.Base.NCCDevelopment;
-using IXRARIX.Tekla.Base.Topology;
 
 namespace IXRARIX.VAConnect
 {

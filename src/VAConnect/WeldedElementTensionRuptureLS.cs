@@ -1,15 +1,10 @@
 using System;
 using System.ComponentModel;
-using IXRARIX.Core.Utility.Reports;
 using IXRARIX.Core.Utility.Reflection;
 using Microsoft.Reporting.WinForms;
-using IXRARIX.Core.Utility.Report.Calcs;
-using IXRARIX.Core.Utility.Report.Calcs.GenericLimitStates;
-using IXRARIX.Core.Utility.Report.Calcs.ReportParts;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core;
-using IXRARIX.Core.Utility.Report;
 
 namespace IXRARIX.VAConnect
 {

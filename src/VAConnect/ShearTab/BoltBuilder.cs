@@ -6,16 +6,12 @@ using System.ComponentModel;
 
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Drawing;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Units.US;
-using IXRARIX.Core.Initializing;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 
 namespace IXRARIX.VAConnect.ShearTab
 {
-  using static UIUtilities;
   public class BoltBuilder : Builder
   {
     //----------------------------------------------------------------

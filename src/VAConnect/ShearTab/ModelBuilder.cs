@@ -7,7 +7,6 @@ using IXRARIX.Core.Geometry;
 
 namespace IXRARIX.VAConnect.ShearTab
 {
-  using static UIUtilities;
   using static ModelObject;
 
   //------------------------------------------------------------------
