@@ -356,6 +356,22 @@ namespace IXRARIX.VAConnect
             string element,
             SteelPlate plate,
             int plateCount,
+            BoltGroup bolts,
+            double eccentricty,
+            double beamDepth,
+            double demandY,
+            string loadset,
+            string loadcombo,
+            int loadkey
+        ) : this(element, plate, plateCount, LB(plate, bolts), eccentricty, beamDepth, demandY, loadset, loadcombo, loadkey)
+        {
+        }
+
+        public PlateFlexuralCapacityLS
+        (
+            string element,
+            SteelPlate plate,
+            int plateCount,
             double lb,
             double eccentricty,
             double beamDepth,
