@@ -206,6 +206,7 @@ namespace IXRARIX.VAConnect
 			Bind(UICommands.PanDown, _ => mFrame.PanDown(), IsProjectOpen);
 
 			Bind(UICommands.LoadCaseManager, _ => new LoadCombinationDialog { Owner = this }.ShowDialog(), IsProjectOpen);
+			Bind(UICommands.OpenCustomData, _ => OpenCustomData());
 			Bind(UICommands.About, _ => MessageBox.Show(this,
 				$"{VAC.ProductName} {typeof(ConnectionWindow).Assembly.GetName().Version}", VAC.ProductName));
 
@@ -216,6 +217,16 @@ namespace IXRARIX.VAConnect
 		{
 			var dialog = new Microsoft.Win32.OpenFileDialog { Filter = $"{description} (*{extension})|*{extension}", DefaultExt = extension };
 			return dialog.ShowDialog() == true ? dialog.FileName : null;
+		}
+
+		/// <summary>
+		/// Shows the folder of the user's own data (preferences, settings) in the file explorer.
+		/// </summary>
+		private static void OpenCustomData()
+		{
+			string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "IXRARIX", VAC.ProductName);
+			Directory.CreateDirectory(folder);
+			System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(folder) { UseShellExecute = true });
 		}
 
 		private static void Open(string path, bool asUntitled)
