@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
+using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data.Management;
 using IXRARIX.Data.Preferences;
@@ -206,6 +207,7 @@ namespace IXRARIX.VAConnect
 			Bind(UICommands.PanDown, _ => mFrame.PanDown(), IsProjectOpen);
 
 			Bind(UICommands.LoadCaseManager, _ => new LoadCombinationDialog { Owner = this }.ShowDialog(), IsProjectOpen);
+			Bind(UICommands.IncreasePrecision, _ => IncreasePrecision());
 			Bind(UICommands.OpenCustomData, _ => OpenCustomData());
 			Bind(UICommands.About, _ => MessageBox.Show(this,
 				$"{VAC.ProductName} {typeof(ConnectionWindow).Assembly.GetName().Version}", VAC.ProductName));
@@ -217,6 +219,15 @@ namespace IXRARIX.VAConnect
 		{
 			var dialog = new Microsoft.Win32.OpenFileDialog { Filter = $"{description} (*{extension})|*{extension}", DefaultExt = extension };
 			return dialog.ShowDialog() == true ? dialog.FileName : null;
+		}
+
+		/// <summary>
+		/// One more decimal shown, up to six, then none again.
+		/// </summary>
+		private static void IncreasePrecision()
+		{
+			Unit.DisplayDecimalPlaces = (Unit.DisplayDecimalPlaces + 1) % 7;
+			UICommands.BroadcastWindowChange();
 		}
 
 		/// <summary>
