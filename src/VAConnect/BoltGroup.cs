@@ -24,6 +24,26 @@ namespace IXRARIX.VAConnect
 
         private readonly double mSpacingY;
 
+        /// <summary>
+        /// A grid of countX columns by countY rows; the first bolt sits at (offsetX, offsetY) and
+        /// each takes the size, material and threads of the typical bolt.
+        /// </summary>
+        public BoltGroup(bool selected, int countX, int countY, double spacingX, double spacingY, DesignBolt typical, double offsetX, double offsetY)
+            : base(selected)
+        {
+            mCountX = countX;
+            mCountY = countY;
+            mSpacingX = spacingX;
+            mSpacingY = spacingY;
+            var bolts = new List<DesignBolt>();
+            for (int i = 0; i < countX; i++)
+                for (int j = 0; j < countY; j++)
+                    bolts.Add(new DesignBolt(selected, BoltName(i, j), typical.Size, typical.BoltType, typical.ThreadType,
+                        new ImmutablePoint3D(offsetX + i * spacingX, offsetY + j * spacingY, 0)));
+            mBolts = bolts;
+            mCentroid = new ImmutablePoint3D(offsetX + BoltGroupWidth / 2, offsetY + BoltGroupHeight / 2, 0);
+        }
+
         public IReadOnlyList<DesignBolt> Bolts => mBolts;
 
         public IPoint3D Centroid => mCentroid;

@@ -246,6 +246,21 @@ namespace IXRARIX.VAConnect.ShearTab
     //----------------------------------------------------------------
     private readonly BoltGroup mBolts;
     //----------------------------------------------------------------
+    /// <summary>
+    /// The plate runs from the support face (x = 0) and from its bottom edge (y = 0); the first
+    /// bolt sits at (a, ev), with rows along Y and columns along X.
+    /// </summary>
+    public ShearTab(bool selected, string name, double thickness, double fy, double fu, double a, double ev, double eh,
+      int countY, double spacingY, int countX, double spacingX, DesignBolt bolt)
+      : base(selected, name, CalcWidth(a, eh, countX, spacingX), CalcHeight(ev, countY, spacingY), thickness, fy, fu,
+          CalcWidth(a, eh, countX, spacingX) / 2, CalcHeight(ev, countY, spacingY) / 2)
+    {
+      mA = a;
+      mEv = ev;
+      mEh = eh;
+      mBolts = new BoltGroup(selected, countX, countY, spacingX, spacingY, bolt, a, ev);
+    }
+    //----------------------------------------------------------------
     public ShearTabBuilder ToBuilder() { return new ShearTabBuilder(this); }
     //----------------------------------------------------------------
     public double A { get { return mA; } }

@@ -265,7 +265,7 @@ namespace IXRARIX.VAConnect.ShearTab
         /// Plate thickness and steel come from user preferences; geometry starts at two rows and
         /// one column with 3.0 spacing and 1.5 edge distances.
         /// </summary>
-        public ShearTabBuilder() : base(copyDefaults: false)
+        public ShearTabBuilder() : base(false)
         {
 
             Name = "Shear Tab";

@@ -79,7 +79,7 @@ namespace IXRARIX.VAConnect.ShearTab
         /// A new support uses the preferred tab thickness and steel stresses of 50 and 65 until XML
         /// or the user supplies others.
         /// </summary>
-        public SupportBuilder() : base(copyDefaults: false)
+        public SupportBuilder() : base(false)
 
         {
             Thickness = ShearTabPreferences.TabThickness.DoubleValue;
