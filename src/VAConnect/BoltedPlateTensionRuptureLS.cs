@@ -34,6 +34,18 @@ namespace IXRARIX.VAConnect
     }
 
     /// <summary>
+    /// All of a plate's tension passes through the bolts, so U is 1 (Table D3.1 Case 1).
+    /// </summary>
+    public BoltedPlateTensionRuptureLS(string element, SteelPlate plate, int plateCount, BoltGroup group,
+                                         double tu, Cartesian loadDirection,
+                                         string loadset, string loadcombo, int loadkey)
+      : base(element, tu, plate.Fu, plateCount, CalcAg(plate, group, loadDirection), CalcAn(plate, group, loadDirection),
+             1, "Case 1", loadset, loadcombo, loadkey, null, MSG(plate, group, loadDirection))
+    {
+      mBolts = group;
+    }
+
+    /// <summary>
     /// Gross area uses the effective length from the bolt pattern and the load direction, times
     /// plate thickness.
     /// </summary>

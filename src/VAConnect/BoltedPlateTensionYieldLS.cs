@@ -11,5 +11,14 @@ namespace IXRARIX.VAConnect
 	[DisplayName("Plate Tension Yield")]
 	public class BoltedPlateTensionYieldLS : PlateTensionYieldLS
 	{
+		/// <summary>
+		/// Gross section of the plate across the load direction.
+		/// </summary>
+		public BoltedPlateTensionYieldLS(string element, SteelPlate plate, int plateCount, BoltGroup bolts, double demand,
+			IXRARIX.Core.Interfaces.Cartesian loadDirection, string loadset, string loadcombo, int loadkey)
+			: base(element, plate.Fy, plate.Thickness, plateCount, plate.CrossSectionArea(loadDirection) / plate.Thickness,
+				demand, loadset, loadcombo, loadkey)
+		{
+		}
 	} // BoltedPlateTensionYieldLS
 } // IXRARIX.VAConnect

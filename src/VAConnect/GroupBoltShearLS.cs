@@ -208,7 +208,7 @@ namespace IXRARIX.VAConnect
             { 
                 // Report code: threads excluded from the shear planes print as X, every other
                 // thread type as N.
-                if (mThreadType == Threads.Different)
+                if (mThreadType == Threads.X)
                 {
                     return "X";
                 }

@@ -38,6 +38,12 @@ namespace IXRARIX.VAConnect
 
     }
 
+    public PlateFlexuralRuptureLS(string element, SteelPlate plate, int plateCount, BoltGroup boltGroup, double eccentricity, double ruy, string set, string combo, int key)
+      : base(element, plateCount, eccentricity, ruy, CalcZnet(plate, boltGroup).znet, plate.Fu, set, combo, key)
+    {
+      (_, mZsolid, mZholes) = CalcZnet(plate, boltGroup);
+    }
+
     /// <summary>
     /// Calculates the net plastic section modulus of the affected plate as the section modulus
     /// of the full plate minus that of the removed bolt holes

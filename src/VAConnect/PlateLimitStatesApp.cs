@@ -347,7 +347,7 @@ namespace IXRARIX.VAConnect
             string loadset,
             string loadcombo,
             int loadkey
-        ) : this(element, plate, 1, bolts, eccentricty, beamDepth, demandY, loadset, loadcombo, loadkey)
+        ) : this(element, plate, 1, LB(plate, bolts), eccentricty, beamDepth, demandY, loadset, loadcombo, loadkey)
         {
         }
 

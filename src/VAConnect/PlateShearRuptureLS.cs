@@ -86,6 +86,20 @@ namespace IXRARIX.VAConnect
     }
 
     /// <summary>
+    /// Net shear rupture along the plate length through one hole per bolt row.
+    /// </summary>
+    public PlateShearRuptureLS(string element, SteelPlate _plate, int plateCount, BoltGroup _bolts, double _demandY,
+      string loadset, string loadcombo, int loadkey)
+    : base(element, _demandY, _plate.Fu, plateCount, AnvPerPlate(_plate.LengthY, _bolts.CountY, _bolts.Typical.Size, _plate.Thickness),
+      loadset, loadcombo, loadkey)
+    {
+      mPlate = _plate;
+      mBolts = _bolts;
+      mHoleSize = HSize(_bolts.Typical.Size);
+      lengthRupture = _plate.LengthY - _bolts.CountY * mHoleSize;
+    }
+
+    /// <summary>
     /// Single-plate form; forwards with a plate count of 1.
     /// </summary>
     public PlateShearRuptureLS(string element, SteelPlate _plate, BoltGroup _bolts, double _demandY,
