@@ -167,6 +167,12 @@ namespace IXRARIX.VAConnect
 
 	public partial class WeldBSLS : BlockShearLS
 	{
+		public WeldBSLS(string element, double demand, double fy, double fu, double shearLength, double tensionLength, double thickness, int plateCount, bool uniformStress, bool twoShearResistanceLines, string loadset, string loadcombo, int loadkey)
+			: base(element, demand, fy, fu, thickness, plateCount, CalcAgv(shearLength, thickness, twoShearResistanceLines), CalcAnv(shearLength, thickness, twoShearResistanceLines),
+				CalcAnt(tensionLength, thickness), uniformStress, loadset, loadcombo, loadkey)
+		{
+		}
+
 		/// <summary>
 		/// The shear area doubles when two shear resistance lines resist the load.
 		/// </summary>
@@ -191,6 +197,13 @@ namespace IXRARIX.VAConnect
 	{
 		public BoltBSLS(string element, double demand, double fy, double fu, double shearLength, double tensionLength, double thickness, double boltsAlongShear, double boltsAlongTension, double effectiveHoleSize, bool uniformStress, bool twoShearResistanceLines, string loadset, string loadcombo, int loadkey)
 			: this(element, demand, fy, fu, shearLength, tensionLength, thickness, plateCount: 1, boltsAlongShear, boltsAlongTension, effectiveHoleSize, uniformStress, twoShearResistanceLines, loadset, loadcombo, loadkey)
+		{
+		}
+
+		public BoltBSLS(string element, double demand, double fy, double fu, double shearLength, double tensionLength, double thickness, int plateCount, double boltsAlongShear, double boltsAlongTension, double effectiveHoleSize, bool uniformStress, bool twoShearResistanceLines, string loadset, string loadcombo, int loadkey)
+			: base(element, demand, fy, fu, thickness, plateCount, CalcAgv(shearLength, thickness, twoShearResistanceLines),
+				CalcAnv(shearLength, thickness, twoShearResistanceLines, boltsAlongShear, effectiveHoleSize),
+				CalcAnt(tensionLength, thickness, twoShearResistanceLines, boltsAlongTension, effectiveHoleSize), uniformStress, loadset, loadcombo, loadkey)
 		{
 		}
 

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using IXRARIX.Core.Geometry;
+using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility.Reflection;
 
 namespace IXRARIX.VAConnect
@@ -11,6 +12,31 @@ namespace IXRARIX.VAConnect
 	[DisplayName("Coped Beam Tension Rupture")]
 	public class CopedBeamTensionRuptureLS : ElementTensionRuptureLS
 	{
+		/// <summary>
+		/// Bolted connection. An uncoped beam carries zero demand unless isNoCopedConsidered is set;
+		/// without shear lag U is 1.
+		/// </summary>
+		public CopedBeamTensionRuptureLS(string element, CopedBeam beam, BoltGroup group, double shearConnectorLengthY, double demand,
+			Cartesian loadDirection, bool isNoCopedConsidered, bool isShearLagConsidered, string loadset, string loadcombo, int loadkey)
+			: base(element, (isNoCopedConsidered || beam.IsCoped) ? System.Math.Abs(demand) : 0, beam.Fu,
+				Spec.AgCopedBmBolted(beam, group, shearConnectorLengthY).Item1, AnBolted(beam, group, shearConnectorLengthY),
+				isShearLagConsidered ? UBolted(beam, group, shearConnectorLengthY) : 1, isShearLagConsidered ? "Connected Ag / Ag" : "Case 1",
+				loadset, loadcombo, loadkey, null, Spec.AgCopedBmBolted(beam, group, shearConnectorLengthY).Item2)
+		{
+		}
+
+		/// <summary>
+		/// Welded connection: no holes, so An is Ag.
+		/// </summary>
+		public CopedBeamTensionRuptureLS(string element, CopedBeam beam, Polygon3D weldBoundary, double shearConnectorLengthY, double demand,
+			Cartesian loadDirection, bool isNoCopedConsidered, bool isShearLagConsidered, string loadset, string loadcombo, int loadkey)
+			: base(element, (isNoCopedConsidered || beam.IsCoped) ? System.Math.Abs(demand) : 0, beam.Fu,
+				Spec.AgCopedBmWelded(beam, weldBoundary, shearConnectorLengthY).Item1, AnWelded(beam, weldBoundary, shearConnectorLengthY),
+				isShearLagConsidered ? UWelded(beam, weldBoundary, shearConnectorLengthY) : 1, isShearLagConsidered ? "Connected Ag / Ag" : "Case 1",
+				loadset, loadcombo, loadkey, null, Spec.AgCopedBmWelded(beam, weldBoundary, shearConnectorLengthY).Item2)
+		{
+		}
+
 		/// <summary>
 		/// Shear lag factor for a bolted cope: connected gross area divided by the full gross area.
 		/// </summary>

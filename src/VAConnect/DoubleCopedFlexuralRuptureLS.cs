@@ -6,6 +6,20 @@ namespace IXRARIX.VAConnect
 {
     public class DoubleCopedFlexuralRuptureLS : FlexuralRuptureBaseLS
     {
+        public DoubleCopedFlexuralRuptureLS(string element, CopedBeam beam, BoltGroup boltGroup, double shearTabLengthY, double eccentricity,
+            double demandY, string loadset, string loadcombo, int loadkey)
+            : base(element, eccentricity, demandY, PlasticSectionModulus(beam, boltGroup, shearTabLengthY), beam.Fu, loadset, loadcombo, loadkey)
+        {
+        }
+
+        /// <summary>
+        /// Welded connection: the coped section has no bolt holes.
+        /// </summary>
+        public DoubleCopedFlexuralRuptureLS(string element, CopedBeam beam, double eccentricity, double demandY, string loadset, string loadcombo, int loadkey)
+            : base(element, eccentricity, demandY, PlasticSectionModulusNoHoles(beam), beam.Fu, loadset, loadcombo, loadkey)
+        {
+        }
+
         /// <summary>
         /// Plastic modulus of the web between the copes, less bolt holes, found by locating the
         /// plastic neutral axis where half the net area lies on each side.

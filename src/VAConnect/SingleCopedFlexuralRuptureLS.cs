@@ -9,6 +9,20 @@ namespace IXRARIX.VAConnect
 	/// </summary>
 	public class SingleCopedFlexuralRuptureLS : FlexuralRuptureBaseLS
 	{
+		public SingleCopedFlexuralRuptureLS(string element, CopedBeam beam, BoltGroup boltGroup, double shearTabLengthY, double eccentricity,
+			double demandY, string loadset, string loadcombo, int loadkey)
+			: base(element, eccentricity, demandY, PlasticSectionModulus(beam, boltGroup, shearTabLengthY), beam.Fu, loadset, loadcombo, loadkey)
+		{
+		}
+
+		/// <summary>
+		/// Welded connection: the coped section has no bolt holes.
+		/// </summary>
+		public SingleCopedFlexuralRuptureLS(string element, CopedBeam beam, double eccentricity, double demandY, string loadset, string loadcombo, int loadkey)
+			: base(element, eccentricity, demandY, PlasticSectionModulusNoHoles(beam), beam.Fu, loadset, loadcombo, loadkey)
+		{
+		}
+
 		/// <summary>
 		/// Plastic section modulus of a single coped beam, net of the bolt holes
 		/// in the web. Takes in the coped beam object, the bolt group and the

@@ -12,6 +12,16 @@ namespace IXRARIX.VAConnect
     [DisplayName( "Plate Tension Rupture" )]
     public class WeldedElementTensionRuptureLS : ElementTensionRuptureLS
     {
+        /// <summary>
+        /// Shear lag from the weld length l, the width w and the eccentricity x̄ (AISC Table D3.1).
+        /// </summary>
+        public WeldedElementTensionRuptureLS( string element, double demand, double fu, double ag, double an, double l, double w, double xbar,
+            bool endWelded, bool allElementsConnected, string loadset, string loadcombo, int loadkey )
+            : base( element, demand, fu, ag, an, ShearLagFactor( endWelded, allElementsConnected, l, w, xbar ),
+                Cases( endWelded, allElementsConnected, l ), loadset, loadcombo, loadkey )
+        {
+        }
+
         private static double ShearLagFactor( bool endWelded, bool allElementsConnected, double l, double w, double xbar )
         {
             // End welded with all elements connected gives U = 1. Otherwise U = 1 − x̄/l, and 1
