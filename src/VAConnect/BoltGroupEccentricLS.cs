@@ -38,6 +38,32 @@ namespace IXRARIX.VAConnect {
 		#endregion
 
 		/// <summary>
+		/// Instantaneous-centre method with one bolt strength for the group (AISC Manual Part 7):
+		/// Rn = C × rn, rn the lesser of an edge bolt, torn out toward the edge, and an interior
+		/// bolt, torn out toward the next bolt.
+		/// </summary>
+		public BoltGroupEccentricLS(string element, BoltGroup bolts, double thickness, int plateCount, double fu, double demandX, double demandY,
+			int shearPlanes, bool isDeformationConsidered, double eccentricity, bool supportOpposite, double edgeDistance, double spacing,
+			string loadset, string loadcombo, int loadkey)
+			: base(element, bolts.Typical, thickness, plateCount, fu, shearPlanes, isDeformationConsidered, loadset, loadcombo, loadkey) {
+			mRux = demandX;
+			mRuy = demandY;
+			mTheta = Math.Atan2(Math.Abs(demandX), Math.Abs(demandY));
+			mEccentricity = eccentricity;
+			Demand = Math.Sqrt(demandX * demandX + demandY * demandY);
+			var args = new ConstructorArgs { element = element, bolts = bolts, owner = this, plateCount = plateCount, shearPlanes = shearPlanes,
+				isDeformationConsidered = isDeformationConsidered, loadset = loadset, loadcombo = loadcombo, loadkey = loadkey };
+			mEdgeBoltSBT = Core(edgeDistance, !supportOpposite, false, ref args);
+			mInteriorBoltSBT = Core(spacing, bolts.CountTotal > 1, true, ref args);
+			mSingleBoltCapacity = DoubleUtility.Min(mEdgeBoltSBT.NominalCapacity, mInteriorBoltSBT.NominalCapacity);
+			Return<EccentricBase.ICRResult> result = new EccentricBoltGroup(bolts, eccentricity, demandX, demandY, Spec.Fnv(bolts.Typical)).Solve();
+			mFailureMsg = result.Error ?? " ";
+			mC = result.Error == null ? result.Item.C : 0;
+			NominalCapacity = mC * mSingleBoltCapacity;
+			mDetails = GetDetails();
+		}
+
+		/// <summary>
 		/// LcStr, LcMsg, TearoutSingleStr and ControlsMsg all follow EdgeBoltTearoutControls, so
 		/// the text always comes from the same bolt whose capacity TearoutSingle reports.
 		/// </summary>

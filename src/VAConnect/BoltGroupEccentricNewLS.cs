@@ -34,6 +34,44 @@ namespace IXRARIX.VAConnect
         private readonly double _Ruy;
         private readonly string _Details;
 
+        /// <summary>
+        /// Instantaneous-centre method (AISC Manual Part 7): Rn = C / N × Σrn, where each bolt's rn
+        /// is the least of shear, bearing and tearout at its own lc.
+        /// </summary>
+        public BoltGroupEccentricNewLS(string element, SteelPlate plate, int plateCount, BoltGroup bolts, int shearPlanes,
+            bool isDeformationConsidered, bool isConventionalShearTab, double eccentricity, double demandX, double demandY,
+            bool supportAtTop, bool supportAtBottom, bool supportAtLeft, bool supportAtRight, string loadset, string loadcombo, int loadkey)
+            : base(element, bolts.Typical, plate.Thickness, plateCount, plate.Fu, shearPlanes, isDeformationConsidered, loadset, loadcombo, loadkey)
+        {
+            _LocalReportPath = "IXRARIX.VAConnect.Design.Steel.LimitStates.BoltGroupEccentricNewLS.rdlc";
+            _Rux = demandX;
+            _Ruy = demandY;
+            _Theta = Math.Atan2(Math.Abs(demandX), Math.Abs(demandY));
+            _Eccentricity = eccentricity;
+            Demand = Math.Sqrt(demandX * demandX + demandY * demandY);
+            var state = new CalcState
+            {
+                element = element, bolts = bolts, plateCount = plateCount, shearPlanes = shearPlanes,
+                isDeformationConsidered = isDeformationConsidered, loadset = loadset, loadcombo = loadcombo, loadkey = loadkey,
+                plate = plate, isConventionalShearTab = isConventionalShearTab, demandX = demandX, demandY = demandY,
+                supportAtBottom = supportAtBottom, supportAtTop = supportAtTop, supportAtLeft = supportAtLeft, supportAtRight = supportAtRight
+            };
+            var (lcs, lcMsg) = LcValues(ref state);
+            _LcMinsMsg = lcMsg;
+            var rns = new List<double>();
+            foreach (var lc in lcs)
+                rns.Add(ShearBearingTearout(lc, ref state).NominalCapacity);
+            mLcMinsDet = lcs.Select((lc, i) => DetLine($"lc{i + 1}", ETUnit.LENGTH_SMALL_UNIT, lc)).ToList();
+            mRnDet = rns.Select((rn, i) => DetLine($"rn{i + 1}", ETUnit.FORCE_UNIT, rn)).ToList();
+            _SigmaRn = rns.Sum();
+            _BoltCount = bolts.CountTotal;
+            Return<EccentricBase.ICRResult> result = new EccentricBoltGroup(bolts, eccentricity, demandX, demandY, Spec.Fnv(bolts.Typical)).Solve();
+            _FailureMsg = result.Error ?? " ";
+            _C = result.Error == null ? result.Item.C : 0;
+            NominalCapacity = _C / _BoltCount * _SigmaRn;
+            _Details = GetDetails();
+        }
+
         private string GetDetails()
         {
             IEnumerable<string> mt = MoreLinq.Enumerate(new string[] {

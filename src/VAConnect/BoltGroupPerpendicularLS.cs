@@ -28,6 +28,27 @@ namespace IXRARIX.VAConnect {
 		/// Unlike the eccentric case, edge and interior results are reported side by side instead
 		/// of picking a controlling one.
 		/// </summary>
+		/// <summary>
+		/// Load along one axis: the countEdge bolts of the line nearest the loaded edge tear out
+		/// toward that edge (unless a support stands there), the others toward the next bolt.
+		/// </summary>
+		public BoltGroupPerpendicularLS(string element, DesignBolt bolt, double thickness, int plateCount, double fu, double demand, int shearPlanes,
+			bool isDeformationConsidered, bool supportOpposite, int countTotal, int countEdge, double edgeDistance, double spacing,
+			string loadset, string loadcombo, int loadkey)
+			: base(element, bolt, thickness, plateCount, fu, shearPlanes, isDeformationConsidered, loadset, loadcombo, loadkey) {
+			Demand = Math.Abs(demand);
+			var args = new ConstructorArgs { element = element, bolt = bolt, owner = this, plateCount = plateCount, _planes = shearPlanes,
+				isDeformationConsidered = isDeformationConsidered, loadset = loadset, loadcombo = loadcombo, loadkey = loadkey };
+			mCount1 = countEdge;
+			mCount2 = countTotal - countEdge;
+			mEdgeBoltSBT = Core(edgeDistance, !supportOpposite, false, ref args);
+			mInteriorBoltSBT = Core(mCount2 > 0 ? spacing : double.MaxValue, mCount2 > 0, true, ref args);
+			mSingleBoltCapacity1 = mEdgeBoltSBT.NominalCapacity;
+			mSingleBoltCapacity2 = mInteriorBoltSBT.NominalCapacity;
+			NominalCapacity = mCount1 * mSingleBoltCapacity1 + mCount2 * mSingleBoltCapacity2;
+			mDetails = GetDetails();
+		}
+
 		public string LcStr1 { get { return mEdgeBoltSBT.LcStr; } }
 		public string LcStr2 { get { return mInteriorBoltSBT.LcStr; } }
 

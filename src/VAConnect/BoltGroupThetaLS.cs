@@ -44,6 +44,48 @@ namespace IXRARIX.VAConnect
             return string.Join(Environment.NewLine, lines);
         }
 
+        /// <summary>
+        /// Inclined load on a grid: one corner bolt, the rest of the line nearest the X edge (edge
+        /// 1), the rest of the line nearest the Y edge (edge 2) and the interior bolts. Each takes
+        /// the smallest lc it can have, toward an unsupported edge or the next bolt.
+        /// </summary>
+        public BoltGroupThetaLS(string element, DesignBolt bolt, double thickness, int plateCount, double fu, double demandX, double demandY,
+            int shearPlanes, bool isDeformationConsidered, bool supportOppositeX, bool supportOppositeY, int countX, int countY,
+            double spacingX, double spacingY, double distanceX, double distanceY, string loadset, string loadcombo, int loadkey)
+            : base(element, bolt, thickness, plateCount, fu, shearPlanes, isDeformationConsidered, loadset, loadcombo, loadkey)
+        {
+            Rux = demandX;
+            Ruy = demandY;
+            Theta = Math.Atan2(Math.Abs(demandX), Math.Abs(demandY));
+            Demand = Math.Sqrt(demandX * demandX + demandY * demandY);
+            var a = new Params { element = element, bolt = bolt, owner = this, plateCount = plateCount, _planes = shearPlanes,
+                isDeformationConsidered = isDeformationConsidered, loadset = loadset, loadcombo = loadcombo, loadkey = loadkey };
+            double toEdgeX = supportOppositeX ? double.MaxValue : distanceX;
+            double toEdgeY = supportOppositeY ? double.MaxValue : distanceY;
+            double nextX = countX > 1 ? spacingX : double.MaxValue;
+            double nextY = countY > 1 ? spacingY : double.MaxValue;
+            BoltShearBearingTearoutLS Smallest(double edge, double next, ref Params p)
+            {
+                bool toEdge = Spec.Lc(edge, bolt.Size, false) <= Spec.Lc(next, bolt.Size, true);
+                double le = toEdge ? edge : next;
+                return BuildBoltSBT(le, le < double.MaxValue, !toEdge, ref p);
+            }
+            mCornerBoltSBT = Smallest(Math.Min(toEdgeX, toEdgeY), double.MaxValue, ref a);
+            mEdge1BoltSBT = Smallest(toEdgeX, nextY, ref a);
+            mEdge2BoltSBT = Smallest(toEdgeY, nextX, ref a);
+            mInteriorBoltSBT = Smallest(double.MaxValue, Math.Min(nextX, nextY), ref a);
+            Count1 = 1;
+            Count2 = countY - 1;
+            Count3 = countX - 1;
+            Count4 = (countX - 1) * (countY - 1);
+            SingleBoltCapacity1 = mCornerBoltSBT.NominalCapacity;
+            SingleBoltCapacity2 = mEdge1BoltSBT.NominalCapacity;
+            SingleBoltCapacity3 = mEdge2BoltSBT.NominalCapacity;
+            SingleBoltCapacity4 = mInteriorBoltSBT.NominalCapacity;
+            NominalCapacity = Count1 * SingleBoltCapacity1 + Count2 * SingleBoltCapacity2 + Count3 * SingleBoltCapacity3 + Count4 * SingleBoltCapacity4;
+            Details = GetDetails();
+        }
+
         #region Columns
         [Format(ETUnitFormat.NICE_UNIT, -1)]
         [Units(ETUnit.FORCE_UNIT)]

@@ -68,6 +68,15 @@ namespace IXRARIX.VAConnect
             Phi = 0.75;
         }
 
+        /// <summary>
+        /// Takes the distance le to an edge, or the spacing to the next bolt, and turns it into the
+        /// clear distance lc.
+        /// </summary>
+        public BoltShearBearingTearoutLS(string element, DesignBolt bolt, double thickness, int plateCount, double fu, double demand, int _planes, double le, bool isDeformationConsidered, bool isTearoutApplicable, bool isTearoutBetweenBolts, string loadset, string loadcombo, int loadkey)
+            : this(element, bolt, thickness, plateCount, fu, demand, _planes, Spec.Lc(le, bolt.Size, isTearoutBetweenBolts), isDeformationConsidered, isTearoutApplicable, loadset, loadcombo, loadkey)
+        {
+        }
+
         #region Columns
         [Units(ETUnit.UNITLESS_UNIT)]
         [Format(ETUnitFormat.NICE_UNIT, -1)]
