@@ -7,7 +7,6 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Design.Wood;
 using IXRARIX.VAConnect.Wood.BoltedShear;
-using IXRARIX.Wood.Material.Calculations;
 
 namespace IXRARIX.VAConnect
 {

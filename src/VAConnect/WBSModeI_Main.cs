@@ -6,7 +6,6 @@ using IXRARIX.Core.Units;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Design.Wood;
 using IXRARIX.VAConnect.Wood.BoltedShear;
-using IXRARIX.Wood.Material.Calculations;
 
 namespace IXRARIX.VAConnect
 {

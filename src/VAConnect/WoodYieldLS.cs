@@ -7,9 +7,7 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
 using IXRARIX.VAConnect.Design.Wood;
-using IXRARIX.VAConnect.Design.Wood.CheckModels;
 using IXRARIX.VAConnect.Wood.BoltedShear;
-using IXRARIX.VAConnect.Wood.Static;
 
 namespace IXRARIX.VAConnect
 {

@@ -1,10 +1,6 @@
 using System;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.Design.Standard;
-using IXRARIX.VAConnect.Interfaces;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.VisualAnalysis.Data.Design.Checks;
 using IXRARIX.VisualAnalysis.Data.Structure;
 using IXRARIX.Core.Engineering;
 using System.Xml.Schema;

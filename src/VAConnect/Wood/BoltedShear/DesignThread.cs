@@ -12,6 +12,7 @@ using IXRARIX.Data.Materials;
 using IXRARIX.VAConnect.Design.Wood;
 using static IXRARIX.Core.Utility.MoreLinq;
 using static IXRARIX.Core.Utility.FunctionalExtensions;
+using CFactors = IXRARIX.VAConnect.Design.Wood.CFactors;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear
 {
@@ -40,7 +41,7 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear
 		{
 			// Detailing is told the loading is skewed when the side member is skewed or when any
 			// combination has both Fxu and Fyu nonzero.
-			var detailing = new WBSDetailing(input.Model, input.Parameters, () => input.Model.SideMember.IsSkewed || input.DesignLoads.Any(l => !l.Fxu.IsZero() && !l.Fyu.IsZero()));
+			var detailing = new WBSDetailing(input.Model, input.Parameters, input.Model.SideMember.IsSkewed || input.DesignLoads.Any(l => !l.Fxu.IsZero() && !l.Fyu.IsZero()));
 			
 			// Detailing is evaluated once for the whole input, so a detailing failure zeroes the
 			// tear-out capacities of every load combination.
@@ -148,6 +149,12 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear
 		}
 
 		static NDS.GeometryInput MakeInput(bool isMain, Member m, WoodBoltGroup bg, double boltBearingLength, double lOverD) => new NDS.GeometryInput(isMain, m.FrontBoundary(), m.Centerline(), m.Thickness, boltBearingLength, lOverD, m.Material.E, m.Material is IGlulam, m.Material.IsSteel(), bg);
+
+		/// <summary>
+		/// The load one member carries: the main member takes the resultant and the side member
+		/// its reaction, shared by the two side members of a double-shear connection.
+		/// </summary>
+		static IVector3D StressResultantLoad(IVector3D resultantLoad, bool isMain, bool isDoubleShear) => resultantLoad.WithMultiply((isMain ? 1d : -1d) / (isDoubleShear ? 2d : 1d));
 
 		static WBSNetSectionTension CalcNetSectionCapacity(string loadSet, string loadCombo, int loadKey, bool isMain, NDS.GeometryInput input, Material material, CParameters parameters, double cd, IVector3D resultantLoad, bool detailingFails)
 		{

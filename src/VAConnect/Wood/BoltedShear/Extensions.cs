@@ -1,5 +1,4 @@
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.Graphics;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear
 {

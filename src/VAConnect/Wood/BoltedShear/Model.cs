@@ -1,4 +1,3 @@
-using HasId = IXRARIX.VAConnect.IDManager<int, int>.HasId;
 using Debug = IXRARIX.Core.Utility.Debugging;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Utility;

@@ -7,7 +7,6 @@ using System.Threading;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Reporting;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
@@ -117,6 +116,19 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear {
     public WBSGroupTearout GroupTearoutSide => (WBSGroupTearout)this[LS.GroupTearout_Side];
 
     private static readonly Lazy<IReadOnlyList<LS>> mLS = EnumHelpers.BuildLazyCollection<LS>();
+
+    /// <summary>
+    /// The limit states are stored in LS order; the C factors are keyed for the indexer below.
+    /// </summary>
+    public WBSDesign(WBSModeI_Main modeIm, WBSModeI_Side modeIs, WBSModeII modeII, WBSModeIII_Main modeIIIm, WBSModeIII_Side modeIIIs, WBSModeIV modeIV,
+      WBSNetSectionTension netSectionMain, WBSNetSectionTension netSectionSide, WBSRowTearout rowTearoutMain, WBSRowTearout rowTearoutSide,
+      WBSGroupTearout groupTearoutMain, WBSGroupTearout groupTearoutSide, WoodLoadDurationFactor cd, params (ConnectionCFactor, WoodBaseFactor)[] factors)
+      : base((LS.ModeIm, modeIm), (LS.ModeIs, modeIs), (LS.ModeII, modeII), (LS.ModeIIIm, modeIIIm), (LS.ModeIIIs, modeIIIs), (LS.ModeIV, modeIV),
+        (LS.NetSectionTension_Main, netSectionMain), (LS.NetSectionTension_Side, netSectionSide), (LS.RowTearout_Main, rowTearoutMain),
+        (LS.RowTearout_Side, rowTearoutSide), (LS.GroupTearout_Main, groupTearoutMain), (LS.GroupTearout_Side, groupTearoutSide)) {
+      mLodFact = cd;
+      mFactors = factors.ToImmutableDictionary(f => f.Item1, f => f.Item2);
+    }
 
     /// <summary>
     /// The load duration factor is held apart from the C-factor dictionary and is not reachable

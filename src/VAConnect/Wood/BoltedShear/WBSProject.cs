@@ -1,23 +1,12 @@
 using System.IO;
 using System.Collections.Generic;
 using System;
-using GLBlend = IXRARIX.VAConnect.Engine.PlusManaged.GLBlend;
-using GLDraw = IXRARIX.VAConnect.Engine.PlusManaged.GLDraw;
-using BGShapeVBO = IXRARIX.VAConnect.Engine.PlusManaged.BGShapeVBO;
-using ShapeGL = IXRARIX.VAConnect.Engine.PlusManaged.ShapeGL;
-using HasId = IXRARIX.VAConnect.IDManager<int, int>.HasId;
-using ArcGAsmbl = IXRARIX.VAConnect.Engine.PlusManaged.ArcGAsmbl;
 using Debug = IXRARIX.Core.Utility.Debugging;
-using ISymmetricTableLayout = IXRARIX.VAConnect.Design.Wood.BoltedShear.ISymmetricTableLayout;
-using ColumnMap = IXRARIX.VAConnect.Design.Wood.BoltedShear.SingleColumnMap;
 using System.Linq;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.DrawGeometry;
-using IXRARIX.View.DrawObjects;
-using Patterns = IXRARIX.VAConnect.Design.Wood.BoltedShear.Patterns;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear
 {
@@ -25,6 +14,15 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear
     {
         private readonly WBSPipeline mPipeline;
         private DesignResult mDesign;
+
+        /// <summary>
+        /// A new project holds the default model and settings; its ASD design loads come from ToDesignFactory.
+        /// </summary>
+        public WBSProject(Action<Change> analysisMessenger) : base(new ModelBuilder().ToImmutable(), analysisMessenger, true, ToDesignFactory)
+        {
+            mSettings = BoltedShearSettings.Default;
+            mPipeline = new WBSPipeline(this);
+        }
 
         /// <summary>
         /// Only the base project data is written, wrapped in version tags; the model is written

@@ -3,17 +3,12 @@ using System.Linq;
 using IXRARIX.Core.Pipeline;
 using IXRARIX.Core.Utility;
 using IXRARIX.Design;
-using IXRARIX.Design.AISC.STD360;
 using IXRARIX.Design.Model;
 using static IXRARIX.VAConnect.Design.Wood.NDS;
-using CalcPackage;
 using IXRARIX.Design.Results;
-using IXRARIX.Core.Extensions;
 using IXRARIX.VAConnect.Design.Wood;
-using IXRARIX.Data.Ultimate;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Design.Model.Areas;
-using PLUSManaged.Attributes;
+using IXRARIX.Data.Materials;
 
 namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 {

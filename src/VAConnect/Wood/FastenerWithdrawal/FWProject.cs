@@ -14,6 +14,14 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
         private readonly FWPipeline mPipeline;
         private DesignResult mDesign;
 
+        /// <summary>
+        /// A new project holds the default model and settings; its ASD design loads come from ToDesignFactory.
+        /// </summary>
+        public FWProject(Action<Change> analysisMessenger) : base(new ModelBuilder().ToImmutable(), analysisMessenger, true, ToDesignFactory)
+        {
+            mSettings = FastenerWithdrawalSettings.Default;
+            mPipeline = new FWPipeline(this);
+        }
 
         #region Serializable
         /// <summary>
@@ -105,7 +113,7 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
         /// attempts to gather all information for design
         /// </summary>
         /// <returns>a package of information to send to the background</returns>
-        internal DesignInput DesignInput() => new DesignInput(((VAConnectFW.FastenerWithdrawalSettings)Settings).Parameters, Model, LoadManager.DesignLoads.Cast<DesignLoad>());
+        internal DesignInput DesignInput() => new DesignInput(((FastenerWithdrawalSettings)Settings).Parameters, Model, LoadManager.DesignLoads.Cast<DesignLoad>());
 
         internal void DesignDone(DesignResult result) => TaskDone(ref mDesign, result, DeleteAllResults);
         #endregion

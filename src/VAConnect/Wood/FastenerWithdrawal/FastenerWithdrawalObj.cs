@@ -45,6 +45,13 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 
       readonly ImmutableDictionary<ConnectionCFactor, WoodBaseFactor> mFactors;
 
+      public FWDesign(FWWithdrawal withdrawal, FWPullThrough pullThrough, WoodLoadDurationFactor cd, params (ConnectionCFactor, WoodBaseFactor)[] factors)
+         : base((LS.Withdrawal, withdrawal), (LS.PullThrough, pullThrough))
+      {
+         mLoadFactor = cd;
+         mFactors = factors.ToImmutableDictionary(f => f.Item1, f => f.Item2);
+      }
+
       public FWWithdrawal FWWithdrawal => (FWWithdrawal)this[LS.Withdrawal];
       public FWPullThrough FWPullThrough => (FWPullThrough)this[LS.PullThrough];
 

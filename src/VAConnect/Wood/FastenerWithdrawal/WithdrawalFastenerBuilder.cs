@@ -20,6 +20,8 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
     /// </summary>
     public class WithdrawalFastenerBuilder : Builder
     {
+        private const int VERSION_2020_06_30 = 20200630;
+
         /// <summary>
         /// Creates a new <see cref="WithdrawalFastenerBuilder"/> class.
         /// </summary>
@@ -370,6 +372,8 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
     /// </summary>
     public class WithdrawalMemberBuilder : Builder
     {
+        private const int VERSION_2020_06_30 = 20200630;
+
         /// <summary>
         /// Creates a new <see cref="WithdrawalMemberBuilder"/> class.
         /// </summary>
