@@ -151,10 +151,10 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear
 		static NDS.GeometryInput MakeInput(bool isMain, Member m, WoodBoltGroup bg, double boltBearingLength, double lOverD) => new NDS.GeometryInput(isMain, m.FrontBoundary(), m.Centerline(), m.Thickness, boltBearingLength, lOverD, m.Material.E, m.Material is IGlulam, m.Material.IsSteel(), bg);
 
 		/// <summary>
-		/// The load one member carries: the main member takes the resultant and the side member
-		/// its reaction, shared by the two side members of a double-shear connection.
+		/// The load one member carries: the side member the applied load (tension positive), shared
+		/// by the two side members of a double-shear connection, and the main member its reaction.
 		/// </summary>
-		static IVector3D StressResultantLoad(IVector3D resultantLoad, bool isMain, bool isDoubleShear) => resultantLoad.WithMultiply((isMain ? 1d : -1d) / (isDoubleShear ? 2d : 1d));
+		static IVector3D StressResultantLoad(IVector3D resultantLoad, bool isMain, bool isDoubleShear) => resultantLoad.WithMultiply((isMain ? -1d : 1d) / (isDoubleShear ? 2d : 1d));
 
 		static WBSNetSectionTension CalcNetSectionCapacity(string loadSet, string loadCombo, int loadKey, bool isMain, NDS.GeometryInput input, Material material, CParameters parameters, double cd, IVector3D resultantLoad, bool detailingFails)
 		{
