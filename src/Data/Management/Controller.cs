@@ -193,6 +193,11 @@ namespace IXRARIX.Data.Management
         private static string CrashFolder => Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ProductName ?? "IXRARIX");
 
+        /// <summary>
+        /// The project files opened or saved last, for the start screen and the ribbon.
+        /// </summary>
+        public RecentFileList RecentFiles { get; } = new RecentFileList(Path.Combine(CrashFolder, "RecentFiles.txt"));
+
         private string RecoveryPath => Path.Combine(CrashFolder, "Recovered" + mProjectFile.Extension);
 
         /// <summary>
@@ -293,6 +298,7 @@ namespace IXRARIX.Data.Management
                 mFullFileName = path;
                 SetLastOpenPath(Path.GetDirectoryName(Path.GetFullPath(path)));
                 SaveSettings();
+                RecentFiles.Add(path);
             }
             BroadcastProjectChange();
             mCurrentProject.RestartAllWork();
@@ -333,6 +339,7 @@ namespace IXRARIX.Data.Management
             mIsDirty = false;
             SetLastOpenPath(Path.GetDirectoryName(Path.GetFullPath(path)));
             SaveSettings();
+            RecentFiles.Add(path);
             mUI.BroadcastChangeMessage(MakeSaveChange());
             return true;
         }
