@@ -6,7 +6,6 @@ using System.Xml.Schema;
 
 using IXRARIX.Core.Interfaces;
 
-using static IXRARIX.VAConnect.XmlUtility;
 using IXRARIX.Core.Engineering;
 
 namespace IXRARIX.VAConnect.BeamOverHSS;

@@ -2,7 +2,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using System;
 using System.Collections.Generic;
-using IXRARIX.Connection.Core;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted {
   /// <summary>

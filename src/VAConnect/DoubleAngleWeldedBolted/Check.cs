@@ -1,11 +1,7 @@
 using System;
-using IXRARIX.AISC.v15.Welds;
-using IXRARIX.Core.Materials;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Diagnostics;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.IESxml.v18;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 {
