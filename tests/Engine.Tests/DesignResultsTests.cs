@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using IXRARIX.Core.Units;
+using IXRARIX.Data.Materials;
 using IXRARIX.Data.Load;
 using IXRARIX.Design.Members.Wood;
 using IXRARIX.Design.Model;
 using IXRARIX.Design.Results;
+using IXRARIX.VAConnect.Design.Wood;
 using Xunit;
 
 namespace IXRARIX.Tests
@@ -61,6 +63,17 @@ namespace IXRARIX.Tests
 
             var withDead = new List<CombinationCase> { new CombinationCase(2, LoadSource.Dead_Loads, 1.2), new CombinationCase(2, source, 1.6) };
             Assert.Equal(cd, LoadDuration.Cd(withDead));
+        }
+
+        [Fact]
+        public void TheSpeciesSpecificGravitySetsTheDowelBearingStrength()
+        {
+            // Douglas Fir-Larch has G = 0.50 (NDS Table 12.3.3A): Fe∥ = 11.2·G and
+            // Fe⊥ = 6.1·G^1.45/√D ksi for D ≥ 1/4" (NDS Table 12.3.3).
+            var fe = NDS.CalcHankinson(0.75, Lumber.Default, System.Math.PI / 2);
+            Assert.Equal(5.6, fe.FeParallel, 9);
+            Assert.Equal(6.1 * System.Math.Pow(0.5, 1.45) / System.Math.Sqrt(0.75), fe.FePerpendicular, 9);
+            Assert.Equal(fe.FePerpendicular, fe.FeTheta, 9);
         }
     }
 }
