@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.IO;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Unit;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
-using IXRARIX.Data.Units;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {
@@ -30,7 +28,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
         /// New bolts take their type and thread condition from the current preferences, and their
         /// size defaults to 3/4 in.
         /// </summary>
-        public BoltBuilder() : base(editable: false)
+        public BoltBuilder() : base(false)
         {
             Name = "bolt";
             X = 0;

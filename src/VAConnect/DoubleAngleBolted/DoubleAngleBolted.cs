@@ -20,6 +20,21 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
 		private readonly BoltGroup bolts;
 		private readonly BoltGroup boltsOutstanding;
 
+		/// <summary>
+		/// On the beam leg the first bolt sits at (a, ev) from the heel and the bottom edge; on the
+		/// support legs each row holds two bolts a gauge apart, centred on the pair of angles.
+		/// </summary>
+		public DoubleAngleBolted(bool selected, string name, double togetherLegLength, double outstandingLegLength, double thickness, double separation,
+			double fy, double fu, int boltRowCount, double boltRowSpacing, int boltColumnCount, double boltColumnSpacing, double a, double gauge, double ev, DesignBolt bolt)
+			: base(selected, name, CalcLength(ev, boltRowCount, boltRowSpacing), togetherLegLength, outstandingLegLength, thickness, separation, fy, fu)
+		{
+			this.a = a;
+			this.ev = ev;
+			this.gauge = gauge;
+			this.bolts = new BoltGroup(selected, boltColumnCount, boltRowCount, boltColumnSpacing, boltRowSpacing, bolt, a, ev);
+			this.boltsOutstanding = new BoltGroup(selected, 2, boltRowCount, gauge, boltRowSpacing, bolt, -gauge / 2, ev);
+		}
+
 		public DoubleAngleBoltedBuilder ToBuilder() => new DoubleAngleBoltedBuilder(this);
 
 		public double A => this.a;
