@@ -17,6 +17,23 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
     private readonly FilletWeld filletWeld;
     #endregion
 
+    #region constructors
+
+    /// <summary>
+    /// The support legs hold two bolts per row a gauge apart, centred on the pair of angles, the
+    /// first row ev above the bottom edge; the beam legs are welded.
+    /// </summary>
+    public DoubleAngleBoltedWelded(bool selected, string name, double togetherLegLength, double outstandingLegLength, double thickness,
+      double separation, double fy, double fu, int boltRowCount, double boltRowSpacing, double gauge, double ev, DesignBolt bolt, FilletWeld weld)
+      : base(selected, name, CalcLength(ev, boltRowCount, boltRowSpacing), togetherLegLength, outstandingLegLength, thickness, separation, fy, fu)
+    {
+      this.ev = ev;
+      this.gauge = gauge;
+      boltOutstanding = new BoltGroup(selected, 2, boltRowCount, gauge, boltRowSpacing, bolt, -gauge / 2, ev);
+      filletWeld = weld;
+    }
+    #endregion
+
     #region methods
 
     public DoubleAngleBoltedWeldedBuilder ToBuilder()

@@ -2,12 +2,6 @@ using System.ComponentModel;
 using System.IO;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Reflection.CustomEditors;
-using IXRARIX.Core.Utility.Reflection.CustomProperty;
-using IXRARIX.Core.Utility.SkiaSharp;
-using IXRARIX.Core.Utility.Graphics;
-using IXRARIX.Core.Utility.Extensions;
-using IXRARIX.Core.Utility.Reflection.CustomTypeDescriptors;
 using IXRARIX.Core.Units;
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {

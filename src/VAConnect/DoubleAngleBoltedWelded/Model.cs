@@ -2,9 +2,7 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using System;
 using System.Linq;
-using IXRARIX.Core.Utility.Extensions;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Utility.Graphics;
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {
     /// <summary>

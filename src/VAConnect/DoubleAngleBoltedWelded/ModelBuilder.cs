@@ -1,14 +1,8 @@
 using System.IO;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Extensions;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Reflection.CustomEditors;
-using IXRARIX.Core.Utility.Reflection.CustomProperty;
-using IXRARIX.Core.Utility.Reflection.CustomTypeConverters;
-using IXRARIX.Core.Utility.Reflection.CustomTypeDescriptors;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Utility.Graphics;
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {
     /// <summary>
