@@ -44,7 +44,7 @@ namespace IXRARIX.VAConnect
             Debugging.AssertObject(model, $"connection model sent to {nameof(DoubleAngleWeldedBoltedDetailingLS)}");
             _connectionModel = model;
             _designBolt = LL.Bolts.Typical;
-            Debugging.AssertObject(_designBolt, $"the bolts in the connection model sent to {nameof(DoubleAngleWeldedBoltedDetailingLS)} must support {nameof(IDesignBolt)} interface");
+            Debugging.AssertObject(_designBolt, $"the bolts in the connection model sent to {nameof(DoubleAngleWeldedBoltedDetailingLS)} must support IDesignBolt interface");
             Debugging.AssertCondition(LL.Bolts.CountX <= 2, "there are more than two column of bolts in the boltgroup on the beam side of the connection");
             _messages = new List<string>();
             SetCapacity();

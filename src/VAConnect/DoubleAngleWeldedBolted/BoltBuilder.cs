@@ -1,4 +1,3 @@
-using IXRARIX.Core.Connection;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;

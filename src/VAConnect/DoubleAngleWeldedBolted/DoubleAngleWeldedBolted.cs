@@ -1,8 +1,6 @@
-using IXRARIX.Core.Connection;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.Drawing;
 using System.Linq;
 using IXRARIX.Core.Utility.Reflection;
 
@@ -19,6 +17,22 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
         private readonly BoltGroup mBolts;
         private readonly FilletWeld mSupportFilletWeld;
         private readonly bool mWeldAngleBottom;
+
+        /// <summary>
+        /// On the beam legs the first bolt sits at (a, ev) from the heel and the bottom edge; the
+        /// support legs are welded.
+        /// </summary>
+        public DoubleAngleWeldedBolted(bool selected, string name, double togetherLegLength, double outstandingLegLength, double thickness,
+            double separation, double fy, double fu, int boltRowCount, double boltRowSpacing, int boltColumnCount, double boltColumnSpacing,
+            double a, double ev, DesignBolt bolt, FilletWeld supportFilletWeld, bool weldAngleBottom)
+            : base(selected, name, CalcLength(ev, boltRowCount, boltRowSpacing), togetherLegLength, outstandingLegLength, thickness, separation, fy, fu)
+        {
+            mA = a;
+            mEv = ev;
+            mBolts = new BoltGroup(selected, boltColumnCount, boltRowCount, boltColumnSpacing, boltRowSpacing, bolt, a, ev);
+            mSupportFilletWeld = supportFilletWeld;
+            mWeldAngleBottom = weldAngleBottom;
+        }
 
         public DoubleAngleWeldedBoltedBuilder ToBuilder()
         {

@@ -1,9 +1,7 @@
-using IXRARIX.Core.Connection;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Drawing;
 using System;
 using System.ComponentModel;
 using System.Linq;
