@@ -1,7 +1,6 @@
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Math.Algebra;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
@@ -13,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using static IXRARIX.Core.AISC360v15.IConstants;
 
 #nullable enable
 
@@ -67,7 +65,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
         [Units(ETUnit.LENGTH_SMALL_UNIT)]
         [Format(ETUnitFormat.NICE_UNIT)]
         [Description("Bolt hole diameter")]
-        public double HoleDiameter => Spec.CalcStandardHoleDiameter(Size, isLongHole: false);
+        public double HoleDiameter => Spec.CalcStandardHoleDiameter(Size, false);
 
         [Description("Bolt material group")]
         [DisplayName("Bolt Type")]
@@ -86,11 +84,11 @@ namespace IXRARIX.VAConnect.ColumnSplice
         /// unlike the other maps it is built for each instance.
         /// </summary>
         private readonly Lazy<IReadOnlyDictionary<string, Enum>> mBoltSizeMap
-           = BoltDiameter.D2000.FilteredSizes().MakeLazyMap(b => b.Name());
+           = UIObject.MakeLazyMap(BoltUtilities.FilteredSizes(BoltDiameter.D2000), b => b.Name());
         private static readonly Lazy<IReadOnlyDictionary<string, Enum>> mBoltMaterialMap
-        = BoltUtilities.BoltMaterials.MakeLazyMap(b => b.Name());
+        = UIObject.MakeLazyMap(BoltUtilities.BoltMaterials, b => b.Name());
         private static readonly Lazy<IReadOnlyDictionary<string, Enum>> mThreadTypeMap
-            = BoltUtilities.ThreadTypes.MakeLazyMap(b => b.DescriptiveName());
+            = UIObject.MakeLazyMap(BoltUtilities.ThreadTypes, b => b.DescriptiveName());
 
         public override IReadOnlyDictionary<string, Enum> EnumConverter(string propertyName) => propertyName switch
         {

@@ -1,5 +1,4 @@
 using System;
-using IXRARIX.VAConnect.ColumnBase;
 using static IXRARIX.Core.Utility.ExceptionUtilities;
 using static System.Math;
 
