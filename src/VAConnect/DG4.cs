@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
+using IXRARIX.Core.Properties;
 using IXRARIX.Design;
 using IXRARIX.Design.Results;
 using IXRARIX.Design.Members.Steel;
-using IXRARIX.VAConnect.BoltedEndPlate.Model;
+using static IXRARIX.VAConnect.BoltedEndPlate.Model;
 
 namespace IXRARIX.VAConnect
 {

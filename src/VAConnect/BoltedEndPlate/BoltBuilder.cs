@@ -10,7 +10,6 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     using IXRARIX.Core.Utility.Reflection;
     using IXRARIX.Data.Materials;
     using IXRARIX.Data.Shapes.Database;
-    using Tools = Utility.Tools;
     public class BoltBuilder : Builder
     {
         private string mName;
@@ -66,7 +65,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// The bolt is placed at (X, Y) with Z always 0.
         /// </summary>
         public DesignBolt ToImmutable() =>
-            new DesignBolt(Selected, Name, size: Size, boltType: BoltType, threadType: ThreadCondition, new ImmutablePoint3D(X, Y, 0));
+            new DesignBolt(Selected, Name, Size, BoltType, ThreadCondition, new ImmutablePoint3D(X, Y, 0));
 
         #region BUILD VALUES
 

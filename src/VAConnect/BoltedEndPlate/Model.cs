@@ -1,7 +1,6 @@
 using System.Linq;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.WeldedCurvedFlange;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {
@@ -168,7 +167,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         private string CheckEndPlateHeight()
         {
             // The plate must exceed the beam depth by 2, one unit above and below.
-            return Beam.Depth + 2 > EndPlate.LengthY ? $"End Plate height must be greater than the beam depth + {2.0.show(ETUnit.LENGTH_SMALL_UNIT)}." : null;
+            return Beam.Depth + 2 > EndPlate.LengthY ? $"End Plate height must be greater than the beam depth + {Unit.show(ETUnit.LENGTH_SMALL_UNIT, 2.0)}." : null;
         }
 
         private string EndPlateAndBeamWidth()
