@@ -12,21 +12,15 @@ namespace IXRARIX.Data.Shapes.Parametric
 		{
 			/// <summary>
 			/// Torsional constant of a tee as open thin-walled rectangles, Σ b·t³/3, with the stem
-			/// measured to mid-flange and the flange and stem taken at their mean thickness (AISC
-			/// Design Guide 9). A fillet of radius r adds the junction term of Design Guide 9,
-			/// α·D⁴, with α = 0.15·tw/tf and D = ((tf + r)² + tw·(r + tw/4)) / (2r + tf).
+			/// measured to mid-flange and the flange and stem taken at their mean thickness; the
+			/// fillet at the flange-to-stem junction is neglected, which is conservative.
 			/// </summary>
 			public static double J(double depth, double flangeWidth, double flangeThickness1, double flangeThickness2,
 				double stemThickness1, double stemThickness2, double filletRadius)
 			{
 				double tf = (flangeThickness1 + flangeThickness2) / 2;
 				double tw = (stemThickness1 + stemThickness2) / 2;
-				double j = (flangeWidth * tf * tf * tf + (depth - tf / 2) * tw * tw * tw) / 3;
-				if (filletRadius <= 0)
-					return j;
-				double r = filletRadius;
-				double D = ((tf + r) * (tf + r) + tw * (r + tw / 4)) / (2 * r + tf);
-				return j + 0.15 * tw / tf * D * D * D * D;
+				return (flangeWidth * tf * tf * tf + (depth - tf / 2) * tw * tw * tw) / 3;
 			}
 		}
 	}
