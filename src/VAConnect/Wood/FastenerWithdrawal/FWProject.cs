@@ -9,7 +9,7 @@ using IXRARIX.VAConnect.Design.Wood;
 
 namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 {
-    public class FWProject : ConnectionProject
+    public class FWProject : ConnectionProject, IProject
     {
         private readonly FWPipeline mPipeline;
         private DesignResult mDesign;
