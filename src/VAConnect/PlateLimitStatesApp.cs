@@ -347,7 +347,23 @@ namespace IXRARIX.VAConnect
             string loadset,
             string loadcombo,
             int loadkey
-        ) : this(element, plate, 1, bolts, eccentricty, beamDepth, demandY, loadset, loadcombo, loadkey)
+        ) : this(element, plate, 1, LB(plate, bolts), eccentricty, beamDepth, demandY, loadset, loadcombo, loadkey)
+        {
+        }
+
+        public PlateFlexuralCapacityLS
+        (
+            string element,
+            SteelPlate plate,
+            int plateCount,
+            BoltGroup bolts,
+            double eccentricty,
+            double beamDepth,
+            double demandY,
+            string loadset,
+            string loadcombo,
+            int loadkey
+        ) : this(element, plate, plateCount, LB(plate, bolts), eccentricty, beamDepth, demandY, loadset, loadcombo, loadkey)
         {
         }
 
