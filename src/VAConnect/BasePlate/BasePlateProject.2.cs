@@ -1,20 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.VisualAnalysis.Data.Structure;
 using IXRARIX.Data;
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.Design.Wood.Interfaces;
-using IXRARIX.ConcreteSlabDesign;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.Core.StaticClasses;
 using IXRARIX.Data.Materials;
-using IXRARIX.Core.Api;
-using IXRARIX.Geometry.Core;
 using IXRARIX.VisualAnalysis.Data.Loads;
 using IXRARIX.Data.Management;
 

@@ -1,6 +1,5 @@
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.VAConnect.BasePlate.UI;
 using IXRARIX.Core.Utility;
 using System;
 using System.Collections.Generic;

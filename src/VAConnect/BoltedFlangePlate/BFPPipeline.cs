@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using System.Threading;
 
-using IXRARIX.Core.Logging;
 
 namespace IXRARIX.VAConnect.BoltedFlangePlate
 {

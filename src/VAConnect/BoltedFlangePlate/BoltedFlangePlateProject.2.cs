@@ -1,21 +1,12 @@
 using System.Linq;
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.VisualAnalysis.Data.Structure;
 using IXRARIX.Data;
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.Design.Standard;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.Core.StaticClasses;
-using IXRARIX.VisualAnalysis.Data.Design.Checks;
-using IXRARIX.VAInterface.Core.Checks;
-using IXRARIX.Core.Api;
 using IXRARIX.VisualAnalysis.Data.Results;
 using IXRARIX.VisualAnalysis.Data.Design.Connections;
-using IXRARIX.Geometry.Core;
 using IXRARIX.VisualAnalysis.Data.Loads;
 using IXRARIX.Data.Management;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 
 using IXRARIX.Core.Utility;
-using IXRARIX.UFLoadMgt;
 
 namespace IXRARIX.VAConnect.BoltedFlangePlate
 {

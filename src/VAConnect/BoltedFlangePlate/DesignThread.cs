@@ -1,11 +1,9 @@
 using System.Threading;
 using System.Linq;
 
-using IXRARIX.Core.Framework;
 using IXRARIX.Core.Interfaces;
 
 using IXRARIX.VAConnect.ShearTab;
-using IXRARIX.VAConnect.HeaderPlate;
 
 namespace IXRARIX.VAConnect.BoltedFlangePlate
 {

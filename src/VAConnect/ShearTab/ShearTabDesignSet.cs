@@ -1,5 +1,4 @@
 using IXRARIX.Core.Geometry;
-using Newtonsoft.Json;
 using System.Collections.Generic;
 
 

@@ -5,7 +5,6 @@ using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.UiInterfaces;
 using IXRARIX.Core.Utility;
 
 namespace IXRARIX.VAConnect.ShearTab

@@ -1,18 +1,10 @@
 using System.Linq;
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.VisualAnalysis.Data.Structure;
 using IXRARIX.Data;
 using IXRARIX.Core.Utility;
-using IXRARIX.VAConnect.Design.Standard;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.VisualAnalysis.Data.Design.Checks;
-using IXRARIX.VAInterface.Core.Checks;
-using IXRARIX.VAConnect.Design.Wood.Interfaces;
-using IXRARIX.Core.Api;
 using IXRARIX.Data.Management;
 using IXRARIX.VisualAnalysis.Data.Loads;
 
