@@ -15,8 +15,12 @@ namespace IXRARIX.VAConnect.BasePlate
     /// </summary>
     public class BasePlateProject : ConnectionProject, IBasePlateProject
     {
-        internal BasePlateProject() : base()
+        /// <summary>
+        /// A new project holds the preferred model and starts with the base plate settings.
+        /// </summary>
+        public BasePlateProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
         {
+            mSettings = BasePlateSettings.Default;
             mPipeline = new BPPipeline(this);
         }
 

@@ -14,6 +14,14 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
 {
 	public class BoltedFlangePlateProject : ConnectionProject, IBoltedFlangePlateProject
 	{
+		/// <summary>
+		/// A new project holds the preferred model; its pipeline runs the design.
+		/// </summary>
+		public BoltedFlangePlateProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+		{
+			mPipeline = new BFPPipeline(this);
+		}
+
 		#region Saving/Loading
 
 		/// <summary>

@@ -269,6 +269,28 @@ namespace IXRARIX.VAConnect.ShearTab
         }
 
         /// <summary>
+        /// One check per limit state, keyed in the order of LS.
+        /// </summary>
+        public ShearTabDesign(EccentricFilletWeldBaseLS weldShear, BaseMetalLS supportBaseMetal, BaseMetalLS plateBaseMetal,
+            BoltGroupBaseLS beamBoltCapacity, BoltGroupBaseLS plateBoltCapacity, PlateBSLS webBlockShear, PlateBSLS plateBlockShear,
+            PlateShearYieldLS plateShearYielding, PlateTensionYieldLS plateTensionYield, PlateCompressionBucklingLS plateCompression,
+            PlateFlexuralCapacityLS plateFlexure, PlateInteractionLS yieldInteraction, PlateShearRuptureLS plateShearRupture,
+            BoltedPlateTensionRuptureLS tensionRupture, PlateFlexuralRuptureLS flexuralRupture, PlateInteractionLS ruptureInteraction,
+            PlateShearYieldLS copedBeamShearYielding, CopedBeamTensionYieldLS copedBeamTensionYielding, PlateCompressionBucklingLS copedBeamCompression,
+            CopedFlexuralCapacityBaseLS copedBeamFlexure, PlateInteractionLS copedBeamYieldInteraction, PlateShearRuptureLS copedBeamShearRupture,
+            CopedBeamTensionRuptureLS copedBeamTensionRupture, FlexuralRuptureBaseLS copedBeamFlexuralRupture, PlateInteractionLS copedBeamRuptureInteraction)
+            : base((LS.WeldShear, weldShear), (LS.PlateBaseMetal, plateBaseMetal), (LS.SupportBaseMetal, supportBaseMetal),
+                (LS.PlateBoltCapacity, plateBoltCapacity), (LS.BeamBoltCapacity, beamBoltCapacity), (LS.PlateBlockShear, plateBlockShear),
+                (LS.WebBlockShear, webBlockShear), (LS.PlateShearYielding, plateShearYielding), (LS.PlateTensionYield, plateTensionYield),
+                (LS.PlateCompression, plateCompression), (LS.PlateFlexure, plateFlexure), (LS.YieldInteraction, yieldInteraction),
+                (LS.PlateShearRupture, plateShearRupture), (LS.TensionRupture, tensionRupture), (LS.FlexuralRupture, flexuralRupture),
+                (LS.RuptureInteraction, ruptureInteraction), (LS.CopedBeamShearYielding, copedBeamShearYielding),
+                (LS.CopedBeamTensionYielding, copedBeamTensionYielding), (LS.CopedBeamCompression, copedBeamCompression),
+                (LS.CopedBeamFlexure, copedBeamFlexure), (LS.CopedBeamYieldInteraction, copedBeamYieldInteraction),
+                (LS.CopedBeamShearRupture, copedBeamShearRupture), (LS.CopedBeamTensionRupture, copedBeamTensionRupture),
+                (LS.CopedBeamFlexuralRupture, copedBeamFlexuralRupture), (LS.CopedBeamRuptureInteraction, copedBeamRuptureInteraction))
+        { }
+        /// <summary>
         /// Each accessor casts the entry for its LS to the type that Type returns for it; if the
         /// stored object is of another type the cast throws InvalidCastException.
         /// </summary>

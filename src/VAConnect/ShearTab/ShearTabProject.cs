@@ -18,6 +18,14 @@ namespace IXRARIX.VAConnect.ShearTab
         private readonly STPipeline mPipeline;
         private DesignResult mDesign;
 
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public ShearTabProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new STPipeline(this);
+        }
+
         #region IO
         /// <summary>
         /// Legacy layout is read strictly in order: beam, tab, support, bolt group, weld. The tab

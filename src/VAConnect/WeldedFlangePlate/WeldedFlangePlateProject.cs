@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,6 +16,14 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
 
         private readonly WFPPipeline mPipeline;
         private DesignResult mChecks;
+
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public WeldedFlangePlateProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new WFPPipeline(this);
+        }
 
         #region Writing the file
         /// <summary>Override to write the extra data for this project.</summary>
