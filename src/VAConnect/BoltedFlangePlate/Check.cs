@@ -39,6 +39,25 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
 		}
 
 		/// <summary>
+		/// The web's shear tab checks, then the top and bottom flange plate checks, keyed in the
+		/// order of LS.
+		/// </summary>
+		public Check(BoltGroupBaseLS beamBoltCapacity, BoltGroupBaseLS plateBoltCapacity, EccentricFilletWeldBaseLS weldShear,
+			BaseMetalLS supportBaseMetal, BaseMetalLS plateBaseMetal, PlateBSLS plateBlockShear, PlateShearYieldLS plateShearYielding,
+			PlateShearRuptureLS plateShearRupture, PlateCheck top, PlateCheck bottom)
+			: base((LS.PlateBoltCapacity, plateBoltCapacity), (LS.BeamBoltCapacity, beamBoltCapacity), (LS.WeldShear, weldShear),
+				(LS.PlateBaseMetal, plateBaseMetal), (LS.SupportBaseMetal, supportBaseMetal), (LS.PlateBlockShear, plateBlockShear),
+				(LS.PlateShearYielding, plateShearYielding), (LS.PlateShearRupture, plateShearRupture),
+				(LS.Top_TensionYield, top.TensionYield), (LS.Top_TensionRupture, top.TensionRupture), (LS.Top_FlangeTensionRupture, top.FlangeTensionRupture), (LS.Top_CompressionBuckling, top.CompressionBuckling),
+				(LS.Top_PlateBlockShear, top.PlateBlockShear), (LS.Top_BeamBlockShear, top.BeamBlockShear), (LS.Top_PlateBoltCapacity, top.PlateBoltCapacity),
+				(LS.Top_BeamBoltCapacity, top.BeamBoltCapacity), (LS.Top_SupportWeld, top.SupportWeld), (LS.Top_SupportBaseMetal, top.SupportBaseMetal),
+				(LS.Bottom_TensionYield, bottom.TensionYield), (LS.Bottom_TensionRupture, bottom.TensionRupture), (LS.Bottom_FlangeTensionRupture, bottom.FlangeTensionRupture), (LS.Bottom_CompressionBuckling, bottom.CompressionBuckling),
+				(LS.Bottom_PlateBlockShear, bottom.PlateBlockShear), (LS.Bottom_BeamBlockShear, bottom.BeamBlockShear), (LS.Bottom_PlateBoltCapacity, bottom.PlateBoltCapacity),
+				(LS.Bottom_BeamBoltCapacity, bottom.BeamBoltCapacity), (LS.Bottom_SupportWeld, bottom.SupportWeld), (LS.Bottom_SupportBaseMetal, bottom.SupportBaseMetal))
+		{
+		}
+
+		/// <summary>
 		/// With isSummary set, top and bottom entries get the same title, so a summary row can
 		/// cover both plates together.
 		/// </summary>
@@ -133,9 +152,7 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
 				case LS.PlateShearYielding:
 					return typeof(PlateShearYieldLS);
 				case LS.PlateShearRupture:
-					// This returns ShearRuptureLS, while Title builds the same entry from
-					// ElementShearRuptureLS.
-					return typeof(ShearRuptureLS);
+					return typeof(ElementShearRuptureLS);
 				case LS.Top_TensionYield:
 				case LS.Bottom_TensionYield:
 					return typeof(PlateTensionYieldLS);
