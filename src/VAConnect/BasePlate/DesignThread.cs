@@ -201,8 +201,8 @@ namespace IXRARIX.VAConnect.BasePlate
 		private static AnchorConcreteClass MapConcrete(Model model)
 		{
 			return new AnchorConcreteClass(model.Pedestal.FcConcrete,
-				thickness: model.Pedestal.Thickness, shearReinforcing: model.Anchorage.ShearReinforcing,
-				tensionReinforcing: model.Anchorage.TensionReinforcing, cracked: !model.Pedestal.IsCracked);
+				_t: model.Pedestal.Thickness, rvx: model.Anchorage.ShearReinforcing,
+				rt: model.Anchorage.TensionReinforcing, _isUncracked: !model.Pedestal.IsCracked);
 		}
 
 		private static AnchorBoltClass MapBolt(Model model)
