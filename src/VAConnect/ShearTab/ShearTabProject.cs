@@ -5,7 +5,6 @@ using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.UiInterfaces;
 using IXRARIX.Core.Utility;
 
 namespace IXRARIX.VAConnect.ShearTab
@@ -18,6 +17,14 @@ namespace IXRARIX.VAConnect.ShearTab
     {
         private readonly STPipeline mPipeline;
         private DesignResult mDesign;
+
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public ShearTabProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new STPipeline(this);
+        }
 
         #region IO
         /// <summary>
