@@ -45,6 +45,9 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 
       readonly ImmutableDictionary<ConnectionCFactor, WoodBaseFactor> mFactors;
 
+      /// <summary>
+      /// The limit states are stored in LS order; the C factors are keyed for the indexer below.
+      /// </summary>
       public FWDesign(FWWithdrawal withdrawal, FWPullThrough pullThrough, WoodLoadDurationFactor cd, params (ConnectionCFactor, WoodBaseFactor)[] factors)
          : base((LS.Withdrawal, withdrawal), (LS.PullThrough, pullThrough))
       {
