@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using IXRARIX.Core.Utility;
+using IXRARIX.Core.Utility.Reporting;
 
 namespace IXRARIX.Data
 {
@@ -71,6 +72,14 @@ namespace IXRARIX.Data
         /// </summary>
         public virtual string DisplayValue(string propertyName, bool showUnit) =>
             propertyName.DisplayValue(GetType(), this, showUnit);
+
+        /// <summary>
+        /// The model report of the object: one subcategory per category of its visible properties,
+        /// each line "name = value".
+        /// </summary>
+        public virtual ReportCategory BuildReport() =>
+            new ReportCategory(GetType().Name, Enumerable.Empty<object>(), BrowsableProperties().Where(p => p.IsVisible)
+                .GroupBy(p => p.Category ?? "").Select(g => new ReportCategory(g.Key, g.Select(p => (object)$"{p.DisplayName} = {DisplayValue(p.ID, true)}"))));
 
         #endregion
 

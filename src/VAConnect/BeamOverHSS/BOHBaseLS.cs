@@ -39,6 +39,22 @@ namespace IXRARIX.VAConnect.BeamOverHSS
         protected abstract string Image { get; }
 
         /// <summary>
+        /// The axial force is the load's Fy and the moment its Mz. They are split between the bolt
+        /// lines on each side, and each side's distance to the beam end is measured from its lever
+        /// arm (infinite when the column is not at an end).
+        /// </summary>
+        protected BOHBaseLS(UltimateLoad l, Model m) : base(l.LoadSet, l.LoadCombination, l.Key)
+        {
+            mModel = m;
+            mRu = l.Fyu;
+            mMu = l.Mzu;
+            (mFu_left, mFu_right, mX_left, mX_right) = CalculateForcesAndLeverArms(m.BoltGroup.SpacingX, m.HSS.Depth);
+            var toEnd = m.WShape.DistToEndOfBeam ?? double.PositiveInfinity;
+            mLeftDemandToEnd = toEnd + (m.WShape.ColumnAtRightEnd ? mX_left : -mX_left);
+            mRightDemandToEnd = toEnd + (m.WShape.ColumnAtRightEnd ? -mX_right : mX_right);
+        }
+
+        /// <summary>
         /// The report layout depends on Applies, so Applies must be set before the report is built.
         /// </summary>
         protected override string mLocalReportPath =>

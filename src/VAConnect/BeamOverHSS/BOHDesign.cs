@@ -9,6 +9,15 @@ namespace IXRARIX.VAConnect.BeamOverHSS
         private static readonly Lazy<IReadOnlyList<LS>> mLS = EnumHelpers.BuildLazyCollection<LS>();
         public static IReadOnlyList<LS> BOHLimitStates => mLS.Value;
 
+        /// <summary>
+        /// One check per limit state, in the order of LS.
+        /// </summary>
+        public BOHDesign(BoltTensionPrying tension, WeldHSSToCap weld, BeamWebYield webYield, BeamWebCrippling webCrippling,
+            BeamWebBuckling webBuckling, HSSWallYield wallYield, HSSWallCrippling wallCrippling)
+            : base((LS.BoltTensionPrying, tension), (LS.WeldHSSToCap, weld), (LS.BeamWebYield, webYield), (LS.BeamWebCrippling, webCrippling),
+                (LS.BeamWebBuckling, webBuckling), (LS.HSSWallYield, wallYield), (LS.HSSWallCrippling, wallCrippling))
+        { }
+
         public static string Title(LS limit) => ReflectionUtility.DisplayName(Type(limit));
 
         /// <summary>

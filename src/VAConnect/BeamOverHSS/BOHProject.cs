@@ -4,7 +4,6 @@ using System.Linq;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Data.Loads;
 
 namespace IXRARIX.VAConnect.BeamOverHSS;
 
@@ -19,6 +18,13 @@ public class BOHProject : ConnectionProject, IProject, IReadOnlyConnectionProjec
     private readonly BOHPipeline mPipeline;
     private DesignResult? mDesign;
 
+    /// <summary>
+    /// A new project holds the preferred model; its pipeline runs the design.
+    /// </summary>
+    public BOHProject(System.Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+    {
+        mPipeline = new BOHPipeline(this);
+    }
 
     #region Saving 
 

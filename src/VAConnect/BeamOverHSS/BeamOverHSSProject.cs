@@ -1,27 +1,16 @@
 using System.Linq;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.StaticClasses;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.XML;
 using IXRARIX.Data;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAConnect.Design.Standard;
 using IXRARIX.VAConnect.ShearTab;
-using IXRARIX.VAInterface.Core.Checks;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.VisualAnalysis.Data.Design.Checks;
 using IXRARIX.VisualAnalysis.Data.Results;
 using IXRARIX.VisualAnalysis.Data.Structure;
 using System.Xml.Schema;
-using IXRARIX.Core.Api;
 using IXRARIX.VisualAnalysis.Data;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Management;
 using IXRARIX.VisualAnalysis.Data.Loads;
-using IXRARIX.VisualAnalysis.Reports;
-using IXRARIX.Core.Analysis;
-using IXRARIX.VisualAnalysis.Total.Contracts;
 using IXRARIX.VAConnect.BoltedEndPlate;
 
 namespace IXRARIX.VAConnect.BeamOverHSS

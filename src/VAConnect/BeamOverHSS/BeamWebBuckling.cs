@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using IXRARIX.Core.Gui;
-using IXRARIX.Core.Utility.Common;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
-using IXRARIX.VAConnect.Preferences.Steel;
 
 namespace IXRARIX.VAConnect.BeamOverHSS {
     [DisplayName("Beam Web Compression Buckling")]
@@ -56,7 +53,7 @@ namespace IXRARIX.VAConnect.BeamOverHSS {
             double T = mModel.WShape.TDimension;
             // Each side uses its own distance to the beam end.
             double lb = isDemandOnRight ? mRightDemandToEnd : mLeftDemandToEnd;
-            CheckUnity unityCheck = new(demandA, 0.9, Spec.WebCompressionBuckling(Fy, d, tw, T, lb, " & DG 24 Example 4.1")
+            CheckUnity unityCheck = new CheckUnity(demandA, 0.9, Spec.WebCompressionBuckling(Fy, d, tw, T, lb, " & DG 24 Example 4.1")
                  .WithDetail(new TextDetail(isDemandOnRight ? "Controlled by the right side of the connection." : "Controlled by the left side of the connection.")))
              .WithDetail("ϕ", 0.9, Core.Units.ETUnit.UNITLESS_UNIT);
             return unityCheck;

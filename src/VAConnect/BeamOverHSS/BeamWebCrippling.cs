@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using IXRARIX.Core.Extensions;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;

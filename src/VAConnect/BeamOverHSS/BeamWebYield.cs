@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
-using IXRARIX.Core.Gui;
-using IXRARIX.Core.Utility.Common;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
-using IXRARIX.VAConnect.Preferences.Steel;
 
 namespace IXRARIX.VAConnect.BeamOverHSS {
 
@@ -60,7 +57,7 @@ namespace IXRARIX.VAConnect.BeamOverHSS {
             double T = (mModel.WShape.Depth - mModel.WShape.TDimension) / 2;
             double lb = isDemandOnRight ? mRightDemandToEnd : mLeftDemandToEnd;
             // The resistance factor is 1 here, against 0.9 in the buckling check.
-            CheckUnity unityCheck = new(Math.Abs(demand), 1, Spec.WebLocalYielding(Fy, d, tw, k, lb, T, " & DG 24 Example 4.1")
+            CheckUnity unityCheck = new CheckUnity(Math.Abs(demand), 1, Spec.WebLocalYielding(Fy, d, tw, k, lb, T, " & DG 24 Example 4.1")
                 .WithDetail("t", Core.Units.ETUnit.LENGTH_SMALL_UNIT, t).WithDetail("tp", Core.Units.ETUnit.LENGTH_SMALL_UNIT, tp)
                 .WithDetail(new TextDetail(isDemandOnRight ? "Controlled by the right side of the connection." : "Controlled by the left side of the connection.")))
              .WithDetail("ϕ", 1, Core.Units.ETUnit.UNITLESS_UNIT);

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Utility.Common;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;

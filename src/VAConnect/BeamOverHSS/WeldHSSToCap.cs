@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using IXRARIX.Core.Extensions;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;

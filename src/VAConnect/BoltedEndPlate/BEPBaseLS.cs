@@ -36,6 +36,17 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         protected abstract string Image { get; }
 
         /// <summary>
+        /// The shear is the load's Fy and the moment its Mz; the flange force is Ffu = |Mu| / (d - tf).
+        /// </summary>
+        protected BEPBaseLS(UltimateLoad l, Model m) : base(l.LoadSet, l.LoadCombination, l.Key)
+        {
+            mModel = m;
+            Vu = l.Fyu;
+            Mu = l.Mzu;
+            mFfu = Math.Abs(Mu) / (m.Beam.Depth - m.Beam.FlangeThickness);
+        }
+
+        /// <summary>
         /// Details that show the same text are removed and the first one is kept, so repeated weld
         /// details print only once.
         /// </summary>

@@ -2,7 +2,6 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 {
     using System.Threading;
     using System.Threading.Tasks;
-    using User.Output;
     internal class BEPPipeline : Pipeline
     {
         private readonly BEPProject mProject;

@@ -6,14 +6,20 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     using IXRARIX.Core.Engineering;
     using IXRARIX.Core.Geometry;
     using IXRARIX.Core.Utility;
-    using Interfaces;
-    using User.Results;
     public class BEPProject : ConnectionProject, IProject, IReadOnlyConnectionProject
     {
         #region MEMBERS
         private readonly BEPPipeline mPipeline;
         private DesignResult mDesign;
         #endregion
+
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public BEPProject(System.Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new BEPPipeline(this);
+        }
 
         #region FILE IO
 

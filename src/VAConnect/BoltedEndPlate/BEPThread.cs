@@ -133,7 +133,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 				new ColumnWebYield(l, model, colYield),
 				new ColumnWebBuckling(l, model, colBuckling),
 				new ColumnWebCrippling(l, model, colCrippling),
-				new ColumnStiffenerDesignForce(l, model, new ColumnFlangeFlexureStiffenerForce(l, model, ColumnFlangeBendingStrength(model, false, Pf, rows).WithReference("DG 4 Section 3.2.15")), colYield, colBuckling, colCrippling));
+				new ColumnStiffenerDesignForce(l, model, new ColumnFlangeFlexureStiffenerForce(l, model, ColumnFlangeBendingStrength(model, false, Pf, rows).WithReference("DG 4 Section 3.2.15")), new ColumnWebYield(l, model, colYield), new ColumnWebBuckling(l, model, colBuckling), new ColumnWebCrippling(l, model, colCrippling)));
 		}
 
 		#region Moment 

@@ -3,7 +3,7 @@ using IXRARIX.Core.Utility;
 using System.Collections.Generic;
 using System.Linq;
 using IXRARIX.Core.Units;
-using DG4;
+using static IXRARIX.VAConnect.DG4;
 using Utility = IXRARIX.Core.Utility;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate

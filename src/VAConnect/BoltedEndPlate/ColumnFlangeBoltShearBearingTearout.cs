@@ -1,4 +1,4 @@
-using DG4;
+using static IXRARIX.VAConnect.DG4;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
@@ -43,7 +43,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// <returns></returns>
         protected override IEnumerable<BoltRowCapacity> CalcRowsCapacity()
         {
-            var bs = Spec.SingleBoltShearCapacity(mModel.BoltGroup.Typical);
+            var bs = Spec.SingleBoltShearCapacity(mModel.BoltGroup.Typical, 1);
             // The final true argument is passed to both bearing and tearout for the column flange;
             // only shear takes no flange thickness.
             var bb = Spec.BoltHoleBearingCapacity(mModel.BoltGroup.Typical, mModel.Column.FlangeThickness, mModel.Column.Fu, true);

@@ -6,9 +6,7 @@ using System.Linq;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Design.HSS;
 using IXRARIX.Design.Results;
-using IXRARIX.Design.Steel;
 using Microsoft.Reporting.WinForms;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate {

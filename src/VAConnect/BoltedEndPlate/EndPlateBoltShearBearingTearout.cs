@@ -5,7 +5,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
 using static IXRARIX.Core.Utility.MoreLinq;
-using Model = IXRARIX.VAConnect.BoltedEndPlate.BoltedEndPlate;
+using Model = IXRARIX.VAConnect.BoltedEndPlate.Model;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {
@@ -38,7 +38,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
         protected override IEnumerable<DG4.BoltRowCapacity> CalcRowsCapacity()
         {
-            var shear = Spec.SingleBoltShearCapacity(mModel.BoltGroup.Typical);
+            var shear = Spec.SingleBoltShearCapacity(mModel.BoltGroup.Typical, 1);
             var bearing = Spec.BoltHoleBearingCapacity(mModel.BoltGroup.Typical, mModel.EndPlate.Thickness, mModel.EndPlate.Fu, true);
             
             // The Y-coordinates are the plate's top edge at +LengthY/2, then the lowest bolt's Y

@@ -4,7 +4,7 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
-using Model = IXRARIX.VAConnect.BoltedEndPlate.BoltedEndPlate;
+using Model = IXRARIX.VAConnect.BoltedEndPlate.Model;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using IXRARIX.Core.Settings;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 
@@ -37,6 +36,21 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 		/// </summary>
 		private static readonly Lazy<IReadOnlyList<LS>> mLS = EnumHelpers.BuildLazyCollection<LS>();
 		public static IReadOnlyList<LS> BEPLimitStates => mLS.Value;
+
+		/// <summary>
+		/// One check per limit state, in the order of LS.
+		/// </summary>
+		public BEPDesign(EndPlateFlexure endPlateFlexure, EndPlateShearYield endPlateShearYield, EndPlateShearRupture endPlateShearRupture,
+			EndPlateBoltShearBearingTearout endPlateBolts, EndPlateStiffenerThickness stiffenerThickness, EndPlateStiffenerWelds stiffenerWelds,
+			BoltTensionRupture boltTension, BeamFlangeWeld flangeWeld, BeamWebWeld webWeld, ColumnFlangeFlexure colFlangeFlexure,
+			ColumnFlangeBoltShearBearingTearout colFlangeBolts, ColumnWebYield colWebYield, ColumnWebBuckling colWebBuckling,
+			ColumnWebCrippling colWebCrippling, ColumnStiffenerDesignForce colStiffenerForce)
+			: base((LS.EndPlateFlexure, endPlateFlexure), (LS.EndPlateShearYield, endPlateShearYield), (LS.EndPlateShearRupture, endPlateShearRupture),
+				(LS.EndPlateBoltShearBearingTearout, endPlateBolts), (LS.EndPlateStiffenerThickness, stiffenerThickness), (LS.EndPlateStiffenerWelds, stiffenerWelds),
+				(LS.BoltTensionRupture, boltTension), (LS.BeamFlangeWeld, flangeWeld), (LS.BeamWebWeld, webWeld), (LS.ColFlangeFlexure, colFlangeFlexure),
+				(LS.ColFlangeBoltShearBearingTearout, colFlangeBolts), (LS.ColWebYield, colWebYield), (LS.ColWebBuckling, colWebBuckling),
+				(LS.ColWebCrippling, colWebCrippling), (LS.ColStiffenerDesignForce, colStiffenerForce))
+		{ }
 
 		#region Limit States
 

@@ -1,19 +1,30 @@
 using System;
 using System.Collections.Generic;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Fabrication;
 using IXRARIX.Core.Pipeline;
-using IXRARIX.Core.Physics;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Sections;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Formulas.Parameters;
 using System.Collections.Immutable;
 
 namespace IXRARIX.VAConnect.ColumnSplice
 {
     public class ColSpliceDesign: ConnectionCheck<ColSpliceDesign.LS>
     {
+        /// <summary>
+        /// One check per limit state, in the order of LS.
+        /// </summary>
+        public ColSpliceDesign(SpliceShearYield shearYield, SpliceShearRupture shearRupture, SpliceTensionYield tensionYield,
+            SpliceTensionRupture tensionRupture, SpliceBoltShearBearingTear boltShearBearingTear, SpliceBlockShearRupture blockShearRupture,
+            SpliceBlockShearInteraction blockShearInteraction, SpliceFlexuralYield flexuralYield, SpliceBoltPryout boltPryout,
+            UpperColumnBoltShearBearingTear ucBoltShearBearingTear, UpperColumnBlockShearRupture ucBlockShearRupture,
+            LowerColumnBoltShearBearingTear lcBoltShearBearingTear, LowerColumnBlockShearRupture lcBlockShearRupture)
+            : base((LS.SpliceShearYield, shearYield), (LS.SpliceShearRupture, shearRupture), (LS.SpliceTensionYield, tensionYield),
+                (LS.SpliceTensionRupture, tensionRupture), (LS.SpliceBoltShearBearingTear, boltShearBearingTear), (LS.SpliceBlockShearRupture, blockShearRupture),
+                (LS.SpliceBlockShearInteraction, blockShearInteraction), (LS.SpliceFlexuralYield, flexuralYield), (LS.SpliceBoltPryout, boltPryout),
+                (LS.UCBoltShearBearingTear, ucBoltShearBearingTear), (LS.UCBlockShearRupture, ucBlockShearRupture),
+                (LS.LCBoltShearBearingTear, lcBoltShearBearingTear), (LS.LCBlockShearRupture, lcBlockShearRupture))
+        { }
+
         /// <summary>
         /// Returns all limit states associated with the columnsplice.
         /// </summary>

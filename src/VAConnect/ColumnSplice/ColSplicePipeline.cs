@@ -2,13 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Fabrication;
 using IXRARIX.Core.Pipeline;
-using IXRARIX.Core.Physics;
 using IXRARIX.Core.Units;
-using IXRARIX.Core.Sections;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Formulas.Parameters;
 using System.Collections.Immutable;
 using System.Threading;
 

@@ -6,10 +6,9 @@ using System.Linq;
 using System.Windows.Media.Imaging;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.MoreLinq;
+using static IXRARIX.Core.Utility.MoreLinq;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design.Results;
-using IXRARIX.VAConnect.Design.Steel.LimitStates;
 using Microsoft.Reporting.WinForms;
 // ReSharper disable UnusedMember.Global
 
@@ -33,6 +32,20 @@ namespace IXRARIX.VAConnect.ColumnSplice {
         }
 
         protected abstract string Image { get; }
+
+        /// <summary>
+        /// Keeps the load's forces and the capacity that the check compares against (null when the
+        /// check builds its own).
+        /// </summary>
+        protected ColSpliceBaseLS(UltimateLoad l, Model m, SpecCapacity sc) : base(l.LoadSet, l.LoadCombination, l.Key) {
+            mDetails = new List<Detail>();
+            mModel = m;
+            SpecCapacity = sc;
+            Fux = l.Fxu;
+            Fuy = l.Fyu;
+            Fuz = l.Fzu;
+            Mux = l.Mxu;
+        }
 
         /// <summary>
         /// Duplicates by displayed text collapse to the first occurrence, so two details that

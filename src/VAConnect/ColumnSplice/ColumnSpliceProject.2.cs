@@ -1,16 +1,11 @@
 using System.Linq;
-using IXRARIX.Core.Utility.XML;
 using System.Xml.Schema;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.VisualAnalysis.Data.Structure;
 using IXRARIX.Data;
 using IXRARIX.Core.Utility;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.Core.StaticClasses;
 using IXRARIX.Data.Materials;
-using IXRARIX.Core.Api;
 using IXRARIX.VisualAnalysis.Data.Loads;
 using IXRARIX.Data.Management;
 

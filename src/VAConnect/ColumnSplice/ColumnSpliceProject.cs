@@ -1,4 +1,3 @@
-using IXRARIX.Core.AISC360v15;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using System.Collections.Generic;
@@ -11,10 +10,18 @@ namespace IXRARIX.VAConnect.ColumnSplice
     /// Column splice project: saves and loads the model, and exposes the design results and the
     /// limit states that apply.
     /// </summary>
-    public class ColumnSpliceProject : ConnectionProject
+    public class ColumnSpliceProject : ConnectionProject, IProject
     {
         private readonly ColSplicePipeline mPipeline;
         private DesignResult? mDesign;
+
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public ColumnSpliceProject(System.Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new ColSplicePipeline(this);
+        }
 
         /// <summary>
         /// The same version marker is written before and after the base data so Read can check that

@@ -132,7 +132,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
         {
             // The hole diameter is taken without bounding, so hole-edge points sit at the nominal
             // radius from each bolt centre.
-            var holeRadius = 0.5 * Spec.CalcStandardHoleDiameter(model.FlangePlate.BoltGroup.Typical.Size, findBoundedHoleDiameter: false);
+            var holeRadius = 0.5 * Spec.CalcStandardHoleDiameter(model.FlangePlate.BoltGroup.Typical.Size, considerMaterialDamage: false);
             var maxPt = new Point3D(0.5 * model.FlangePlate.LengthX, 0.5 * model.FlangePlate.LengthY);
             var minPt = maxPt.WithMultiply(-1);
             // The candidate edge points are the four hole-edge points of each bolt plus its
@@ -245,7 +245,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
             var plateShape = new SteelShape(new RectangleShape(model.FlangePlate.LengthX, model.FlangePlate.Thickness), steelBuilder.ToSteel());
 
             // Bending is about the plate's weak axis over the inner row offset.
-            var momentCapacity = Spec.PlateMnYieldRectangle(plateShape, model.FlangePlate.BoltGroup.InnerRowOffset, weakAxis: true)
+            var momentCapacity = Spec.PlateMnYieldRectangle(plateShape, model.FlangePlate.BoltGroup.InnerRowOffset, isWeak: true)
                                           .MapIf(detailingFails, FailedDetailing);
 
             return new SpliceFlexuralYield(l, model, momentCapacity);
@@ -307,11 +307,11 @@ namespace IXRARIX.VAConnect.ColumnSplice
 
         private static SpecCapacity CalcBoltShearBearingTearCapacity(DesignBolt bolt, double lc, double tPlate, double fuPlate, bool detailingFails)
         {
-            var boltShear = Spec.SingleBoltShearCapacity(bolt, boltGroupingFactor: 1)
+            var boltShear = Spec.SingleBoltShearCapacity(bolt, planes: 1)
                                 .WithReference("Bolt Shear Controls");
-            var boltBearing = Spec.BoltHoleBearingCapacity(bolt, tPlate, fuPlate, considerDeformation: true, boltGroupingFactor: 1)
+            var boltBearing = Spec.BoltHoleBearingCapacity(bolt, tPlate, fuPlate, considerDeformation: true, plateCount: 1)
                                   .WithReference("Bolt Bearing Controls");
-            var boltTearout = Spec.BoltHoleTearoutCapacity(lc, tPlate, fuPlate, considerDeformation: true, boltGroupingFactor: 1)
+            var boltTearout = Spec.BoltHoleTearoutCapacity(lc, tPlate, fuPlate, considerDeformation: true, plateCount: 1)
                                   .WithReference("Hole Tearout Controls");
 
             // Each candidate takes the other two limit states' details, so whichever one controls
@@ -374,7 +374,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
             var tensionedDist = (nRows - 1) * bg.RowSpacing + bg.InnerRowOffset;
             var a2 = 0.5 * (column.FlangeWidth - gauge);
 
-            var pattern = new Spec.BlockShearPattern(patternID: 1, appliedForce: plateTensionForce, tensionedBoltCount: nRows, tensionedDist, shearPlaneCount: 2, shearBoltCount: 1, endDist: a2, rows: 2, useAllBolts: true);
+            var pattern = new Spec.BlockShearPattern(patternID: 1, appliedForce: plateTensionForce, shearBoltsPerLine: nRows, tensionedDist, shearLines: 2, tensionBoltsPerLine: 1, tensionLengthPerLine: a2, tensionLines: 2, uniformTensionStress: true);
             var blockShearStrength = Spec.BlockShearCapacity(column.Fy, column.Fu, column.FlangeThickness, bg.Typical.Size, pattern);
 
             return blockShearStrength;
@@ -383,7 +383,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
         private static (double appliedForce, SpecCapacity capacityResult) CalcColumnBoltShearBearingTearCapacity(UltimateLoad l, Model model, double plateTensionForce, bool detailingFails, bool wantUpper)
         {
             var bg = model.FlangePlate.BoltGroup;
-            var holeDia = Spec.CalcStandardHoleDiameter(bg.Typical.Size, findBoundedHoleDiameter: false);
+            var holeDia = Spec.CalcStandardHoleDiameter(bg.Typical.Size, considerMaterialDamage: false);
             var gauge = wantUpper ? bg.UpperGauge : bg.LowerGauge;
             IReadOnlyList<DesignBolt> bolts = wantUpper ? bg.UpperBolts : bg.LowerBolts;
             var ybar = wantUpper ? bg.UpperCentroid.Y : bg.LowerCentroid.Y;

@@ -6,7 +6,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Design;
 using IXRARIX.Design.Results;
-using IXRARIX.VAConnect.Results;
 
 namespace IXRARIX.VAConnect.ColumnSplice
 {

@@ -20,5 +20,13 @@ namespace IXRARIX.Core.Utility.Reporting
 		public IEnumerable<object> Results { get; }
 
 		public IEnumerable<ReportCategory> SubCategories { get; }
+
+		/// <summary>
+		/// The report as text, one line each: the heading if asked, the results, then each
+		/// subcategory with its heading.
+		/// </summary>
+		public string ToString(bool withHeading) =>
+			string.Join(System.Environment.NewLine, (withHeading ? new object[] { Heading } : Enumerable.Empty<object>()).Concat(Results)
+				.Select(r => r.ToString()).Concat(SubCategories.Select(c => c.ToString(true))));
 	}
 }
