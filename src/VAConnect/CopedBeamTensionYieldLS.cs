@@ -1,3 +1,4 @@
+using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility.Reflection;
 using Microsoft.Reporting.WinForms;
@@ -32,6 +33,26 @@ namespace IXRARIX.VAConnect
 				}
 				return "IXRARIX.VAConnect.Design.Steel.LimitStates.BeamTensionYieldLS.rdlc";
 			}
+		}
+
+		/// <summary>
+		/// Bolted connection: Ag and its message come from the bolt group's Whitmore section.
+		/// </summary>
+		public CopedBeamTensionYieldLS(string element, CopedBeam beam, BoltGroup group, double shearConnectorLengthY, double demand,
+			bool isNoCopedConsidered, string loadset, string loadcombo, int loadkey)
+			: this(element, beam, Spec.AgCopedBmBolted(beam, group, shearConnectorLengthY).Length,
+				Spec.AgCopedBmBolted(beam, group, shearConnectorLengthY).Name, demand, isNoCopedConsidered, loadset, loadcombo, loadkey)
+		{
+		}
+
+		/// <summary>
+		/// Welded connection: Ag and its message come from the weld boundary.
+		/// </summary>
+		public CopedBeamTensionYieldLS(string element, CopedBeam beam, Polygon3D weldBoundary, double shearConnectorLengthY, double demand,
+			bool isNoCopedConsidered, string loadset, string loadcombo, int loadkey)
+			: this(element, beam, Spec.AgCopedBmWelded(beam, weldBoundary, shearConnectorLengthY).Length,
+				Spec.AgCopedBmWelded(beam, weldBoundary, shearConnectorLengthY).Name, demand, isNoCopedConsidered, loadset, loadcombo, loadkey)
+		{
 		}
 
 		private CopedBeamTensionYieldLS(string element, CopedBeam beam, double ag, string msg, double demand, bool isNoCopedConsidered,

@@ -2,6 +2,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted {
   /// <summary>
@@ -45,6 +46,14 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted {
     private static readonly Lazy<IReadOnlyList<LS>> mLS =
       EnumHelpers.BuildLazyCollection<LS>();
     public static IReadOnlyList<LS> DoubleAngleBoltedLimitStates => mLS.Value;
+
+    /// <summary>
+    /// One limit state per LS member, passed in the order of LS.
+    /// </summary>
+    public Check(params BaseLS[] states)
+      : base(states.Select((s, i) => ((LS)i, s)).ToArray())
+    {
+    }
 
     /// <summary>
     /// These labels must stay equal to the ones passed when building the limit states, or titles

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IXRARIX.Core.Unit;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {

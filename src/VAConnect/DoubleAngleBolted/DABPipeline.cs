@@ -1,11 +1,8 @@
 using System.Threading;
 using System.Threading.Tasks;
 using IXRARIX.Core.Engineering;
-using IXRARIX.Core.Log;
-using IXRARIX.Core.Model;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.Data.Units;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {

@@ -1,4 +1,3 @@
-using IXRARIX.Connection.Core;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
@@ -9,8 +8,8 @@ using static System.Math;
 using static IXRARIX.Core.Utility.DoubleUtility;
 using static IXRARIX.Core.Units.ETUnit;
 using static IXRARIX.Core.Interfaces.Cartesian;
-using static IXRARIX.VAConnect.DoubleAngleBolted.DoubleAngleBoltedDetailingLS;
-using static IXRARIX.VAConnect.DoubleAngleBolted.Spec;
+using static IXRARIX.VAConnect.DoubleAngleBoltedDetailingLS;
+using static IXRARIX.VAConnect.Spec;
 using IXRARIX.Core.Pipeline;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted {

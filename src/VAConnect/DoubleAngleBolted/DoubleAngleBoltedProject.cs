@@ -1,14 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using IXRARIX.ConnectionUtility;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Model;
 using IXRARIX.Core.Utility;
-using IXRARIX.Data.Units;
-using IXRARIX.UI.Utility;
-using IXRARIX.Utility.Page;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {
@@ -21,6 +17,15 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
         private readonly DABPipeline mPipeline;
         private DesignResult mDesign;
         #endregion
+
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public DoubleAngleBoltedProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new DABPipeline(this);
+        }
+
         #region Serialization
         /// <summary>
         /// The version is written before and after the base data so Read can confirm the stream was

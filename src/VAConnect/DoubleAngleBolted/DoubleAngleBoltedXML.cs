@@ -1,15 +1,10 @@
 using System;
 using System.Xml.Linq;
-using IXRARIX.ConnectionUtility;
 using IXRARIX.Core.Engineering;
-using IXRARIX.Core.Log;
-using IXRARIX.Core.Model;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.Data.Units;
-using IXRARIX.Utility.WW;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {

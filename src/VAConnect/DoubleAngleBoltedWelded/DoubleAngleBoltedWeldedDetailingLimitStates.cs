@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 
@@ -68,6 +69,14 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 		/// </summary>
 		private static readonly Lazy<IReadOnlyList<Check.LS>> mLS = IXRARIX.Core.Utility.EnumHelpers.BuildLazyCollection<Check.LS>();
 		public static IReadOnlyList<Check.LS> DoubleAngleBoltedWeldedLimitStates => mLS.Value;
+
+		/// <summary>
+		/// One limit state per LS member, passed in the order of LS.
+		/// </summary>
+		public Check(params BaseLS[] states)
+			: base(states.Select((s, i) => ((LS)i, s)).ToArray())
+		{
+		}
 
 		/// <summary>
 		/// With isSummary, the coped-beam checks drop their location label. For example,

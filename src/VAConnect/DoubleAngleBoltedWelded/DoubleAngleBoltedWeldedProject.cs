@@ -12,6 +12,14 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
     private readonly DABWPipeline mPipeline;
     private DesignResult mDesign;
 
+    /// <summary>
+    /// A new project holds the preferred model; its pipeline runs the design.
+    /// </summary>
+    public DoubleAngleBoltedWeldedProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+    {
+      mPipeline = new DABWPipeline(this);
+    }
+
     public override void Write(System.IO.BinaryWriter stream)
     {
       // The version number is written both before and after the base data. Read checks both, so it

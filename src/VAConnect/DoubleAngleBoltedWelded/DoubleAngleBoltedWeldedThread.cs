@@ -1,36 +1,15 @@
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.StaticClasses;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.XML;
 using IXRARIX.Data;
-using IXRARIX.Data.Units;
-using IXRARIX.ElementSteel.Checks.Interfaces;
-using IXRARIX.VAConnect.Design.Standard;
-using IXRARIX.VAConnect.Interfaces;
-using IXRARIX.VAInterface.Core.Checks;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.VisualAnalysis.Application.Contracts;
-using IXRARIX.VisualAnalysis.Data.Design.Checks;
 using IXRARIX.VisualAnalysis.Data.Design.Connections;
 using IXRARIX.VisualAnalysis.Data.Loads;
-using IXRARIX.VisualAnalysis.Data.Management;
 using IXRARIX.VisualAnalysis.Data.Results;
 using IXRARIX.VisualAnalysis.Data.Structure;
-using IXRARIX.VisualAnalysis.Reports;
-using IXRARIX.VisualAnalysis.Thread;
-using IXRARIX.VisualAnalysis.Thread.Framework;
 using System;
 using System.Linq;
 using System.Xml.Schema;
-using AreaLoad = IXRARIX.VisualAnalysis.Data.Loads.AreaLoad;
-using RecordType = IXRARIX.VisualAnalysis.Data.Design.Connections.RecordType;
-using HorizontalAnchor = IXRARIX.Core.Geometry.Anchor;
-using VerticalAnchor = IXRARIX.Core.Geometry.Anchor;
-using IXRARIX.VisualAnalysis.Data.Table.Result;
 using IXRARIX.VisualAnalysis.Data;
-using IXRARIX.Core.Api;
-using IXRARIX.VisualAnalysis.Results.Extensions;
 
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {

@@ -2,11 +2,7 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
-using IXRARIX.Data.LoadCombination;
-using IXRARIX.Data.LoadCombination.Wind;
 using IXRARIX.UI.Reporting;
-using Newtonsoft.Json;
-using RDLCUtilities;
 
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {

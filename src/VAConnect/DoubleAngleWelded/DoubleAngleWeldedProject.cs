@@ -16,6 +16,14 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
 
         private DesignResult mDesign = null;
 
+        /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public DoubleAngleWeldedProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new DAWPipeline(this);
+        }
+
         #region Project Files
 
         public override void Write(BinaryWriter stream)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
@@ -14,6 +15,14 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
 	{
 		private static readonly System.Lazy<IReadOnlyList<LS>> mLS;
 		public static IReadOnlyList<Check.LS> DoubleAngleWeldedLimitStates => mLS.Value;
+
+		/// <summary>
+		/// One limit state per LS member, passed in the order of LS.
+		/// </summary>
+		public Check(params BaseLS[] states)
+			: base(states.Select((s, i) => ((LS)i, s)).ToArray())
+		{
+		}
 
 		public const string SUPPORT = "Support";
 		public const string BEAM = "Beam";

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
@@ -57,6 +58,14 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
         #endregion
         #region Overrides
         public static System.Collections.Generic.IReadOnlyList<LS> DoubleAngleWeldedBoltedLimitStates => mLS.Value;
+
+        /// <summary>
+        /// One limit state per LS member, passed in the order of LS.
+        /// </summary>
+        public Check(params BaseLS[] states)
+            : base(states.Select((s, i) => ((LS)i, s)).ToArray())
+        {
+        }
 
 		/// <summary>
 		/// With isSummary set, some limit states drop their location suffix so rows of the same

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IXRARIX.AISC.v15.Welds;
 using IXRARIX.Core.Units;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted

@@ -1,9 +1,7 @@
 using System.Collections.Immutable;
 using System.Collections.Generic;
 using IXRARIX.Core.Pipeline;
-using IXRARIX.IESxml.v18;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Diagnostics;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 {

@@ -1,13 +1,6 @@
-using IXRARIX.AISC;
-using IXRARIX.AISC.v15.Design;
 using IXRARIX.Core.Pipeline;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Support;
-using IXRARIX.Core.Utility.Diagnostics;
-using IXRARIX.IESxml.v18;
-using IXRARIX.Core.Display.Utility;
-using IXRARIX.Core.Utility.IO;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 {

@@ -2,8 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using IXRARIX.Core.Pipeline;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Diagnostics;
-using IXRARIX.IESxml.v18;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 {

@@ -126,17 +126,17 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
              * BOLT LIMIT STATES
              *********************/
 
-            var angleBoltBearingLimitState = BoltGroupCapacity.Check(_name:beamAngleName, _plate:llBeam, _shearingSurfaces:2, _bolts:boltGroup, _planesPerSurface:2,
-                _isDeformationConsidered: isDeformationConsidered, _ecc: ecc,
-                _kg: 0, _reaction: reaction, _isWeak: false, _ct: false, _cb: true, _isWeb: false,
-                _set: set, _combination: combination, _index: index);
+            var angleBoltBearingLimitState = BoltGroupCapacity.Check(beamAngleName, llBeam, 2, boltGroup, 2,
+                isDeformationConsidered, ecc,
+                0, reaction, false, false, true, false,
+                set, combination, index);
 
             // The web sees the reaction in the opposite direction to the angles, hence the negated
             // reaction. A zero top or bottom cope depth is passed in as a flag for the web edges.
-            var webBoltBearingLimitState = BoltGroupCapacity.Check(_name:beamWebName, _plate:webPlate, _shearingSurfaces:1, _bolts:boltGroup, _planesPerSurface:2,
-                _isDeformationConsidered: isDeformationConsidered, _ecc: ecc,
-                _kg: 0, _reaction: -reaction, _isWeak: DoubleUtility.IsZero(beam.Ct), _ct: DoubleUtility.IsZero(beam.Cb), _cb: false, _isWeb: true,
-                _set: set, _combination: combination, _index: index);
+            var webBoltBearingLimitState = BoltGroupCapacity.Check(beamWebName, webPlate, 1, boltGroup, 2,
+                isDeformationConsidered, ecc,
+                0, -reaction, DoubleUtility.IsZero(beam.Ct), DoubleUtility.IsZero(beam.Cb), false, true,
+                set, combination, index);
 
             /*********************
              * PLATE LIMIT STATES 
@@ -155,11 +155,11 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
              * ANGLE LIMIT STATES
              *********************/
 
-            var angleShearYieldingLimitState = new PlateShearYieldLS(_name:beamAngleName, plate:llBeam, planes:2, F:reaction, axis:Cartesian.Y,
-                set:set, combination:combination, index:index);
+            var angleShearYieldingLimitState = new PlateShearYieldLS(beamAngleName, llBeam, 2, reaction, Cartesian.Y,
+                set, combination, index);
             // The lever arm is the smaller of the eccentricity and the A dimension.
-            var angleFlexuralCapacityLimitState = new PlateFlexuralCapacityLS(_name:beamAngleName, plate:llBeam, planes:2, bolts:boltGroup, Lc:Math.Min(ecc, model.DoubleAngleWeldedBolted.A),
-                t:model.Beam.Depth, F:reaction, set:set, combination:combination, index:index);
+            var angleFlexuralCapacityLimitState = new PlateFlexuralCapacityLS(beamAngleName, llBeam, 2, boltGroup, Math.Min(ecc, model.DoubleAngleWeldedBolted.A),
+                model.Beam.Depth, reaction, set, combination, index);
             // Shear and flexure interaction. double.MaxValue stands in for the unused axial
             // capacity, so that term adds nothing.
             var angleInteractionLimitState = new PlateInteractionLS(beamAngleName, Math.Abs(reaction), 0, 
@@ -167,9 +167,9 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
                 angleFlexuralCapacityLimitState.PhiTimesCapacity, angleShearYieldingLimitState.Applies, false,
                 angleFlexuralCapacityLimitState.Applies, "Yielding/Buckling", set, combination, index);
 
-            var angleShearRuptureLimitState = new PlateShearRuptureLS(_name:beamAngleName, plate:llBeam, planes:2, bolts:boltGroup, F:reaction, set:set, combination:combination, index:index);
-            var angleFlexuralRuptureLimitState = new PlateFlexuralRuptureLS(_name:beamAngleName, plate:llBeam, planes:2, bolts:boltGroup, Lc:Math.Min(ecc, model.DoubleAngleWeldedBolted.A), F:reaction,
-                set: set, combination:combination, index:index);
+            var angleShearRuptureLimitState = new PlateShearRuptureLS(beamAngleName, llBeam, 2, boltGroup, reaction, set, combination, index);
+            var angleFlexuralRuptureLimitState = new PlateFlexuralRuptureLS(beamAngleName, llBeam, 2, boltGroup, Math.Min(ecc, model.DoubleAngleWeldedBolted.A), reaction,
+                set, combination, index);
             var angleRuptureInteractionLimitState = new PlateInteractionLS(beamAngleName, reaction, 0,
                 angleFlexuralRuptureLimitState.Demand, angleShearRuptureLimitState.PhiTimesCapacity, double.MaxValue,
                 angleFlexuralRuptureLimitState.PhiTimesCapacity, angleShearRuptureLimitState.Applies, false,
@@ -182,8 +182,8 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
             var cBeamShearYieldingLimitState = new CopedBeamShearYieldLS(beamWebName, model.Beam, reaction, true, set, combination, index);
             // The coped beam checks all take the reaction on its own, with no eccentricity passed
             // in.
-            var cBeamFlexuralCapacityLimitState = CopedFlexuralCapacity.Check(name:copedBeamName, beam:model.Beam, reaction:reaction, 
-                set:set, combination:combination, index:index); 
+            var cBeamFlexuralCapacityLimitState = CopedFlexuralCapacity.Check(copedBeamName, model.Beam, reaction, 
+                set, combination, index); 
 
             var cBeamInteractionLimitState = new PlateInteractionLS(beamName, Math.Abs(reaction), 0,
                 cBeamFlexuralCapacityLimitState.Demand, cBeamShearYieldingLimitState.PhiTimesCapacity, double.MaxValue,
@@ -193,9 +193,9 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
             var cBeamShearRuptureLimitState = new CopedBeamShearRuptureLS(copedBeamName, model.Beam, boltGroup, reaction, set, combination, index);
             // With a single bolt line the flexural lever arm is the eccentricity; with more lines
             // it is Rh, the distance to the far bolt line.
-            var cBeamFlexuralRuptureLimitState = CopedFlexuralRupture.Check(name:copedBeamName, beam:model.Beam, bolts:boltGroup,
-                Lc0:model.DoubleAngleWeldedBolted.Length, Lc1:(wb.Bolts.CountX == 1 ? ecc : Rh), reaction:reaction,
-                set: set, combination:combination, index:index);
+            var cBeamFlexuralRuptureLimitState = CopedFlexuralRupture.Check(copedBeamName, model.Beam, boltGroup,
+                model.DoubleAngleWeldedBolted.Length, (wb.Bolts.CountX == 1 ? ecc : Rh), reaction,
+                set, combination, index);
             var cBeamRuptureInteractionLimitState = new PlateInteractionLS(copedBeamName, reaction, 0,
                 cBeamFlexuralRuptureLimitState.Demand, cBeamShearRuptureLimitState.PhiTimesCapacity, double.MaxValue,
                 cBeamFlexuralRuptureLimitState.PhiTimesCapacity, cBeamShearRuptureLimitState.Applies, false,

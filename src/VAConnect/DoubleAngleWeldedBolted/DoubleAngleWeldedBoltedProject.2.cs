@@ -1,6 +1,3 @@
-using IXRARIX.VAInterface.Core.Checks;
-using IXRARIX.VAInterface.Core.Interface;
-using IXRARIX.VisualAnalysis.Data.Design.Checks;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 {

@@ -14,6 +14,14 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
         private DesignResult mDesign;
 
         /// <summary>
+        /// A new project holds the preferred model; its pipeline runs the design.
+        /// </summary>
+        public DoubleAngleWeldedBoltedProject(Action<Change> analysisMessenger) : base(Model.Preferred(), analysisMessenger)
+        {
+            mPipeline = new DAWBPipeline(this);
+        }
+
+        /// <summary>
         /// The same marker is written before and after the base data, so Read can detect a
         /// truncated or misaligned stream.
         /// </summary>

@@ -1,10 +1,5 @@
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Shapes;
 using IXRARIX.Core.Units;
-using IXRARIX.SDS.Beam.Shear.DoubleAngleBolted;
-using IXRARIX.SectionProperty;
-using IXRARIX.UI.Geometry;
-using IXRARIX.VAConnect.LS;
 using System.Windows.Media.Media3D;
 using IXRARIX.VAConnect.ShearTab;
 
