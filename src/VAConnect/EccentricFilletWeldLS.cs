@@ -16,7 +16,7 @@ namespace IXRARIX.VAConnect
         /// <param name="xl">distance in X from the Support Column / Beam Web to the weld line</param>
         /// <param name="yl">distance in Y from the top of the Column Flange to the top of the welded angle </param>
         /// <param name="ex">eccentricity represented by the distance from the angle to the weld line</param>
-        public EccentricFilletWeldBaseLS(string element, FilletWeld _weld, EccentricWeldGroup ewg, double xl, double yl, double ex, double lengthY, double lengthX, double _demandFvy, double _demandFvx, string loadset, string loadcombo, int loadkey)
+        public EccentricFilletWeldBaseLS(string element, FilletWeld _weld, EccentricWeldGroup ewg, double xl, double yl, double ex, double lengthY, double lengthX, double _demandFvx, double _demandFvy, string loadset, string loadcombo, int loadkey)
             : base(loadset, loadcombo, loadkey)
         {
             Debugging.AssertCondition(lengthY > 0, $"Vertical weld line must have a postivie length");
@@ -228,7 +228,7 @@ namespace IXRARIX.VAConnect
 
     public class EccentricFilletWeldLineLS : EccentricFilletWeldBaseLS
     {
-        public EccentricFilletWeldLineLS(string element, FilletWeld _weld, double lengthY, double ex, double fvx, double fvy, string loadset, string loadcombo, int loadkey)
+        public EccentricFilletWeldLineLS(string element, FilletWeld _weld, double lengthY, double fvy, double fvx, double ex, string loadset, string loadcombo, int loadkey)
             : base(element, _weld, GetEWG(_weld, lengthY, ex, fvx, fvy), Xl(), Yl(lengthY), ex, lengthY, 0, fvx, fvy, loadset, loadcombo, loadkey)
         {
         }
@@ -246,8 +246,8 @@ namespace IXRARIX.VAConnect
 
     public class EccentricFilletWeldCShapeLS : EccentricFilletWeldBaseLS
     {
-        public EccentricFilletWeldCShapeLS(string element, FilletWeld w, double lengthX, double lengthY, double loadToVertWeldDistance, double demandVertShearKip, double demandHorShearKip, bool legsTowardsEccentricity, string loadset, string loadcombo, int loadkey)
-            : base(element, w, GetEWG(w,lengthX, lengthY, loadToVertWeldDistance, demandVertShearKip, demandHorShearKip, legsTowardsEccentricity), 
+        public EccentricFilletWeldCShapeLS(string element, FilletWeld w, double lengthY, double lengthX, double demandVertShearKip, double demandHorShearKip, double loadToVertWeldDistance, bool legsTowardsEccentricity, string loadset, string loadcombo, int loadkey)
+            : base(element, w, GetEWG(w,lengthX, lengthY, loadToVertWeldDistance, demandHorShearKip, demandVertShearKip, legsTowardsEccentricity), 
                   Xl(lengthY, lengthX),
                   Yl(lengthY),
                   EX(lengthY, lengthX, loadToVertWeldDistance, legsTowardsEccentricity), 
@@ -277,7 +277,7 @@ namespace IXRARIX.VAConnect
 
     public class EccentricFilletWeldLShapeLS : EccentricFilletWeldBaseLS
     {
-        public EccentricFilletWeldLShapeLS(string element, FilletWeld w , double lengthX, double lengthY, double exPlusxl, double fvx, double fvy, string loadset, string loadcombo, int loadkey) 
+        public EccentricFilletWeldLShapeLS(string element, FilletWeld w , double lengthY, double lengthX, double fvy, double fvx, double exPlusxl, string loadset, string loadcombo, int loadkey) 
             : base(element, w, GetEWG(w, lengthX, lengthY, exPlusxl, fvx, fvy),
                   Xl(lengthY, lengthX),
                   Yl(lengthY, lengthX),
