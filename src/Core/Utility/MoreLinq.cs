@@ -28,6 +28,14 @@ namespace IXRARIX.Core.Utility
 		}
 
 		/// <summary>
+		/// The largest selected value, or the given value when the source is empty.
+		/// </summary>
+		public static double MaxOrValue<T>(this IEnumerable<T> source, Func<T, double> selector, double value)
+		{
+			return source.Select(selector).DefaultIfEmpty(value).Max();
+		}
+
+		/// <summary>
 		/// Builds the list once, so later reads don't filter the source again.
 		/// </summary>
 		public static IReadOnlyList<T> Execute<T>(this IEnumerable<T> source)
