@@ -56,6 +56,27 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
         }
 
 
+        /// <summary>
+        /// The web's shear tab checks, then the top and bottom flange plate checks, keyed in the
+        /// order of LS.
+        /// </summary>
+        public Check(BoltGroupBaseLS beamBoltCapacity, BoltGroupBaseLS plateBoltCapacity, EccentricFilletWeldBaseLS weldShear,
+            BaseMetalLS supportBaseMetal, BaseMetalLS plateBaseMetal, PlateBSLS plateBlockShear, PlateShearYieldLS plateShearYielding,
+            PlateShearRuptureLS plateShearRupture, PlateCheck top, PlateCheck bottom)
+            : base((LS.PlateBoltCapacity, plateBoltCapacity), (LS.BeamBoltCapacity, beamBoltCapacity), (LS.WeldShear, weldShear),
+                (LS.PlateBaseMetal, plateBaseMetal), (LS.SupportBaseMetal, supportBaseMetal), (LS.PlateBlockShear, plateBlockShear),
+                (LS.PlateShearYielding, plateShearYielding), (LS.PlateShearRupture, plateShearRupture),
+                (LS.Top_TensionYield, top.TensionYield), (LS.Top_TensionRupture, top.TensionRupture),
+                (LS.Top_CompressionBuckling, top.CompressionBuckling), (LS.Top_BlockShear, top.BlockShear), (LS.Top_BeamWeld, top.BeamWeld),
+                (LS.Top_PlateBaseMetal, top.PlateBaseMetal), (LS.Top_BeamBaseMetal, top.BeamBaseMetal), (LS.Top_SupportWeld, top.SupportWeld),
+                (LS.Top_SupportBaseMetal, top.SupportBaseMetal),
+                (LS.Bottom_TensionYield, bottom.TensionYield), (LS.Bottom_TensionRupture, bottom.TensionRupture),
+                (LS.Bottom_CompressionBuckling, bottom.CompressionBuckling), (LS.Bottom_BlockShear, bottom.BlockShear),
+                (LS.Bottom_BeamWeld, bottom.BeamWeld), (LS.Bottom_PlateBaseMetal, bottom.PlateBaseMetal),
+                (LS.Bottom_BeamBaseMetal, bottom.BeamBaseMetal), (LS.Bottom_SupportWeld, bottom.SupportWeld),
+                (LS.Bottom_SupportBaseMetal, bottom.SupportBaseMetal))
+        { }
+
         [Obfuscation(Exclude = true)]
         public static string Title(LS limit, bool isSummary = false)
         {
