@@ -21,6 +21,8 @@ using Steel = IXRARIX.Data.Materials.Steel;
 
 namespace IXRARIX.VAConnect.BasePlate;
 
+using Plate = IXRARIX.FEA.Model.Plate;
+
 public class FEABasePlate
 {
     private static readonly Material PlateMaterial = new("steel", Steel.Default.E, Steel.Default.Nu, Steel.Default.Alpha);
@@ -137,7 +139,7 @@ public class FEABasePlate
                 yield return corner;
             }
 
-            if (input.Model.Column.ShapeType == ColumnType.WIDE_FLANGE)
+            if (input.Model.Column.ShapeType == ColumnType.IBEAM)
             {
                 Box3D inner = new(bounds);
 
@@ -555,7 +557,7 @@ public class FEABasePlate
                 column.Depth += growth;
                 column.Width += growth;
 
-                if (column.Type == ColumnType.WIDE_FLANGE)
+                if (column.Type == ColumnType.IBEAM)
                 {
                     column.FlangeThickness  += growth;
                     column.WebThickness     += growth;
