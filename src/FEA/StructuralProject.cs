@@ -292,7 +292,7 @@ namespace IXRARIX.FEA
 
                     double deformation = Deformation(springs[s], u);
 
-                    if (active[s] && deformation < -1e-9 * scale || !active[s] && deformation > 1e-9 * scale)
+                    if (active[s] && deformation < -1e-12 * scale || !active[s] && deformation > 1e-12 * scale)
                     {
                         active[s] = !active[s];
                         changed = true;
