@@ -110,7 +110,7 @@ namespace IXRARIX.FEA
     /// </summary>
     internal class StaticSolver
     {
-        private const int MaximumIterations = 100;
+        private const int MaximumIterations = 200;
 
         private readonly AnalysisModel mModel;
         private readonly OneWayAction mOneWay;
@@ -269,6 +269,8 @@ namespace IXRARIX.FEA
             bool[] active = mFactoredActive?.ToArray() ?? Enumerable.Repeat(true, springs.Count).ToArray();
             double[] u = new double[mCount];
 
+            HashSet<string> tried = new HashSet<string>();
+
             for (int iteration = 0; ; iteration++)
             {
                 mCheckCancel();
@@ -278,10 +280,15 @@ namespace IXRARIX.FEA
                     throw new FEAStopException("The one-way springs did not settle.", ETTaskError.CONVERGENCE_FAILED);
                 }
 
+                tried.Add(new string(active.Select(a => a ? '1' : '0').ToArray()));
                 Factor(active).Solve(load, u);
 
                 double scale = u.Length == 0 ? 0 : u.Max(Math.Abs);
-                bool changed = false;
+
+                // Springs that pull drop out first; only once none pulls do pressed ones come back.
+                // The size of a breach is its force, so that stiff springs weigh the most.
+                List<(int spring, double force)> pulling = new List<(int, double)>();
+                List<(int spring, double force)> pressed = new List<(int, double)>();
 
                 for (int s = 0; s < springs.Count; s++)
                 {
@@ -292,16 +299,38 @@ namespace IXRARIX.FEA
 
                     double deformation = Deformation(springs[s], u);
 
-                    if (active[s] && deformation < -1e-12 * scale || !active[s] && deformation > 1e-12 * scale)
+                    if (active[s] && deformation < -1e-12 * scale)
                     {
-                        active[s] = !active[s];
-                        changed = true;
+                        pulling.Add((s, -deformation * springs[s].Stiffness));
+                    }
+                    else if (!active[s] && deformation > 1e-12 * scale)
+                    {
+                        pressed.Add((s, deformation * springs[s].Stiffness));
                     }
                 }
 
-                if (!changed)
+                List<(int spring, double force)> flips = pulling.Count > 0 ? pulling : pressed;
+
+                if (flips.Count == 0)
                 {
                     break;
+                }
+
+                foreach ((int spring, double _) in flips)
+                {
+                    active[spring] = !active[spring];
+                }
+
+                // A set of springs tried before would cycle: then only the largest breach changes.
+                if (tried.Contains(new string(active.Select(a => a ? '1' : '0').ToArray())))
+                {
+                    foreach ((int spring, double _) in flips)
+                    {
+                        active[spring] = !active[spring];
+                    }
+
+                    int worst = flips.MaxBy(f => f.force).spring;
+                    active[worst] = !active[worst];
                 }
             }
 
