@@ -4,10 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using IXRARIX.UI.Utilities;
-using IXRARIX.Core.Utilities;
 using IXRARIX.Core;
 using IXRARIX.Core.Units.Support;
-using IXRARIX.UI.Resources;
 #if PlusVX
 using IXRARIX.Base.Design.DataSource;
 #endif
