@@ -474,51 +474,51 @@ namespace IXRARIX.VAConnect.Validation
     {
       if (ls == "AnchorageDetailingLS")
       {
-        return typeof(Anchorage.ACI.AnchorageDetailingLS);
+        return typeof(AnchorageDetailingLS);
       }
       if (ls == "AnchorageInteractionLS")
       {
-        return typeof(Anchorage.ACI.AnchorageInteractionLS);
+        return typeof(AnchorageInteractionLS);
       }
       if (ls == "BoltShearLS")
       {
-        return typeof(Anchorage.ACI.BoltShearLS);
+        return typeof(BoltShearLS);
       }
       if (ls == "GroupShearBreakoutLS")
       {
-        return typeof(Anchorage.ACI.GroupShearBreakoutLS);
+        return typeof(GroupShearBreakoutLS);
       }
       if (ls == "GroupShearPryoutLS")
       {
-        return typeof(Anchorage.ACI.GroupShearPryoutLS);
+        return typeof(GroupShearPryoutLS);
       }
       if (ls == "SingleShearPryoutLS")
       {
-        return typeof(Anchorage.ACI.SingleShearPryoutLS);
+        return typeof(SingleShearPryoutLS);
       }
       if (ls == "BoltTensionLS")
       {
-        return typeof(Anchorage.ACI.BoltTensionLS);
+        return typeof(BoltTensionLS);
       }
       if (ls == "ConcretePulloutLS")
       {
-        return typeof(Anchorage.ACI.ConcretePulloutLS);
+        return typeof(ConcretePulloutLS);
       }
       if (ls == "GroupSideBlowoutLS")
       {
-        return typeof(Anchorage.ACI.GroupSideBlowoutLS);
+        return typeof(GroupSideBlowoutLS);
       }
       if (ls == "GroupTensionBreakoutLS")
       {
-        return typeof(Anchorage.ACI.GroupTensionBreakoutLS);
+        return typeof(GroupTensionBreakoutLS);
       }
       if (ls == "SingleSideBlowoutLS")
       {
-        return typeof(Anchorage.ACI.SingleSideBlowoutLS);
+        return typeof(SingleSideBlowoutLS);
       }
       if (ls == "SingleTensionBreakoutLS")
       {
-        return typeof(Anchorage.ACI.SingleTensionBreakoutLS);
+        return typeof(SingleTensionBreakoutLS);
       }
       return null;
     }
@@ -527,7 +527,7 @@ namespace IXRARIX.VAConnect.Validation
     {
       if (ls == "ConcreteBearingLS")
       {
-        return typeof(Anchorage.Concrete.ConcreteBearingLS);
+        return typeof(ConcreteBearingLS);
       }
       return null;
     }
@@ -536,99 +536,99 @@ namespace IXRARIX.VAConnect.Validation
     {
       if (ls == "BlockShearLS")
       {
-        return typeof(Anchorage.Steel.BlockShearLS);
+        return typeof(BlockShearLS);
       }
       if (ls == "BoltBSLS")
       {
-        return typeof(Anchorage.Steel.BoltBSLS);
+        return typeof(BoltBSLS);
       }
       if (ls == "PlateBSLS")
       {
-        return typeof(Anchorage.Steel.PlateBSLS);
+        return typeof(PlateBSLS);
       }
       if (ls == "ConcentricFilletWeldLineLS")
       {
-        return typeof(BaseMetal.ConcentricFilletWeldLineLS);
+        return typeof(ConcentricFilletWeldLineLS);
       }
       if (ls == "FilletWeldGroupLS")
       {
-        return typeof(BaseMetal.FilletWeldGroupLS);
+        return typeof(FilletWeldGroupLS);
       }
       if (ls == "FlangePlateBS")
       {
-        return typeof(BaseMetal.FlangePlateBS);
+        return typeof(FlangePlateBS);
       }
       if (ls == "FlangeWeldBaseMetalLS")
       {
-        return typeof(BaseMetal.FlangeWeldBaseMetalLS);
+        return typeof(FlangeWeldBaseMetalLS);
       }
       if (ls == "WeldedElementTensionRuptureLS")
       {
-        return typeof(BaseMetal.WeldedElementTensionRuptureLS);
+        return typeof(WeldedElementTensionRuptureLS);
       }
       if (ls == "WeldedFlangePlateDetailsLS")
       {
-        return typeof(BaseMetal.WeldedFlangePlateDetailsLS);
+        return typeof(WeldedFlangePlateDetailsLS);
       }
       if (ls == "BaseMetalLS")
       {
-        return typeof(BaseMetal.BaseMetalLS);
+        return typeof(BaseMetalLS);
       }
       if (ls == "BasePlateDetailingLS")
       {
-        return typeof(BasePlate.BasePlateDetailingLS);
+        return typeof(BasePlateDetailingLS);
       }
       if (ls == "BoltedPlateTensionRuptureLS")
       {
-        return typeof(BoltedPlate.BoltedPlateTensionRuptureLS);
+        return typeof(BoltedPlateTensionRuptureLS);
       }
       if (ls == "ElementTensionRuptureLS")
       {
-        return typeof(BoltedPlate.ElementTensionRuptureLS);
+        return typeof(ElementTensionRuptureLS);
       }
       if (ls == "EccentricFilletWeldBaseLS")
       {
-        return typeof(BoltedPlate.EccentricFilletWeldBaseLS);
+        return typeof(EccentricFilletWeldBaseLS);
       }
       if (ls == "GroupBoltShearLS")
       {
-        return typeof(BoltedPlate.GroupBoltShearLS);
+        return typeof(GroupBoltShearLS);
       }
       if (ls == "PlateBendingLS")
       {
-        return typeof(BoltedPlate.PlateBendingLS);
+        return typeof(PlateBendingLS);
       }
       if (ls == "PlateCompressionBucklingLS")
       {
-        return typeof(BoltedPlate.PlateCompressionBucklingLS);
+        return typeof(PlateCompressionBucklingLS);
       }
       if (ls == "PlateFlexuralCapacityLS")
       {
-        return typeof(BoltedPlate.PlateFlexuralCapacityLS);
+        return typeof(PlateFlexuralCapacityLS);
       }
       if (ls == "PlateFlexuralRuptureLS")
       {
-        return typeof(BoltedPlate.PlateFlexuralRuptureLS);
+        return typeof(PlateFlexuralRuptureLS);
       }
       if (ls == "PlateInteractionLS")
       {
-        return typeof(BoltedPlate.PlateInteractionLS);
+        return typeof(PlateInteractionLS);
       }
       if (ls == "PlateShearRuptureLS")
       {
-        return typeof(BoltedPlate.PlateShearRuptureLS);
+        return typeof(PlateShearRuptureLS);
       }
       if (ls == "PlateShearYieldLS")
       {
-        return typeof(BoltedPlate.PlateShearYieldLS);
+        return typeof(PlateShearYieldLS);
       }
       if (ls == "PlateTensionYieldLS")
       {
-        return typeof(BoltedPlate.PlateTensionYieldLS);
+        return typeof(PlateTensionYieldLS);
       }
       if (ls == "ShearTabDetailingLS")
       {
-        return typeof(ShearTab.ShearTabDetailingLS);
+        return typeof(ShearTabDetailingLS);
       }
       if (ls == "SingleBoltShearLS")
       {
@@ -636,84 +636,83 @@ namespace IXRARIX.VAConnect.Validation
       }
       if (ls == "DoubleAngleBoltedDetailingLS")
       {
-        return typeof(DoubleAngleBolted.Check.DoubleAngleBoltedDetailingLS);
+        return typeof(DoubleAngleBoltedDetailingLS);
       }
       if (ls == "BoltShearTensionPryingLS")
       {
-        return typeof(DoubleAngleBolted.Check.BoltShearTensionPryingLS);
+        return typeof(BoltShearTensionPryingLS);
       }
       if (ls == "DoubleAngleWeldedDetailingLS")
       {
-        return typeof(DoubleAngleWelded.Check.DoubleAngleWeldedDetailingLS);
+        return typeof(DoubleAngleWeldedDetailingLS);
       }
       if (ls == "DoubleAngleWeldedBoltedDetailingLS")
       {
-        return typeof(DoubleAngleWeldedBolted.Check.DoubleAngleWeldedBoltedDetailingLS);
+        return typeof(DoubleAngleWeldedBoltedDetailingLS);
       }
       if (ls == "DoubleAngleBoltedWeldedDetailingLS")
       {
-        return typeof(DoubleAngleBoltedWelded.Check.DoubleAngleBoltedWeldedDetailingLS);
+        return typeof(DoubleAngleBoltedWeldedDetailingLS);
       }
       return null;
     }
     
     /// <summary>
-    /// The wood names are short forms of the step tokens, not class names; WBSDetailing and
-    /// FWDetailing map to different classes that share one name.
+    /// The wood names, like the others, are the class names of the limit states.
     /// </summary>
     private static Type CheckWood(string ls)
     {
       if (ls == "WBSModeI_Main")
       {
-        return typeof(Wood.BoltedShear.WoodModeI_Main_LS);
+        return typeof(WBSModeI_Main);
       }
       if (ls == "WBSModeI_Side")
       {
-        return typeof(Wood.BoltedShear.WoodModeI_Side_LS);
+        return typeof(WBSModeI_Side);
       }
       if (ls == "WBSModeII")
       {
-        return typeof(Wood.BoltedShear.WoodModeII_LS);
+        return typeof(WBSModeII);
       }
       if (ls == "WBSModeIII_Main")
       {
-        return typeof(Wood.BoltedShear.WoodModeIII_Main_LS);
+        return typeof(WBSModeIII_Main);
       }
       if (ls == "WBSModeIII_Side")
       {
-        return typeof(Wood.BoltedShear.WoodModeIII_Side_LS);
+        return typeof(WBSModeIII_Side);
       }
       if (ls == "WBSModeIV")
       {
-        return typeof(Wood.BoltedShear.WoodModeIV_LS);
+        return typeof(WBSModeIV);
       }
       if (ls == "WBSNetSectionTension")
       {
-        return typeof(Wood.BoltedShear.WoodNetSectionLS);
+        return typeof(WBSNetSectionTension);
       }
       if (ls == "WBSRowTearout")
       {
-        return typeof(Wood.BoltedShear.WoodRowTearoutLS);
+        return typeof(WBSRowTearout);
       }
       if (ls == "WBSGroupTearout")
       {
-        return typeof(Wood.BoltedShear.WoodFastenerGroupLS);
+        return typeof(WBSGroupTearout);
       }
       if (ls == "WBSDetailing")
       {
-        return typeof(Wood.BoltedShear.WoodDetailLS);
+        return typeof(WBSDetailing);
       }
       if (ls == "FWWithdrawal")
       {
-        return typeof(Wood.FastenerWithdrawal.WoodWithdrawalLS);
+        return typeof(FWWithdrawal);
       }
       if (ls == "FWPullThrough")
       {
-        return typeof(Wood.FastenerWithdrawal.WoodPullThroughLS);
+        return typeof(FWPullThrough);
       }
       if (ls == "FWDetailing")
       {
-        return typeof(Wood.FastenerWithdrawal.WoodDetailLS);
+        return typeof(FWDetailing);
       }
       return null;
     }
@@ -750,13 +749,13 @@ namespace IXRARIX.VAConnect.Validation
         case "zprime":
           // "wprime" and "zprime" both read Zprime, for any wood limit state; a non-wood limit
           // state gives null so the step fails instead of comparing against 0.
-          return ls is Wood.WoodBaseLS woodLS ? woodLS.Zprime : (double?)null;
+          return ls is WoodBaseLS woodLS ? woodLS.Zprime : (double?)null;
         case "z":
-          return ls is Wood.WoodYieldLS yieldLs ? yieldLs.Z : (double?)null;
+          return ls is WoodYieldLS yieldLs ? yieldLs.Z : (double?)null;
         case "w":
           // "w" reads the nominal capacity, so it is only defined for fastener withdrawal limit
           // states.
-          return ls is Wood.FWBaseLS fwLS ? fwLS.NominalCapacity : (double?)null;
+          return ls is FWBaseLS fwLS ? fwLS.NominalCapacity : (double?)null;
         default:
           return null;
       }
