@@ -157,11 +157,11 @@ namespace IXRARIX.VAConnect
 
             stream.Write(mLoadSet);
 
-            // Values are written in map enumeration order, with no keys. Read fills them back in
-            // the same key order, so both sides must use the same key set.
-            foreach (var value in mComponents.Values)
+            // Values are written in the fixed DOF order, with no keys; Read takes them back in
+            // the same order.
+            foreach (var dof in DegreesOfFreedom.DOFs)
             {
-                stream.Write(value);
+                stream.Write(mComponents[dof]);
             }
 
             stream.Write(20181220);
@@ -172,9 +172,10 @@ namespace IXRARIX.VAConnect
             int version = ReadFile.CheckVersion(stream, "ConnectionLoad", 20181220);
             base.Read(stream, project);
             mLoadSet = stream.ReadString();
-            // Each key takes the next double in the map's own enumeration order, which matches the
-            // order Write used.
-            SetAll((x) => stream.ReadDouble());
+            foreach (var dof in DegreesOfFreedom.DOFs)
+            {
+                mComponents = mComponents.SetItem(dof, stream.ReadDouble());
+            }
             ReadFile.DoubleCheckVersion(stream, version);
         }
     }
