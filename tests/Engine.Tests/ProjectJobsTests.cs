@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using IXRARIX.Data.Load;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.ShearTab;
 using Xunit;
@@ -88,6 +89,45 @@ namespace IXRARIX.Tests
             vac.Redo(2);
             Same(after, State(vac));
             Assert.Contains("Set 2", vac.Project.LoadManager.LoadSets);
+        }
+
+        private static double Worst(VAC vac) => vac.Project.ApplicableFlatLimitStates().Max(ls => ls.UnityValue);
+
+        [Fact]
+        public void LoadSetsServiceCasesAndLoadsChangeAndTheDesignFollows()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            LoadDead(vac, -10.0);
+            double dead = Worst(vac);
+            var loads = vac.Project.LoadManager;
+
+            Assert.True(vac.AddLoadSet("Set 2"));
+            Assert.True(vac.ModifyLoadSet("Set 2", "Set B"));
+            Assert.Equal(new[] { "Load Set 1", "Set B" }, loads.LoadSets);
+            Assert.True(vac.AddServiceCase(new ConnectionServiceCase("Crane", LoadSource.Live_Loads, true, true, true)));
+            var crane = loads.ServiceCases.Last();
+            var hoist = crane.Clone();
+            hoist.Name = "Hoist";
+            Assert.True(vac.ModifyServiceCase(crane, hoist));
+            Assert.Equal("Hoist", loads.ServiceCases.Last().Name);
+            var load = loads.ServiceCases.Last().FindLoad("Set B");
+            var heavier = load.Clone();
+            heavier.Fy = -100.0;
+            Assert.True(vac.ModifyConnectionLoad(load, heavier, loads.ServiceCases.Last()));
+            double heavy = Worst(vac);
+            Assert.True(heavy > dead);
+
+            Assert.True(vac.RemoveConnectionLoad(loads.ServiceCases.Last().FindLoad("Set B"), loads.ServiceCases.Last()));
+            Assert.True(Worst(vac) < heavy);
+            Assert.Null(loads.ServiceCases.Last().FindLoad("Set B"));
+            Assert.True(vac.AddConnectionLoad(new ConnectionLoad { LoadSet = "Set B", Fy = -100.0 }, loads.ServiceCases.Last()));
+            Assert.Equal(heavy, Worst(vac));
+            Assert.True(vac.RemoveServiceCase(loads.ServiceCases.Last()));
+            Assert.DoesNotContain(loads.ServiceCases, sc => sc.Name == "Hoist");
+            Assert.Equal(dead, Worst(vac));
+            Assert.True(vac.RemoveLoadSet("Set B"));
+            Assert.Equal(new[] { "Load Set 1" }, loads.LoadSets);
         }
     }
 }
