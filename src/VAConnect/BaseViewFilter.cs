@@ -1,7 +1,6 @@
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Data.Model;
 using System.IO;
 using System.Windows.Controls;
 using IXRARIX.UI.Utilities;
