@@ -1,12 +1,8 @@
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using IXRARIX.Core.Utility.Reflection.Ranges;
-using IXRARIX.Core.Utility.Reflection.Ranges.Positive;
-using IXRARIX.Core.Utility.Reflection.StringNames;
 using IXRARIX.Data;
 using IXRARIX.Data.Load;
-using IXRARIX.Data.SteelDesignData;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,5 @@
 using System.IO;
-using DxBaseFilter = IXRARIX.VAConnect.Plugin.BaseViewFilter;
+using DxBaseFilter = IXRARIX.VAConnect.BaseViewFilter;
 using IXRARIX.Core.Utility.Reflection;
 using System.ComponentModel;
 

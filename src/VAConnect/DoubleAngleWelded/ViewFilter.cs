@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.UI.Inspector.Graphics3D;
 using IXRARIX.Core.Utility.Reflection;
 
 namespace IXRARIX.VAConnect.DoubleAngleWelded

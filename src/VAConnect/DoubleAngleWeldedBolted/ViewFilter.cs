@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.IO;
-using IXRARIX.AbCommands;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility.Reflection;
 

@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.IO;
 
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.PLUS;
-using IXRARIX.Core.Reporting;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 

@@ -1,7 +1,6 @@
 using System.IO;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.UI.WPF;
 using IXRARIX.VAConnect.ShearTab;
 
 namespace IXRARIX.VAConnect.WeldedFlangePlate
