@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using IXRARIX.Data.Load;
+using IXRARIX.Data.Management;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.Validation;
 using Xunit;
@@ -11,7 +12,8 @@ namespace IXRARIX.Tests
     public class ControllerCollection { }
 
     /// <summary>
-    /// Starts the controller as the validation mode of App.OnStartup does, without a window.
+    /// Starts the controller as the validation mode of App.OnStartup does, without a window,
+    /// with no project open.
     /// </summary>
     internal static class Headless
     {
@@ -25,6 +27,8 @@ namespace IXRARIX.Tests
                 VAC.Controller.Startup(null);
                 sStarted = true;
             }
+            // Each test starts from no open project, whatever the one before it left.
+            VAC.Controller.CloseProject(ProjectFile.CloseOption.SilentForceClose);
             return VAC.Controller;
         }
     }
