@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using IXRARIX.Data.Load;
 using IXRARIX.VAConnect;
+using IXRARIX.Design.Members.Wood;
 using IXRARIX.VAConnect.ShearTab;
+using IXRARIX.VAConnect.Wood.BoltedShear;
 using Xunit;
 
 namespace IXRARIX.Tests
@@ -15,6 +17,17 @@ namespace IXRARIX.Tests
     public class ProjectJobsTests
     {
         private static readonly string sFolder = Directory.CreateTempSubdirectory("vxp").FullName;
+
+        /// <summary>
+        /// Drops the open project unsaved, as the tests before may leave one, and starts a new one.
+        /// </summary>
+        private static VAC New(Connection type)
+        {
+            var vac = Headless.Start();
+            vac.CloseProject(Data.Management.ProjectFile.CloseOption.SilentForceClose);
+            Assert.True(vac.NewProject(type));
+            return vac;
+        }
 
         /// <summary>
         /// The project as its file holds it, and its worst unity.
@@ -51,10 +64,9 @@ namespace IXRARIX.Tests
         [Fact]
         public void SavedProjectOpensBackTheSame()
         {
-            var vac = Headless.Start();
             foreach (Connection type in Enum.GetValues(typeof(Connection)))
             {
-                Assert.True(vac.NewProject(type));
+                var vac = New(type);
                 LoadDead(vac, -10.0);
                 Assert.True(vac.ConvertToCustom(vac.Project.LoadManager.FactoredCombinationList.Take(1)));
                 var saved = State(vac);
@@ -69,8 +81,7 @@ namespace IXRARIX.Tests
         [Fact]
         public void ModelAndLoadChangesUndoAndRedo()
         {
-            var vac = Headless.Start();
-            Assert.True(vac.NewProject(Connection.ShearTab));
+            var vac = New(Connection.ShearTab);
             LoadDead(vac, -10.0);
             var before = State(vac);
 
@@ -96,8 +107,7 @@ namespace IXRARIX.Tests
         [Fact]
         public void LoadSetsServiceCasesAndLoadsChangeAndTheDesignFollows()
         {
-            var vac = Headless.Start();
-            Assert.True(vac.NewProject(Connection.ShearTab));
+            var vac = New(Connection.ShearTab);
             LoadDead(vac, -10.0);
             double dead = Worst(vac);
             var loads = vac.Project.LoadManager;
@@ -133,8 +143,7 @@ namespace IXRARIX.Tests
         [Fact]
         public void CombinationsChangeAndTheDesignFollows()
         {
-            var vac = Headless.Start();
-            Assert.True(vac.NewProject(Connection.ShearTab));
+            var vac = New(Connection.ShearTab);
             LoadDead(vac, -10.0);
             double coded = Worst(vac);
             var loads = vac.Project.LoadManager;
@@ -165,6 +174,35 @@ namespace IXRARIX.Tests
             Assert.True(vac.ImportLoadComboFromClipboard("Clip\t3.0\tDead"));
             Assert.Equal(3.0, Custom("Clip").Factor(dead));
             Assert.Equal(worstBig, Worst(vac));
+        }
+
+        [Fact]
+        public void SettingsAndCriteriaChangeAndTheDesignFollows()
+        {
+            var vac = New(Connection.WoodBoltedShear);
+            LoadDead(vac, -1.0);
+            double dry = Worst(vac);
+            var settings = (BoltedShearSettings.BSBuilder)vac.Project.Settings.ToBuilder();
+            settings.ProjectTitle = "Wet shed";
+            settings.Parameters.CMOption = CFactorOption.Override;
+            settings.Parameters.CM = 0.5;
+            Assert.True(vac.ModifySettings(settings.ToImmutable()));
+            Assert.Equal("Wet shed", vac.Project.Settings.ProjectTitle);
+            Assert.True(Worst(vac) > dry);
+
+            vac = New(Connection.ShearTab);
+            LoadDead(vac, -10.0);
+            var seismic = vac.Project.LoadManager.ServiceCases.Single(sc => sc.LoadSource == LoadSource.Seismic_Loads);
+            var quake = seismic.ConnectionLoads.First().Clone();
+            quake.Fx = 0.1;
+            Assert.True(vac.ModifyConnectionLoad(seismic.ConnectionLoads.First(), quake, seismic));
+            double before = Worst(vac);
+            var criteria = vac.Project.LoadManager.Criteria.ToBuilder();
+            criteria.SDS = 2.0;
+            criteria.SDC = SeismicDesignCategory.D;
+            Assert.True(vac.ModifyCriteria(criteria.ToImmutable()));
+            Assert.Equal(2.0, vac.Project.LoadManager.Criteria.SDS);
+            Assert.True(Worst(vac) > before);
         }
     }
 }
