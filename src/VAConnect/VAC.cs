@@ -163,10 +163,9 @@ namespace IXRARIX.VAConnect
                 if (!string.IsNullOrWhiteSpace(path) &&
                     path.ToUpper().Contains(".XML"))
                 {
-                    InStandAloneMode = false;
-
                     ConnectionType = PeakType(path);
                     NewProject();
+                    InStandAloneMode = false;
                     if (args.Length > 1)
                     {
                         ParentReportFile = args[1];

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using IXRARIX.Data.Load;
+using IXRARIX.Data.Management;
 using IXRARIX.VAConnect;
 using IXRARIX.Design.Members.Wood;
 using IXRARIX.VAConnect.ShearTab;
@@ -19,12 +20,11 @@ namespace IXRARIX.Tests
         private static readonly string sFolder = Directory.CreateTempSubdirectory("vxp").FullName;
 
         /// <summary>
-        /// Drops the open project unsaved, as the tests before may leave one, and starts a new one.
+        /// Drops the open project unsaved and starts a new one.
         /// </summary>
         private static VAC New(Connection type)
         {
             var vac = Headless.Start();
-            vac.CloseProject(Data.Management.ProjectFile.CloseOption.SilentForceClose);
             Assert.True(vac.NewProject(type));
             return vac;
         }
@@ -203,6 +203,48 @@ namespace IXRARIX.Tests
             Assert.True(vac.ModifyCriteria(criteria.ToImmutable()));
             Assert.Equal(2.0, vac.Project.LoadManager.Criteria.SDS);
             Assert.True(Worst(vac) > before);
+        }
+
+        private const string ShearTabXml = @"<ShearTabProject><Connection><Name>ST-1</Name>
+  <Beam><ConnectionShape><Depth>18</Depth><WebThickness>0.355</WebThickness><FlangeThickness>0.57</FlangeThickness>
+    <FlangeWidth>7.5</FlangeWidth><ShapeName>W18X35</ShapeName></ConnectionShape><Material><Fy>50</Fy><Name>A992</Name></Material></Beam>
+  <Support><SupportMemberAxisConnection>Strong</SupportMemberAxisConnection>
+    <ConnectionShape><StrongConnectionT>0.78</StrongConnectionT><WeakConnectionT>0.485</WeakConnectionT></ConnectionShape>
+    <Material><Fy>50</Fy><Name>A992</Name></Material></Support></Connection>
+  <DesignCriteria><SDS>0.5</SDS><SDC>B</SDC><SeismicType5>false</SeismicType5><Omega><X>2.5</X><Y>2.5</Y><Z>2.5</Z></Omega>
+    <Rho><X>1</X><Y>1</Y><Z>1</Z></Rho><ProjectName>Job 1</ProjectName><Billing>ACME</Billing></DesignCriteria>
+  <Loading><LoadCaseDefinitions><BuildingCodeCombination><Name>ASCE 7-16 LRFD</Name><Type>Strength</Type></BuildingCodeCombination></LoadCaseDefinitions>
+    <LoadSet><Name>Load Set 1</Name><ServiceCaseResults>
+      <ShearTabReactions><Name>D</Name><LoadSource>Dead Loads</LoadSource><LoadPattern>0</LoadPattern><Loads><FAxial>0</FAxial><FShear>-1</FShear></Loads></ShearTabReactions>
+      <ShearTabReactions><Name>L</Name><LoadSource>Live Loads</LoadSource><LoadPattern>0</LoadPattern><Loads><FAxial>0</FAxial><FShear>-2</FShear></Loads></ShearTabReactions>
+    </ServiceCaseResults></LoadSet></Loading></ShearTabProject>";
+
+        [Fact]
+        public void CommandLineOpensAProjectOrDesignsAParentsXml()
+        {
+            var vac = New(Connection.BoltedEndPlate);
+            string vxp = Path.Combine(sFolder, "cmd" + VAC.FileExtension);
+            Assert.True(vac.SaveProjectAs(vxp));
+            Assert.Equal(LaunchAction.Normal, vac.Startup(new[] { vxp }));
+            Assert.Equal(Connection.BoltedEndPlate, vac.ConnectionType);
+            Assert.Equal(vxp, vac.FullFileName);
+
+            string xml = Path.Combine(sFolder, "parent.xml"), report = Path.Combine(sFolder, "parent.pdf");
+            File.WriteAllText(xml, ShearTabXml);
+            Assert.Equal(LaunchAction.Normal, vac.Startup(new[] { xml, report }));
+            Assert.Equal(Connection.ShearTab, vac.ConnectionType);
+            Assert.False(vac.InStandAloneMode);
+            Assert.Equal(report, vac.ParentReportFile);
+            Assert.Equal(new[] { "D", "L" }, vac.Project.LoadManager.ServiceCases.Select(sc => sc.Name));
+            Assert.InRange(Worst(vac), 0.1, 1.0);
+            Assert.True(vac.SaveProjectAs(Path.Combine(sFolder, "parent" + VAC.FileExtension)));
+            Assert.True(vac.Exit());
+            Assert.True(vac.LastDesignWasGood);
+            Assert.False(vac.IsProjectOpen);
+
+            File.WriteAllText(xml, "<ShearTabProject><Connection>");
+            Assert.Equal(LaunchAction.Exit, vac.Startup(new[] { xml }));
+            Assert.False(vac.IsProjectOpen);
         }
     }
 }
