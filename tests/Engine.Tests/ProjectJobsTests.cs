@@ -246,5 +246,24 @@ namespace IXRARIX.Tests
             Assert.Equal(LaunchAction.Exit, vac.Startup(new[] { xml }));
             Assert.False(vac.IsProjectOpen);
         }
+
+        [Fact]
+        public void HarmlessMistakesAreToldAndChangeNothing()
+        {
+            var vac = New(Connection.ShearTab);
+            LoadDead(vac, -10.0);
+            var saved = State(vac);
+            var twin = new ConnectionServiceCase(vac.Project.LoadManager.ServiceCases[1].Name, LoadSource.Live_Loads, true, true, true);
+
+            Assert.False(vac.AddLoadSet(""));
+            Assert.False(vac.AddServiceCase(twin));
+            Same(saved, State(vac));
+            Assert.Single(vac.UndoItems);
+
+            // The user interface shows the message of the failed change.
+            var project = (ConnectionProject)vac.Project;
+            Assert.Equal("Please enter a valid load set name.", project.AddLoadSet("").ErrorMsg);
+            Assert.Equal("There is already a service case with that name.", project.AddServiceCase(twin).ErrorMsg);
+        }
     }
 }
