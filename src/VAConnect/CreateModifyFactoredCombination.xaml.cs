@@ -5,7 +5,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Data.Load;
 using IXRARIX.UI.Controls;
 using IXRARIX.UI.Utilities;
-using VAC;
 namespace IXRARIX.VAConnect {
 	
 	public partial class CreateModifyFactoredCombination : Window {

@@ -1,7 +1,6 @@
 using IXRARIX.Core.Utility;
 using IXRARIX.UI.Inspector;
 using IXRARIX.Data;
-using IXRARIX.Data.Model;
 using System;
 using System.Collections.Generic;
 namespace IXRARIX.VAConnect {

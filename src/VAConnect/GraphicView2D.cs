@@ -13,7 +13,6 @@ using System.Windows.Input;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.ComponentsOld;
 using IXRARIX.Core.Engineering;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Licensing;

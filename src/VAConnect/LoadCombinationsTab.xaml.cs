@@ -10,7 +10,6 @@ using IXRARIX.Core.Licensing;
 using IXRARIX.UI.Utilities;
 using System.Windows;
 using IXRARIX.Core.Utility;
-using VAD2.StructClasses;
 
 namespace IXRARIX.VAConnect
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using IXRARIX.Core.Utility;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.Inspector.Components;
 
 namespace IXRARIX.VAConnect
 {

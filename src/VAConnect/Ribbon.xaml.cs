@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Media.Imaging;
 using System.ComponentModel;
-using IXRARIX.Core.Utilities;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using IXRARIX.UI.Utilities;

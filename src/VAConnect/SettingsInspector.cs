@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using IXRARIX.UI.Inspector;
 using IXRARIX.UI.Utilities;
-using IXRARIX.Utility.MVVM;
 
 namespace IXRARIX.VAConnect
 {
