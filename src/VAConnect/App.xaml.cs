@@ -6,7 +6,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Licensing;
 using IXRARIX.UI.Controls;
 using IXRARIX.UI.Utilities;
-using IXRARIX.UI.Validation;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.Validation;
 

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using ABEngineWrapping;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.Data.Materials;
-using IXRARIX.Data.MaterialsV2;
-using IXRARIX.Data.MaterialsV2.Persistance;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.UI.Dialogs.Materials;

@@ -1,12 +1,7 @@
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Geometry.Visual;
 using IXRARIX.VAConnect;
-using IXRARIX.VAConnect.Reports;
 using IXRARIX.VAConnect.Settings;
-using IXRARIX.VAConnect.UI;
-using IXRARIX.VAConnect.UI.Commands;
-using IXRARIX.VAConnect.UI.Plugins;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.IO;

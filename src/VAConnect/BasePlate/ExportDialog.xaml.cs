@@ -9,7 +9,6 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data.Management;
 using IXRARIX.Data;
-using IXRARIX.VisualAnalysis.Data.Analysis;
 using IXRARIX.FEA;
 using IXRARIX.UI.Dialogs;
 using IXRARIX.UI.Inspector;

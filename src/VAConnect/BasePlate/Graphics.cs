@@ -7,7 +7,6 @@ using IXRARIX.Core;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
-using IXRARIX.UI.Library;
 
 namespace IXRARIX.VAConnect.BasePlate
 {

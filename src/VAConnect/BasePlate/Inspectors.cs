@@ -1,4 +1,3 @@
-using IXRARIX.Processing.VA.BasePlate.Shapes;
 
 namespace IXRARIX.VAConnect.BasePlate
 {
@@ -6,16 +5,9 @@ namespace IXRARIX.VAConnect.BasePlate
 	using System;
 	using System.Windows.Controls;
 
-	using IXRARIX.Core.Objects;
-	using IXRARIX.Core.Wrappers.Model;
-	using IXRARIX.Core.Wrappers.Model.BasePlate;
-	using IXRARIX.Core.Wrappers.Utilities;
-	using IXRARIX.Core.ThreeDView;
 	using IXRARIX.Core.Utility.Reflection;
-	using IXRARIX.Core.Wrappers.GraphicDesigns;
 	using IXRARIX.Data.Materials;
 	using IXRARIX.Design;
-	using IXRARIX.UI.Dialogs.Material;
 	using IXRARIX.UI.Dialogs.Shapes;
 	using IXRARIX.UI.Inspector;
 	using IXRARIX.Core.Utility;

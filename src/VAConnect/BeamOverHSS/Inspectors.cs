@@ -1,11 +1,9 @@
 using System;
 using IXRARIX.Data;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.Data.Units;
 using IXRARIX.UI.Inspector;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Materials;
-using IXRARIX.Serialization;
 using IXRARIX.Core.Utility.Reflection;
 
 namespace IXRARIX.VAConnect.BeamOverHSS

@@ -2,23 +2,10 @@ using System.IO;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Units;
 using System.Reflection;
-using IXRARIX.Data.Design;
-using IXRARIX.Data.Loads;
-using IXRARIX.Data.Project;
-using IXRARIX.VA.FormatProvider.Interfaces;
-using IXRARIX.VA.FormatProvider.Report.IXRARIXDataFormat;
-using IXRARIX.VAConnect.Plugin;
-using IXRARIX.VAConnect.Plugin.ReportStreams;
 using Microsoft.Reporting.WinForms;
 using System.Xml.Linq;
-using IXRARIX.VAConnect.Plugin.Persistence;
 using IXRARIX.Data.Shapes;
-using VA.Engine.IXRARIXDataFormat.Design.VaPlus;
-using VA.Plus.Lib;
 using System.Collections.Concurrent;
-using IXRARIX.VA.Engine.Physics.Plus.LengthyCalculations;
-using IXRARIX.VA.Engine.IXRARIXDataFormat.Design;
-using IXRARIX.VA.Engine.IXRARIXDataFormat.Data;
 
 namespace IXRARIX.VAConnect.BeamOverHSS
 {

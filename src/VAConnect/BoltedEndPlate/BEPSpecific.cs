@@ -1,13 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
-using Ab3d.DirectX;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.UI.Controls;
-using IXRARIX.UI.Graphics2D;
 using IXRARIX.UI.Inspector;
 using IXRARIX.UI.Reporting;
-using IXRARIX.VAConnect.BoltedEndPlate.BEPGraphics2D;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {

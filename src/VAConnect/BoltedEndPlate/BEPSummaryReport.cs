@@ -2,7 +2,6 @@ using System;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
-using IXRARIX.Data.Serialization;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {

@@ -9,16 +9,11 @@ using System.Windows.Input;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.DXEngine;
 using IXRARIX.Data.Shapes.Parametric;
 using IXRARIX.Core.Utility;
 using extensions = IXRARIX.Core.Interfaces.IBox3DExtensions;
 using static IXRARIX.Core.Interfaces.IBox3DExtensions;
 using static IXRARIX.Core.Interfaces.IPoint3DExtensions;
-using IXRARIX.Steel.EndPlate;
-using IXRARIX.Drawing.Conversions;
-using IXRARIX.Steel.Projects;
-using IXRARIX.Projects;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {

@@ -8,7 +8,6 @@ using IXRARIX.Data;
 
 using IXRARIX.UI;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.Canvas;
 using System.Windows.Controls;
 using System.Windows;
 using Microsoft.Reporting.WinForms;

@@ -4,7 +4,6 @@ using IXRARIX.Core.Geometry;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.FEM;
 using IXRARIX.VAConnect.ShearTab;
 using static IXRARIX.Core.Statics;
 using static IXRARIX.Core.Units.Unit;

@@ -4,13 +4,10 @@ using System.Reflection;
 using IXRARIX.Data;
 
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Reporting;
 using IXRARIX.Core.Units;
 
 using Microsoft.Reporting.WinForms;
 
-using IXRARIX.Data.Reporting.ClearWidthSupp;
-using IXRARIX.Data.Domain.Common;
 using System.Drawing.Imaging;
 using System.Drawing;
 

@@ -4,7 +4,6 @@ using IXRARIX.Data;
 
 using IXRARIX.UI.Inspector;
 using IXRARIX.UI;
-using IXRARIX.UI.Canvas;
 
 using System.Windows.Controls;
 

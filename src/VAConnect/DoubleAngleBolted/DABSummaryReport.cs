@@ -7,7 +7,6 @@ using IXRARIX.Data;
 using IXRARIX.VAConnect.ShearTab;
 using Microsoft.Reporting.WinForms;
 using System.Reflection;
-using IXRARIX.VAConnect.LS;
 
 namespace IXRARIX.VAConnect.DoubleAngleBolted
 {

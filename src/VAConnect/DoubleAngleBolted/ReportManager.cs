@@ -5,8 +5,6 @@ using IXRARIX.Data;
 using IXRARIX.Core.Units;
 using IXRARIX.UI.Inspector;
 using IXRARIX.UI.Reporting;
-using RDLCUtilities;
-using RDLCUtilities.ReportObjects;
 using Microsoft.Reporting.WinForms;
 using System.ComponentModel;
 

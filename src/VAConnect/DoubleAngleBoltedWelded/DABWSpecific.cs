@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using IXRARIX.Data;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.Inspector.Graphics3D;
 
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {

@@ -4,13 +4,8 @@ using Microsoft.Reporting.WinForms;
 
 using IXRARIX.Core.Units;
 using IXRARIX.Data;
-using IXRARIX.LoadAnalyzer;
-using IXRARIX.LoadsUI;
 
-using IXRARIX.Core.Checking;
-using IXRARIX.Core.Material;
 using IXRARIX.Core.Utility;
-using IXRARIX.Utilities;
 using IXRARIX.VAConnect.ShearTab;
 
 

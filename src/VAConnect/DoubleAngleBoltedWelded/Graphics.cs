@@ -1,10 +1,7 @@
-using IXRARIX.Core.DoubleAngle;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Members;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Widgets;
 using System;
 using System.Linq;
 using System.Windows;
@@ -12,9 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using IXRARIX.VAConnect.Model;
-using IXRARIX.VAConnect.Model.Beam;
-using IXRARIX.VAConnect.Model.DoubleAngle;
 
 namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {

@@ -1,4 +1,3 @@
-using IXRARIX.Core.State;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;

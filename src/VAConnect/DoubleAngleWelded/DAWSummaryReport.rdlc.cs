@@ -2,10 +2,7 @@ using System.IO;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
-using IXRARIX.IComponent;
 using IXRARIX.UI;
-using IXRARIX.UI.Reports;
-using IXRARIX.UI.RibbonUI;
 using IXRARIX.VAConnect;
 using Microsoft.Reporting.WinForms;
 

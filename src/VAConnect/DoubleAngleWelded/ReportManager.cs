@@ -9,7 +9,6 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.UI.Reporting;
 using Microsoft.Reporting.WinForms;
-using RDLCUtilities;
 using static IXRARIX.VAConnect.DoubleAngleWelded.Check;
 
 namespace IXRARIX.VAConnect.DoubleAngleWelded

@@ -1,7 +1,5 @@
 using System.Windows.Controls;
-using IXRARIX.SectionProperty;
 using IXRARIX.VAConnect.ShearTab;
-using IXRARIX.VAConnect.LS;
 using IXRARIX.UI.Inspector;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted

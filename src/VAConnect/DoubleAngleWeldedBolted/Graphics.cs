@@ -6,7 +6,6 @@ using System.Windows.Shapes;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
-using VAC.JoistGirder.ViewModelling;
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
 using Line = System.Windows.Shapes.Line;

@@ -1,11 +1,8 @@
 using System;
 using IXRARIX.Data;
-using IXRARIX.Data.Loads;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.UI.Inspector;
-using IXRARIX.VAConnect.Core;
-using IXRARIX.VAConnect.Core.BoltArrangements;
 
 namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 {

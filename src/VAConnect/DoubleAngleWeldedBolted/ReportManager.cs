@@ -7,10 +7,7 @@ using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
-using IXRARIX.Data.Loads;
-using IXRARIX.Data.Plotting;
 using IXRARIX.UI.Reporting;
-using IXRARIX.VAConnect.Core;
 using Microsoft.Reporting.WinForms;
 using Unit = IXRARIX.Core.Units.Unit;
 

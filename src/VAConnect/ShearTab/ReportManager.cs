@@ -1,14 +1,8 @@
-using IXRARIX.Core.PLUS;
-using IXRARIX.Core.Reporting;
-using IXRARIX.Core.Templates.MasterUI;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
-using IXRARIX.Data.Model;
-using IXRARIX.PLUS.Model;
 using IXRARIX.UI.Reporting;
-using IXRARIX.VAConnect.ShearTab.View;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using IXRARIX.Core.Geometry;
-using IXRARIX.UI.WPF;
 using IXRARIX.VAConnect.ShearTab;
 
 namespace IXRARIX.VAConnect.WeldedFlangePlate

@@ -3,8 +3,6 @@ using IXRARIX.Data.Shapes.Database;
 using IXRARIX.UI;
 using IXRARIX.UI.Inspector;
 using IXRARIX.VAConnect.ShearTab;
-using IXRARIX.UI.Materials;
-using IXRARIX.VAConnect.UI;
 using IXRARIX.Data.Materials;
 using IXRARIX.Core.Utility;
 

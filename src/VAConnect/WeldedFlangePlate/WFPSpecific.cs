@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.WPF;
 
 namespace IXRARIX.VAConnect.WeldedFlangePlate
 {

@@ -13,8 +13,6 @@ using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data.Materials;
 
-using VAC.Store.Utility.Interfaces;
-using VAC.Store.Utility.ModifiedProperties;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear
 {

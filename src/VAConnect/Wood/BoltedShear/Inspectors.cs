@@ -6,10 +6,8 @@ using IXRARIX.UI.Dialogs.Shapes;
 using IXRARIX.UI.Inspector;
 using System.Windows;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.UI.Dialogs.WoodMaterials;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.WoodMaterials;
-using IXRARIX.UI.ValueTypes;
 using static IXRARIX.VAConnect.Extensions;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear

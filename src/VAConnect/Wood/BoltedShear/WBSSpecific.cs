@@ -1,8 +1,5 @@
 using IXRARIX.UI.Graphics;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.Input;
-using IXRARIX.VAConnect.Graphics;
-using IXRARIX.VAConnect.Graphics.GraphicView2D;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear
 {

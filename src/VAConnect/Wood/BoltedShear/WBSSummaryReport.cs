@@ -1,8 +1,6 @@
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utility.Parameters;
 using IXRARIX.Data;
-using IXRARIX.UI.Input;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.IO;

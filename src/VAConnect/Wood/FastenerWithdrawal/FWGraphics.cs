@@ -5,12 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
-using IXRARIX.Core.Monads;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.Data.Materials;
 using IXRARIX.VAConnect.Design.Wood;
-using IXRARIX.VAConnect.Shapes;
 
 namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 {

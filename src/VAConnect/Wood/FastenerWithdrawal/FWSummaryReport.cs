@@ -3,15 +3,11 @@ using System.Collections.Immutable;
 using System.IO;
 using System.Windows;
 using IXRARIX.Core.Geometry;
-using IXRARIX.Core.Materials;
-using IXRARIX.Core.Monads;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Data;
 using IXRARIX.Data.Materials;
 using IXRARIX.VAConnect.Design.Wood;
-using IXRARIX.VAConnect.GUI;
-using IXRARIX.VAConnect.Shapes;
 using Microsoft.Reporting.WinForms;
 using Model=IXRARIX.Data.Model;
 

@@ -9,7 +9,6 @@ using IXRARIX.UI.Inspector;
 using IXRARIX.UI.Dialogs;
 using IXRARIX.UI.Dialogs.Materials;
 using IXRARIX.Data.Materials;
-using UnC;
 
 namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 {

@@ -8,7 +8,6 @@ using IXRARIX.Data;
 using IXRARIX.UI.Reporting;
 using IXRARIX.VAConnect.Design.Wood;
 using IXRARIX.Core.Utility;
-using IXRARIX.Core.Utilities.Mono;
 using IXRARIX.Core.Utility.Reflection;
 using static IXRARIX.VAConnect.Wood.Reporting.ReportUtility;
 using Microsoft.Reporting.WinForms;
