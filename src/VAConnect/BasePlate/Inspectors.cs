@@ -62,7 +62,7 @@ namespace IXRARIX.VAConnect.BasePlate
 
 		#region helper
 
-		private static IXRARIX.Core.Objects.Model Model
+		private static Model Model
 		{
 			get
 			{

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
-using System.Windows.Media.Media3D;
 using System.Windows.Input;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;

@@ -5,7 +5,6 @@ using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.VAConnect.ShearTab;
-using static IXRARIX.Core.Statics;
 using static IXRARIX.Core.Units.Unit;
 using IXRARIX.Core.Interfaces;
 

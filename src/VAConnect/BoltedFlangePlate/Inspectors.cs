@@ -6,8 +6,6 @@ using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.UI.Inspector;
 using IXRARIX.VAConnect.ShearTab;
-using Application = IXRARIX.Core.Application;
-using static IXRARIX.Core.Statics;
 
 namespace IXRARIX.VAConnect.BoltedFlangePlate {
 	/// <summary>

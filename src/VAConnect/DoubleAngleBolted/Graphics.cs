@@ -869,7 +869,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
 
         #endregion
 
-        private readonly IXRARIX.Core.Utility.IViewFilter mFilter;
+        private readonly IViewFilter mFilter;
         private readonly System.Func<Model>           mGetModel;
     }
 }
