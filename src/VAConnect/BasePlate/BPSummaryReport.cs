@@ -1,7 +1,6 @@
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.VAConnect;
-using IXRARIX.VAConnect.Settings;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.IO;

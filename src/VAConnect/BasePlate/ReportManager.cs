@@ -9,7 +9,7 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.UI.Reporting;
 using Microsoft.Reporting.WinForms;
-using static RDLCUtilities;
+using static IXRARIX.VAConnect.RDLCUtilities;
 
 namespace IXRARIX.VAConnect.BasePlate
 {

@@ -11,7 +11,7 @@ using IXRARIX.UI.Reporting;
 
 using Microsoft.Reporting.WinForms;
 
-using static RDLCUtilities;
+using static IXRARIX.VAConnect.RDLCUtilities;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate {
     using LS = BEPDesign.LS;

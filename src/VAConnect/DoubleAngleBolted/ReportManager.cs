@@ -5,6 +5,7 @@ using IXRARIX.Data;
 using IXRARIX.Core.Units;
 using IXRARIX.UI.Inspector;
 using IXRARIX.UI.Reporting;
+using static IXRARIX.VAConnect.RDLCUtilities;
 using Microsoft.Reporting.WinForms;
 using System.ComponentModel;
 

@@ -4,6 +4,7 @@ using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.UI.Reporting;
+using static IXRARIX.VAConnect.RDLCUtilities;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.Collections.Generic;

@@ -8,6 +8,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.UI.Reporting;
+using static IXRARIX.VAConnect.RDLCUtilities;
 using Microsoft.Reporting.WinForms;
 using static IXRARIX.VAConnect.DoubleAngleWelded.Check;
 

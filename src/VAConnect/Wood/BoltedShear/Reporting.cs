@@ -3,6 +3,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.UI.Reporting;
+using static IXRARIX.VAConnect.RDLCUtilities;
 using IXRARIX.VAConnect.Design.Wood;
 using Microsoft.Reporting.WinForms;
 using System;

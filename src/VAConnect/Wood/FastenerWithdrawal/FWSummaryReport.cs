@@ -9,7 +9,6 @@ using IXRARIX.Data;
 using IXRARIX.Data.Materials;
 using IXRARIX.VAConnect.Design.Wood;
 using Microsoft.Reporting.WinForms;
-using Model=IXRARIX.Data.Model;
 
 namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 {
