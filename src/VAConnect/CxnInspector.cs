@@ -18,7 +18,7 @@ namespace IXRARIX.VAConnect {
 
 	// A cxn object that is loaded not only changes, it changes the model - CxnInspector
 	public class CxnInspector<T> : SingleInspector<T> where T : Builder {
-		public static Inspector TryConstruct(T b, Func<T, IModel> modify, Action<T,string> dialog) { 
+		public static Inspector TryConstruct(T b, Func<T, IModel> modify, Action<T,string> dialog = null) { 
 			// Returns null for an unselected builder, so callers must handle a null inspector.
 			if(!b.Selected) { return null; }
 			return new CxnInspector<T>(b, modify, dialog, false);

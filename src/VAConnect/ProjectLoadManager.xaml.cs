@@ -113,6 +113,8 @@ namespace IXRARIX.VAConnect
 		{
 			private readonly UILoad mObject;
 
+			public ReactionInsp(UILoad load) : base(load, false) { mObject = load; }
+
 			/// <summary>
 			/// Changes go to the controller only when the wrapped load has a template; otherwise
 			/// the base notification is skipped as well.
