@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using IXRARIX.Core.Utility;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.Inspector.Components;
 
 namespace IXRARIX.VAConnect
 {
@@ -113,6 +112,8 @@ namespace IXRARIX.VAConnect
 		private partial class ReactionInsp : CxnSingleInspector
 		{
 			private readonly UILoad mObject;
+
+			public ReactionInsp(UILoad load) : base(load, false) { mObject = load; }
 
 			/// <summary>
 			/// Changes go to the controller only when the wrapped load has a template; otherwise

@@ -4,21 +4,15 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
-using System.Windows.Media.Media3D;
 using System.Windows.Input;
 using IXRARIX.Core.Geometry;
 using IXRARIX.Core.Interfaces;
 using IXRARIX.Core.Units;
-using IXRARIX.DXEngine;
 using IXRARIX.Data.Shapes.Parametric;
 using IXRARIX.Core.Utility;
 using extensions = IXRARIX.Core.Interfaces.IBox3DExtensions;
 using static IXRARIX.Core.Interfaces.IBox3DExtensions;
 using static IXRARIX.Core.Interfaces.IPoint3DExtensions;
-using IXRARIX.Steel.EndPlate;
-using IXRARIX.Drawing.Conversions;
-using IXRARIX.Steel.Projects;
-using IXRARIX.Projects;
 
 namespace IXRARIX.VAConnect.BoltedEndPlate
 {

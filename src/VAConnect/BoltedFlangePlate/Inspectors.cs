@@ -4,13 +4,8 @@ using IXRARIX.Core;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
-using IXRARIX.Setup;
-using IXRARIX.UI.Elements;
 using IXRARIX.UI.Inspector;
-using IXRARIX.UI.Inspector.Elements;
 using IXRARIX.VAConnect.ShearTab;
-using Application = IXRARIX.Core.Application;
-using static IXRARIX.Core.Statics;
 
 namespace IXRARIX.VAConnect.BoltedFlangePlate {
 	/// <summary>

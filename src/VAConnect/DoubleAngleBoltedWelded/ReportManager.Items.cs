@@ -1,10 +1,10 @@
-using IXRARIX.Core.State;
 using IXRARIX.Core.Units;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.UI.Reporting;
+using static IXRARIX.VAConnect.RDLCUtilities;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.Collections.Generic;

@@ -8,8 +8,8 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
 using IXRARIX.Data;
 using IXRARIX.UI.Reporting;
+using static IXRARIX.VAConnect.RDLCUtilities;
 using Microsoft.Reporting.WinForms;
-using RDLCUtilities;
 using static IXRARIX.VAConnect.DoubleAngleWelded.Check;
 
 namespace IXRARIX.VAConnect.DoubleAngleWelded
