@@ -42,13 +42,14 @@ namespace IXRARIX.VAConnect
             mAppliedLoad = new Vector3D(demandX, demandY, 0);
             // Atan2 is called as (X, Y), so the angle is measured from the +Y axis. When Y is
             // negative the result is shifted by pi to bring it back toward zero. For example, (0,
-            // -1) gives pi - pi = 0, and (1, -1) gives 3pi/4 - pi = -pi/4.
-            var correctionAngle = demandX >= 0 && demandY < 0 ? -Math.PI :
-                    demandX < 0 && demandY < 0 ? Math.PI : 0;
+            // -1) gives pi - pi = 0, and (1, -1) gives 3pi/4 - pi = -pi/4. The shift follows the
+            // angle's sign, so a negative zero X (Atan2 = -pi) also comes back to 0.
+            var theta = Math.Atan2(demandX, demandY);
+            var correctionAngle = demandY < 0 ? (theta > 0 ? -Math.PI : Math.PI) : 0;
             // ThetaLoad uses the same (X, Y) argument order as the theta in CalculateResultants.
             // The Newton step compares the two directly, so the argument order must not be swapped
             // in one place only.
-            mThetaLoad = Math.Atan2(demandX, demandY) + correctionAngle;
+            mThetaLoad = theta + correctionAngle;
         }
 
         #endregion

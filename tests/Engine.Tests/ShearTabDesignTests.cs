@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IXRARIX.Data.Management;
+using IXRARIX.VAConnect;
+using IXRARIX.VAConnect.ShearTab;
+using Xunit;
+
+namespace IXRARIX.Tests
+{
+    [Collection("Controller")]
+    public class ShearTabDesignTests : IDisposable
+    {
+        // The controller is shared by the collection: each test leaves no project open.
+        public void Dispose() => Headless.Start().CloseProject(ProjectFile.CloseOption.SilentForceClose);
+
+        private const string Job = @"<ShearTabProject>
+  <Connection>
+    <Name>ST-1</Name>
+    <Beam>
+      <ConnectionShape><Depth>18</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.425</FlangeThickness>
+        <FlangeWidth>6</FlangeWidth><ShapeName>W18X35</ShapeName></ConnectionShape>
+      <Material><Fy>50</Fy><Name>A992</Name></Material>
+    </Beam>
+    <Support>
+      <SupportMemberAxisConnection>Strong</SupportMemberAxisConnection>
+      <ConnectionShape><StrongConnectionT>0.5</StrongConnectionT></ConnectionShape>
+      <Material><Fy>50</Fy><Name>A992</Name></Material>
+    </Support>
+  </Connection>
+  <Loading>
+    <LoadSet><Name>Set 1</Name><FactoredStrengthCaseResults>
+      <ShearTabReactions><FactoredCaseName>1.2D+1.6L</FactoredCaseName><Loads><FAxial>0</FAxial><FShear>40</FShear></Loads></ShearTabReactions>
+    </FactoredStrengthCaseResults></LoadSet>
+    <LoadSet><Name>Set 2</Name><FactoredStrengthCaseResults>
+      <ShearTabReactions><FactoredCaseName>1.2D+1.6L</FactoredCaseName><Loads><FAxial>5</FAxial><FShear>20</FShear></Loads></ShearTabReactions>
+    </FactoredStrengthCaseResults></LoadSet>
+  </Loading>
+</ShearTabProject>";
+
+        internal static ShearTabProject Designed(VAC vac)
+        {
+            var p = (ShearTabProject)vac.Project;
+            for (int i = 0; i < 200 && p.DesignSet == null; i++)
+                Thread.Sleep(50);
+            Assert.NotNull(p.DesignSet);
+            return p;
+        }
+
+        private static string Write(string xml)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
+        [Fact]
+        public void ImportedJobDesignsEachLoadAndTheTabRuptureInteractionControlsAsWorkedByHand()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            Assert.True(vac.ImportFromXML(Write(Job)));
+            var p = Designed(vac);
+            // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35 from the shape database).
+            Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
+            Assert.Equal(2, p.DesignSet.Results.Count);
+            Assert.All(p.DesignSet.Results, r => Assert.Equal(25, r.LimitStates.Count));
+            Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsInfinity(ls.UnityValue));
+
+            // Default tab: PL 1/4 x 6 A36 (Fy 36, Fu 58), two 3/4 in. Group A N bolts at 3 in.,
+            // Ev 1.5, a = 2; hole for net area 13/16 + 1/16 = 7/8 in. Set 1: Vu = 40 k, no axial.
+            // Conventional tab, n <= 5, no axial: e = a/2 = 1.0 in. (SCM Table 10-9), Mu = 40 k-in.
+            // Shear rupture (J4-4): Anv = (6 - 2(7/8))(1/4) = 1.0625; phiRn = 0.75(0.6)(58)(1.0625) = 27.73 k.
+            // Flexural rupture (SCM 9-4): Znet = (1/4)(6^2)/4 - (1/4)(7/8)(1.5 + 1.5) = 1.594;
+            //   phiMn = 0.75(58)(1.594) = 69.33 k-in.
+            // Interaction (SCM 10-5): (40/27.73)^2 + (40/69.33)^2 = 2.081 + 0.333 = 2.413.
+            var set1 = p.DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            Assert.Same(set1, p.DesignSet.ControllingDesign);
+            Assert.Same(set1.RuptureInteraction, set1.ControllingLimitState);
+            Assert.Equal(27.73, set1.PlateShearRupture.Strength, 2);
+            Assert.Equal(69.33, set1.FlexuralRupture.Strength, 2);
+            Assert.Equal(40.0, set1.FlexuralRupture.Demand, 6);
+            Assert.Equal(2.413, set1.RuptureInteraction.UnityValue, 3);
+        }
+    }
+}
