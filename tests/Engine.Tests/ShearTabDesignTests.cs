@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using IXRARIX.Data.Load;
 using IXRARIX.Data.Management;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.ShearTab;
@@ -82,6 +83,29 @@ namespace IXRARIX.Tests
             Assert.Equal(69.33, set1.FlexuralRupture.Strength, 2);
             Assert.Equal(40.0, set1.FlexuralRupture.Demand, 6);
             Assert.Equal(2.413, set1.RuptureInteraction.UnityValue, 3);
+        }
+
+        [Fact]
+        public void NewProjectWithItsDefaultModelDesignsOnceALoadIsAdded()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            var cases = vac.Project.LoadManager.ServiceCases;
+            // Each case holds a zero load for the load set; the load table edits it.
+            foreach (var (source, fy) in new[] { (LoadSource.Dead_Loads, 10.0), (LoadSource.Live_Loads, 20.0) })
+            {
+                var sc = cases.First(c => c.LoadSource == source);
+                Assert.True(vac.ModifyConnectionLoad(sc.FindLoad("Load Set 1"), new ConnectionLoad { LoadSet = "Load Set 1", Fy = fy }, sc));
+            }
+            var p = Designed(vac);
+
+            // ASCE 7-16 LRFD: 1.2D + 1.6L = 1.2(10) + 1.6(20) = 44 k controls. Tab shear yielding
+            // (J4-3): phiRn = 1.0(0.6)(36)(6)(1/4) = 32.4 k, unity 44/32.4 = 1.358.
+            Assert.Equal(vac.Project.LoadManager.DesignLoads.Count, p.DesignSet.Results.Count);
+            var worst = p.DesignSet.ControllingLimitState(ShearTabDesign.LS.PlateShearYielding);
+            Assert.Equal(44.0, worst.Demand, 6);
+            Assert.Equal(32.4, worst.Strength, 6);
+            Assert.Equal(1.358, worst.UnityValue, 3);
         }
     }
 }
