@@ -107,5 +107,36 @@ namespace IXRARIX.Tests
             Assert.Equal(32.4, worst.Strength, 6);
             Assert.Equal(1.358, worst.UnityValue, 3);
         }
+
+        [Fact]
+        public void ReaderErrorsGiveTheirMessageAndLeaveTheProjectAsItWas()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            var p = (ShearTabProject)vac.Project;
+            var model = p.Model;
+            int cases = p.LoadManager.ServiceCases.Count;
+            var shape = "<Depth>18</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.425</FlangeThickness>\n        <FlangeWidth>6</FlangeWidth><ShapeName>W18X35</ShapeName>";
+            foreach (var (from, to, message) in new[]
+            {
+                ("<ConnectionShape>" + shape + "</ConnectionShape>", "", "The XML file did not contain a definition for the beam cross-section."),
+                ("<Fy>50</Fy><Name>A992</Name></Material>\n    </Beam>", "<Name>A992</Name></Material>\n    </Beam>", "The XML contained an invalid material."),
+                // An unknown shape takes T = d - 2 tf = 4 - 2(0.5) = 3, shorter than the smallest
+                // tab: two 1/2 in. bolts at 1.5 with Ev 0.875 give 1.5 + 2(0.875) = 3.25.
+                (shape, "<Depth>4</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.5</FlangeThickness><FlangeWidth>4</FlangeWidth><ShapeName>NOSUCH</ShapeName>",
+                    "Beam's T dimension is too small for a shear tab connection."),
+            })
+            {
+                Assert.Contains(from, Job);
+                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                Assert.StartsWith(message, error);
+                Assert.Same(model, p.Model);
+                Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
+            }
+
+            // A shape the database lacks falls back to T = d - 2 tf = 18 - 2(0.425) = 17.15.
+            Assert.True(vac.ImportFromXML(Write(Job.Replace("W18X35", "NOSUCH"))));
+            Assert.Equal(17.15, Designed(vac).Model.Beam.TDimension, 6);
+        }
     }
 }
