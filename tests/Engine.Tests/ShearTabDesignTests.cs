@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IXRARIX.Data.Load;
+using IXRARIX.Data.Management;
+using IXRARIX.VAConnect;
+using IXRARIX.VAConnect.ShearTab;
+using Xunit;
+
+namespace IXRARIX.Tests
+{
+    [Collection("Controller")]
+    public class ShearTabDesignTests : IDisposable
+    {
+        // The controller is shared by the collection: each test leaves no project open.
+        public void Dispose() => Headless.Start().CloseProject(ProjectFile.CloseOption.SilentForceClose);
+
+        private const string Job = @"<ShearTabProject>
+  <Connection>
+    <Name>ST-1</Name>
+    <Beam>
+      <ConnectionShape><Depth>18</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.425</FlangeThickness>
+        <FlangeWidth>6</FlangeWidth><ShapeName>W18X35</ShapeName></ConnectionShape>
+      <Material><Fy>50</Fy><Name>A992</Name></Material>
+    </Beam>
+    <Support>
+      <SupportMemberAxisConnection>Strong</SupportMemberAxisConnection>
+      <ConnectionShape><StrongConnectionT>0.5</StrongConnectionT></ConnectionShape>
+      <Material><Fy>50</Fy><Name>A992</Name></Material>
+    </Support>
+  </Connection>
+  <Loading>
+    <LoadSet><Name>Set 1</Name><FactoredStrengthCaseResults>
+      <ShearTabReactions><FactoredCaseName>1.2D+1.6L</FactoredCaseName><Loads><FAxial>0</FAxial><FShear>40</FShear></Loads></ShearTabReactions>
+    </FactoredStrengthCaseResults></LoadSet>
+    <LoadSet><Name>Set 2</Name><FactoredStrengthCaseResults>
+      <ShearTabReactions><FactoredCaseName>1.2D+1.6L</FactoredCaseName><Loads><FAxial>5</FAxial><FShear>20</FShear></Loads></ShearTabReactions>
+    </FactoredStrengthCaseResults></LoadSet>
+  </Loading>
+</ShearTabProject>";
+
+        internal static ShearTabProject Designed(VAC vac)
+        {
+            var p = (ShearTabProject)vac.Project;
+            for (int i = 0; i < 200 && p.DesignSet == null; i++)
+                Thread.Sleep(50);
+            Assert.NotNull(p.DesignSet);
+            return p;
+        }
+
+        private static string Write(string xml)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
+        [Fact]
+        public void ImportedJobDesignsEachLoadAndTheTabRuptureInteractionControlsAsWorkedByHand()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            Assert.True(vac.ImportFromXML(Write(Job)));
+            var p = Designed(vac);
+            // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35 from the shape database).
+            Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
+            Assert.Equal(2, p.DesignSet.Results.Count);
+            Assert.All(p.DesignSet.Results, r => Assert.Equal(25, r.LimitStates.Count));
+            Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsInfinity(ls.UnityValue));
+
+            // Default tab: PL 1/4 x 6 A36 (Fy 36, Fu 58), two 3/4 in. Group A N bolts at 3 in.,
+            // Ev 1.5, a = 2; hole for net area 13/16 + 1/16 = 7/8 in. Set 1: Vu = 40 k, no axial.
+            // Conventional tab, n <= 5, no axial: e = a/2 = 1.0 in. (SCM Table 10-9), Mu = 40 k-in.
+            // Shear rupture (J4-4): Anv = (6 - 2(7/8))(1/4) = 1.0625; phiRn = 0.75(0.6)(58)(1.0625) = 27.73 k.
+            // Flexural rupture (SCM 9-4): Znet = (1/4)(6^2)/4 - (1/4)(7/8)(1.5 + 1.5) = 1.594;
+            //   phiMn = 0.75(58)(1.594) = 69.33 k-in.
+            // Interaction (SCM 10-5): (40/27.73)^2 + (40/69.33)^2 = 2.081 + 0.333 = 2.413.
+            var set1 = p.DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            Assert.Same(set1, p.DesignSet.ControllingDesign);
+            Assert.Same(set1.RuptureInteraction, set1.ControllingLimitState);
+            Assert.Equal(27.73, set1.PlateShearRupture.Strength, 2);
+            Assert.Equal(69.33, set1.FlexuralRupture.Strength, 2);
+            Assert.Equal(40.0, set1.FlexuralRupture.Demand, 6);
+            Assert.Equal(2.413, set1.RuptureInteraction.UnityValue, 3);
+        }
+
+        [Fact]
+        public void NewProjectWithItsDefaultModelDesignsOnceALoadIsAdded()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            var cases = vac.Project.LoadManager.ServiceCases;
+            // Each case holds a zero load for the load set; the load table edits it.
+            foreach (var (source, fy) in new[] { (LoadSource.Dead_Loads, 10.0), (LoadSource.Live_Loads, 20.0) })
+            {
+                var sc = cases.First(c => c.LoadSource == source);
+                Assert.True(vac.ModifyConnectionLoad(sc.FindLoad("Load Set 1"), new ConnectionLoad { LoadSet = "Load Set 1", Fy = fy }, sc));
+            }
+            var p = Designed(vac);
+
+            // ASCE 7-16 LRFD: 1.2D + 1.6L = 1.2(10) + 1.6(20) = 44 k controls. Tab shear yielding
+            // (J4-3): phiRn = 1.0(0.6)(36)(6)(1/4) = 32.4 k, unity 44/32.4 = 1.358.
+            Assert.Equal(vac.Project.LoadManager.DesignLoads.Count, p.DesignSet.Results.Count);
+            var worst = p.DesignSet.ControllingLimitState(ShearTabDesign.LS.PlateShearYielding);
+            Assert.Equal(44.0, worst.Demand, 6);
+            Assert.Equal(32.4, worst.Strength, 6);
+            Assert.Equal(1.358, worst.UnityValue, 3);
+        }
+
+        [Fact]
+        public void ReaderErrorsGiveTheirMessageAndLeaveTheProjectAsItWas()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            var p = (ShearTabProject)vac.Project;
+            var model = p.Model;
+            int cases = p.LoadManager.ServiceCases.Count;
+            var shape = "<Depth>18</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.425</FlangeThickness>\n        <FlangeWidth>6</FlangeWidth><ShapeName>W18X35</ShapeName>";
+            foreach (var (from, to, message) in new[]
+            {
+                ("<ConnectionShape>" + shape + "</ConnectionShape>", "", "The XML file did not contain a definition for the beam cross-section."),
+                ("<Fy>50</Fy><Name>A992</Name></Material>\n    </Beam>", "<Name>A992</Name></Material>\n    </Beam>", "The XML contained an invalid material."),
+                // An unknown shape takes T = d - 2 tf = 4 - 2(0.5) = 3, shorter than the smallest
+                // tab: two 1/2 in. bolts at 1.5 with Ev 0.875 give 1.5 + 2(0.875) = 3.25.
+                (shape, "<Depth>4</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.5</FlangeThickness><FlangeWidth>4</FlangeWidth><ShapeName>NOSUCH</ShapeName>",
+                    "Beam's T dimension is too small for a shear tab connection."),
+            })
+            {
+                Assert.Contains(from, Job);
+                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                Assert.StartsWith(message, error);
+                Assert.Same(model, p.Model);
+                Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
+            }
+
+            // A shape the database lacks falls back to T = d - 2 tf = 18 - 2(0.425) = 17.15.
+            Assert.True(vac.ImportFromXML(Write(Job.Replace("W18X35", "NOSUCH"))));
+            Assert.Equal(17.15, Designed(vac).Model.Beam.TDimension, 6);
+        }
+    }
+}
