@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using IXRARIX.VAConnect;
+using IXRARIX.VAConnect.BasePlate;
+using Xunit;
+
+namespace IXRARIX.Tests
+{
+    [Collection("Controller")]
+    public class BasePlateDesignTests
+    {
+        private const string Xml = @"<BasePlateProject>
+  <Connection>
+    <Column><ConnectionShape><ShapeType>IBEAM</ShapeType><Depth>10</Depth><FlangeWidth>10</FlangeWidth><WebThickness>0.5</WebThickness><FlangeThickness>0.75</FlangeThickness></ConnectionShape></Column>
+    <VFPedestal><Fc>4</Fc><Thickness>24</Thickness></VFPedestal>
+  </Connection>
+  <Loading>
+    <LoadSet><Name>Set 1</Name><FactoredStrengthCaseResults>
+      <ColumnReactions><FactoredCaseName>1.2D+1.6L</FactoredCaseName><Loads><Fz>-300</Fz></Loads></ColumnReactions>
+      <ColumnReactions><FactoredCaseName>1.2D+1.0W</FactoredCaseName><Loads><Fz>-100</Fz><Mx>200</Mx></Loads></ColumnReactions>
+    </FactoredStrengthCaseResults></LoadSet>
+  </Loading>
+</BasePlateProject>";
+
+        private static BasePlateProject Import(string xml)
+        {
+            var vac = Headless.Start();
+            string path = Path.Combine(Path.GetTempPath(), $"bp-{Guid.NewGuid():N}.xml");
+            File.WriteAllText(path, xml);
+            try
+            {
+                Assert.True(vac.NewProject(Connection.BasePlate));
+                Assert.True(vac.ImportFromXML(path));
+                return (BasePlateProject)vac.Project;
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void ImportedColumnReactionsAreDesignedByDesignGuideOne()
+        {
+            BasePlateProject p = Import(Xml);
+            Assert.False(p.BPSettings.FEA);
+            // Plate 16 x 16 x 0.5, Fy 36 (column + 6); pedestal 28 x 28, f'c 4 (plate + 12), no grout.
+            var designs = p.BasePlateDesign.ToList();
+            Assert.Equal(2, designs.Count);
+
+            // Concentric Pu = 300: fp = 300 / 256 = 1.1719 ksi. A2 = 28² = 784, √(A2/A1) = 1.75 < 2,
+            // so fp,max = 0.85·4·1.75 = 5.95 ksi (AISC J8-2); φc = 0.65: unity 1.1719 / 3.8675 = 0.3030.
+            var bearing = designs[0].ConcreteBearing;
+            Assert.Equal(1.171875, bearing.Demand, 6);
+            Assert.Equal(5.95, bearing.NominalCapacity, 6);
+            Assert.Equal(0.303006, bearing.UnityValue, 5);
+            // DG1: m = (16 − 0.95·10)/2 = 3.25, n = (16 − 0.8·10)/2 = 4, n' = √(10·10)/4 = 2.5,
+            // X = 300/990.08 = 0.303, λ = 0.600, λn' = 1.5, so l = 4. Mu = fp·l²/2 = 9.375 k-in/in;
+            // φMn = 0.9·36·0.5²/4 = 2.025: unity 4.630 (the 1/2" plate fails, so the project is not good).
+            var bending = designs[0].PlateBending;
+            Assert.Equal(9.375, bending.Demand, 6);
+            Assert.Equal(4.62963, bending.UnityValue, 4);
+            Assert.Same(bending, p.ApplicableFlatLimitStates().OrderByDescending(l => l.UnityValue).First());
+
+            // Pu = 100, Mx = 200: e = 2 < e,crit = 8 − 100/(2·0.65·5.95·16) = 7.19 (small moment),
+            // Y = 16 − 2·2 = 12, fp = 100/(12·16) = 0.5208 ksi, Mu = 0.5208·4²/2 = 4.167: unity 2.058.
+            Assert.Equal(0.520833, designs[1].ConcreteBearing.Demand, 5);
+            Assert.Equal(2.05761, designs[1].PlateBending.UnityValue, 4);
+
+            // No anchor carries a force under compression, so only anchorage detailing is checked.
+            Assert.Empty(p.AnchorageDesign);
+            Assert.NotNull(p.AnchorageDesign.AnchorageDetailing);
+        }
+    }
+}
