@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using IXRARIX.Core.Utility;
+using IXRARIX.Data.Load;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.BasePlate;
 using Xunit;
@@ -23,18 +26,33 @@ namespace IXRARIX.Tests
   </Loading>
 </BasePlateProject>";
 
+        private static string WriteTemp(string xml)
+        {
+            string path = Path.Combine(Path.GetTempPath(), $"bp-{Guid.NewGuid():N}.xml");
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
         private static BasePlateProject Import(string xml)
         {
             var vac = Headless.Start();
-            string path = Path.Combine(Path.GetTempPath(), $"bp-{Guid.NewGuid():N}.xml");
-            File.WriteAllText(path, xml);
-            try
-            {
-                Assert.True(vac.NewProject(Connection.BasePlate));
-                Assert.True(vac.ImportFromXML(path));
-                return (BasePlateProject)vac.Project;
-            }
-            finally { File.Delete(path); }
+            Assert.True(vac.NewProject(Connection.BasePlate));
+            string path = WriteTemp(xml);
+            Assert.True(vac.ImportFromXML(path));
+            File.Delete(path);
+            return (BasePlateProject)vac.Project;
+        }
+
+        /// <summary>A new base plate project with its default model and one dead load.</summary>
+        private static BasePlateProject NewWithDeadLoad(ConnectionLoad load)
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BasePlate));
+            var loads = vac.Project.LoadManager;
+            var dead = loads.ServiceCases.First(s => s.LoadSource == LoadSource.Dead_Loads);
+            load.LoadSet = loads.LoadSets.Single();
+            Assert.True(vac.ModifyConnectionLoad(dead.ConnectionLoads.Single(), load, dead));
+            return (BasePlateProject)vac.Project;
         }
 
         [Fact]
@@ -68,6 +86,52 @@ namespace IXRARIX.Tests
             // No anchor carries a force under compression, so only anchorage detailing is checked.
             Assert.Empty(p.AnchorageDesign);
             Assert.NotNull(p.AnchorageDesign.AnchorageDetailing);
+        }
+
+        [Fact]
+        public void ANewProjectDesignsEachLoadClassOnceALoadIsAdded()
+        {
+            // Default model: 18 x 15 x 0.5 plate (Fy 36) on a 9 x 9 column, 24 x 24 pedestal (f'c 3,
+            // cracked), eight 3/4" anchors. ASCE 7-16 LRFD gives 1.4D and 1.2D+1.6L.
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = -100 });
+            var d14 = p.BasePlateDesign.First();
+            // Concentric: Pu = 140, fp = 140/270 = 0.5185. A2 = 24 x 20 = 480 (similar to the
+            // plate), fp,max = 0.85·3·√(480/270) = 3.40, unity 0.5185/(0.65·3.40) = 0.2346.
+            Assert.Equal(0.234624, d14.ConcreteBearing.UnityValue, 5);
+            // m = (15 − 0.95·9)/2 = 3.225, n = (18 − 0.8·9)/2 = 5.4 controls: Mu = 0.5185·5.4²/2 = 7.56.
+            Assert.Equal(7.56, d14.PlateBending.Demand, 6);
+            Assert.Empty(p.AnchorageDesign);
+
+            // A large moment (e = 1200/140 = 8.6 > e,crit) bears at fp,max and pulls the anchors.
+            p = NewWithDeadLoad(new ConnectionLoad { Fz = -100, Mx = 1200 });
+            Assert.Equal(1.0, p.BasePlateDesign.First().ConcreteBearing.UnityValue, 6);
+            Assert.True(p.AnchorageDesign.First().TensionDesign.BoltTension.Demand > 0);
+
+            // Concentric tension with shear: no bearing; the eight anchors share Nu = 1.4·50 = 70
+            // against φNsa = 0.75·8·0.334·58 = 116.2 (ACI 17.6.1.2), and Vu = 14.
+            p = NewWithDeadLoad(new ConnectionLoad { Fz = 50, Fx = 10 });
+            Assert.Equal(0, p.BasePlateDesign.First().ConcreteBearing.Demand);
+            var tension = p.AnchorageDesign.First().TensionDesign.BoltTension;
+            Assert.Equal(70, tension.Demand, 6);
+            Assert.Equal(0.602244, tension.UnityValue, 5);
+
+            // Tension with a moment is outside the design guide: no design, and its message.
+            p = NewWithDeadLoad(new ConnectionLoad { Fz = 50, Mx = 100 });
+            Assert.Null(p.BasePlateDesign);
+            var analysis = AnalysisThread.Instance.Start(new EventTaskProgress(), p.AnalysisInput, CancellationToken.None).Result;
+            Assert.StartsWith("AISC Design Guide #1 does not allow for axial tension and bending.", analysis.TaskInfo.Error.Heading);
+        }
+
+        [Fact]
+        public void AColumnShapeTheReaderDoesNotKnowLeavesTheProjectAsItWas()
+        {
+            BasePlateProject before = NewWithDeadLoad(new ConnectionLoad { Fz = -100 });
+            string path = WriteTemp(Xml.Replace("IBEAM", "ANGLE"));
+            Assert.False(VAC.Controller.ImportFromXML(path));
+            File.Delete(path);
+            BasePlateProject after = (BasePlateProject)VAC.Controller.Project;
+            Assert.Equal(before.Model.BasePlate.LengthX, after.Model.BasePlate.LengthX);
+            Assert.Equal(-100, after.LoadManager.ServiceCases.First(s => s.LoadSource == LoadSource.Dead_Loads).ConnectionLoads.Single().Fz);
         }
     }
 }
