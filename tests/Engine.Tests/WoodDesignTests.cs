@@ -1,15 +1,20 @@
 using System.Linq;
 using System.Threading;
 using IXRARIX.Data.Load;
+using IXRARIX.Data.Management;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.Wood.BoltedShear;
+using FW = IXRARIX.VAConnect.Wood.FastenerWithdrawal;
 using Xunit;
 
 namespace IXRARIX.Tests
 {
     [Collection("Controller")]
-    public class WoodDesignTests
+    public class WoodDesignTests : System.IDisposable
     {
+        /// <summary>The changed project is closed unsaved, so the next test's NewProject asks nothing.</summary>
+        public void Dispose() => Headless.Start().CloseProject(ProjectFile.CloseOption.SilentForceClose);
+
         /// <summary>Sets the service case's load of the first load set, as the loads grid does.</summary>
         private static void Load(VAC vac, LoadSource source, double fx)
         {
@@ -59,6 +64,35 @@ namespace IXRARIX.Tests
             // Side row tear-out (Appendix E): Fv' · ls · end = 0.180·1.15 · 1.5 · 8 = 2.484 k.
             Assert.Equal(2.484, worst.RowTearoutSide.Strength, 3);
             Assert.Equal(WoodBaseDetailing.Status.OK, set.Detailing.DetailingStatus);
+        }
+
+        [Fact]
+        public void FastenerWithdrawalAndPullThroughWorkedByHand()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.WoodFastenerWithdrawal));
+            // A smooth nail D = 0.131", head 0.281", 2.5" long through a 5/8" side into a 3.5" main
+            // member, both Douglas Fir-Larch (G = 0.50), in side grain.
+            var b = ((FW.FWProject)vac.Project).Model.ToBuilder();
+            b.Main.Thickness = 3.5;
+            b.Side.Thickness = 0.625;
+            b.Fastener.Length = 2.5;
+            Assert.True(vac.ModifyModel(b.ToImmutable()));
+            Load(vac, LoadSource.Dead_Loads, 0.020);
+            Load(vac, LoadSource.Snow_Loads, 0.030);
+            var set = Designed<FW.FWProject>(vac, p => p.DesignSet).DesignSet;
+
+            // §12.2.3: W = 1380·G^2.5·D = 1380·0.1768·0.131 = 31.96 lb/in over pt = 2.5 - 0.625 = 1.875":
+            // 59.9 lb. §12.2.5 pull-through: WH = 690·π·DH·G²·tns = 690·π·0.281·0.25·0.625 = 95.2 lb.
+            // D + S (50 lb) controls with CD = 1.15: W' = 68.9 lb, WH' = 109.5 lb.
+            var worst = set.ControllingDesign;
+            Assert.Equal(1.15, worst.WoodLoadDurationFactor.CFactor);
+            Assert.Equal(0.0599, worst.FWWithdrawal.W, 4);
+            Assert.Equal(0.0689, worst.FWWithdrawal.Strength, 4);
+            Assert.Equal(0.0952, worst.FWPullThrough.WH, 4);
+            Assert.Equal(0.1095, worst.FWPullThrough.Strength, 4);
+            Assert.Equal(0.050, worst.FWWithdrawal.Demand, 9);
+            Assert.Equal(0.9, set.Results.Single(d => d.FWWithdrawal.Demand == 0.020).WoodLoadDurationFactor.CFactor);
         }
     }
 }
