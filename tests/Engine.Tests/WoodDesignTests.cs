@@ -66,6 +66,62 @@ namespace IXRARIX.Tests
             Assert.Equal(WoodBaseDetailing.Status.OK, set.Detailing.DetailingStatus);
         }
 
+        /// <summary>
+        /// The job test's joint (one 3/4" bolt, 2x side on a 4x main, both along the load) changed by
+        /// <paramref name="change"/>, under 1 k dead: the design of that one combination.
+        /// </summary>
+        private static WBSDesign BoltedUnderDead(System.Action<ModelBuilder> change)
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.WoodBoltedShear));
+            var b = ((WBSProject)vac.Project).Model.ToBuilder();
+            b.Main.Theta = 0;
+            b.Side.IEndDistance = 8.0;
+            change(b);
+            Assert.True(vac.ModifyModel(b.ToImmutable()));
+            Load(vac, LoadSource.Dead_Loads, 1.0);
+            return Designed<WBSProject>(vac, p => p.DesignSet).DesignSet.ControllingDesign;
+        }
+
+        [Theory]
+        // Fem = Fes = 5.6 ksi, lm = 3.5", D = 0.75", Fyb = 45 ksi.
+        // ls = 0.5": Mode Is = D·ls·Fes/4 = 0.75·0.5·5.6/4 = 0.525 k (IIIs 1.167, II 1.402).
+        [InlineData(0.5, typeof(WBSModeI_Side), 0.525)]
+        // ls = 3.5" (Rt = 1): Mode IV = D²/3.2·√(2·Fem·Fyb/(3(1+Re))) = 0.5625/3.2·√84 = 1.611 k
+        // (IIIm = IIIs 1.802, II 1.691, I 3.675).
+        [InlineData(3.5, typeof(WBSModeIV), 1.611)]
+        public void AThinSideMemberYieldsInBearingAndAThickOneInTheBolt(double ls, System.Type mode, double z)
+        {
+            var design = BoltedUnderDead(b => b.Side.Thickness = ls);
+            var yield = design.LimitStates.OfType<WoodYieldLS>().OrderBy(y => y.Z).First();
+            Assert.IsType(mode, yield);
+            Assert.Equal(z, yield.Z, 3);
+        }
+
+        [Theory]
+        // Tension end distance of the side member (softwood, parallel): 7D = 5.25" for CΔ = 1,
+        // 3.5D = 2.625" least; between them CΔ = a/7D = 4/5.25; below the least the bolt is not allowed.
+        [InlineData(8.0, 1.0)]
+        [InlineData(4.0, 0.7619)]
+        [InlineData(2.0, 0.0)]
+        public void TheGeometryFactorFollowsTheEndDistance(double end, double cDelta)
+        {
+            var design = BoltedUnderDead(b => b.Side.IEndDistance = end);
+            Assert.Equal(cDelta, design.WoodGeometryFactor.CFactor, 4);
+            Assert.Equal(0.9 * cDelta * 1.2020, design.WBSModeIIIs.Strength, 3);
+        }
+
+        [Fact]
+        public void TwoBoltsInARowShareTheLoadByTheGroupActionFactor()
+        {
+            // NDS 11.3.6, n = 2, s = 4": γ = 180000·D^1.5 = 116,913 lb/in, EmAm = 1.6e6·3.5·7.25,
+            // EsAs = 1.6e6·1.5·9.25: u = 1 + γ·s/2·(1/EmAm + 1/EsAs) = 1.01629, m = u - √(u²-1) = 0.83505,
+            // REA = 0.54680: Cg = m(1-m^2n)/(n[(1+REA·m^n)(1+m)-1+m^2n])·(1+REA)/(1-m) = 0.9953.
+            var design = BoltedUnderDead(b => { b.BoltGroup.ColumnCount = 2; b.BoltGroup.ColumnSpacing = 4.0; });
+            Assert.Equal(0.9953, design.WoodGroupFactor.CFactor, 4);
+            Assert.Equal(2 * 0.9 * 0.9953 * 1.2020, design.WBSModeIIIs.Strength, 3);
+        }
+
         [Fact]
         public void FastenerWithdrawalAndPullThroughWorkedByHand()
         {
