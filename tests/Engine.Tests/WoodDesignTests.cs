@@ -150,5 +150,51 @@ namespace IXRARIX.Tests
             Assert.Equal(0.050, worst.FWWithdrawal.Demand, 9);
             Assert.Equal(0.9, set.Results.Single(d => d.FWWithdrawal.Demand == 0.020).WoodLoadDurationFactor.CFactor);
         }
+
+        private static FW.FWProject FastenerUnderDead(VAC vac, System.Action<FW.ModelBuilder> change)
+        {
+            Assert.True(vac.NewProject(Connection.WoodFastenerWithdrawal));
+            var b = ((FW.FWProject)vac.Project).Model.ToBuilder();
+            change(b);
+            Assert.True(vac.ModifyModel(b.ToImmutable()));
+            Load(vac, LoadSource.Dead_Loads, 0.1);
+            return Designed<FW.FWProject>(vac, p => p.DesignSet);
+        }
+
+        [Fact]
+        public void ALagScrewWithdrawsOverItsThreadPenetration()
+        {
+            var p = FastenerUnderDead(Headless.Start(), b =>
+            {
+                b.Fastener.Length = 4.0;
+                b.Fastener.Type = IXRARIX.VAConnect.Design.Wood.WithdrawalType.LagScrew; // thread 2.0", tip 0.4"
+                b.Fastener.Diameter = 0.5;
+                b.Fastener.HeadDiameter = 0.75;
+            });
+            // §12.2.1: W = 1800·G^1.5·D^0.75 = 1800·0.3536·0.5946 = 378.4 lb/in over the thread in the
+            // main member less the tip, 2.0 - 0.4 = 1.6": 605.4 lb; CD = 0.9: 544.9 lb.
+            var d = p.DesignSet.ControllingDesign;
+            Assert.Equal(0.6054, d.FWWithdrawal.W, 4);
+            Assert.Equal(0.5449, d.FWWithdrawal.Strength, 4);
+        }
+
+        [Fact]
+        public void AFastenerThatStopsInTheSideMemberFailsTheDetailingAndHoldsNothing()
+        {
+            var p = FastenerUnderDead(Headless.Start(), b => b.Fastener.Length = 0.5);
+            Assert.Equal(WoodBaseDetailing.Status.Fail, p.DesignSet.Detailing.DetailingStatus);
+            Assert.Equal(0.0, p.DesignSet.ControllingDesign.FWWithdrawal.Strength);
+        }
+
+        [Fact]
+        public void AModelItsValidationRefusesLeavesTheProjectAsItWas()
+        {
+            var vac = Headless.Start();
+            var p = FastenerUnderDead(vac, b => { });
+            var b = p.Model.ToBuilder();
+            b.Fastener.HeadDiameter = 0.1; // not wider than the 0.131" shank
+            Assert.False(vac.ModifyModel(b.ToImmutable()));
+            Assert.Equal(0.281, ((FW.FWProject)vac.Project).Model.Fastener.HeadDiameter);
+        }
     }
 }
