@@ -23,6 +23,11 @@ namespace IXRARIX.VAConnect.BeamOverHSS
         private static readonly Color BoltColor = Colors.SteelBlue;
         private static readonly Color WeldColor = Colors.LightSeaGreen;
 
+        /// <summary>
+        /// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+        /// </summary>
+        public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
         protected Graphics(Func<Model> getModel, Canvas canvas, IViewFilter filter)
             : base(canvas, filter)
         {

@@ -30,6 +30,11 @@ public class Graphics : GraphicView2D
 
     #region Public Functions
 
+    /// <summary>
+    /// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+    /// </summary>
+    public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
     protected Graphics(Func<Model> getModel, Canvas canvas, IViewFilter filter)
         : base(canvas, filter)
     {

@@ -17,6 +17,11 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
         /// <param name="getModel">Provides access to current Model</param>
         /// <param name="canvas">Drawing canvas</param>
         /// <param name="filter">Display filter</param>
+        /// <summary>
+        /// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+        /// </summary>
+        public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
         protected Graphics( System.Func<Model> getModel, System.Windows.Controls.Canvas canvas, IViewFilter filter ) 
          : base( canvas, filter )
         {

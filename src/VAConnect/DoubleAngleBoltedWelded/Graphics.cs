@@ -14,6 +14,11 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 {
 	public class Graphics : GraphicView2D
 	{
+		/// <summary>
+		/// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+		/// </summary>
+		public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
 		protected Graphics(Func<Model> getModel, Canvas canvas, IViewFilter filter) : base(canvas, filter)
 		{
 			Debugging.AssertObject(filter, "filter sent to DoubleAngleBoltedGraphics");

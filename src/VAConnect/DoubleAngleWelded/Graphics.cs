@@ -49,6 +49,11 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
         /// <param name="getModel">The function used to fetch the model to draw</param>
         /// <param name="canvas">The canvas on which to draw</param>
         /// <param name="filter">The filter specifying what parts of the model to draw</param>
+        /// <summary>
+        /// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+        /// </summary>
+        public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
         protected Graphics(Func<Model> getModel, Canvas canvas, IViewFilter filter)
             : base(canvas, filter)
         {

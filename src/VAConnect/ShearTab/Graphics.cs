@@ -45,6 +45,11 @@ namespace IXRARIX.VAConnect.ShearTab
         /// <param name="filter">
         /// Object to determine which objects to draw.
         /// </param>
+        /// <summary>
+        /// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+        /// </summary>
+        public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
         protected Graphics(Func<Model> getModel, Canvas canvas, IViewFilter filter)
             : base(canvas, filter)
         {

@@ -20,6 +20,11 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 		/// Both arguments are asserted non-null; the model is fetched through the delegate on every
 		/// use, so the drawing always reflects the current project.
 		/// </summary>
+		/// <summary>
+		/// Draws the model of the open project, as the connection type's GraphicsFactory asks.
+		/// </summary>
+		public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : this(() => VAC.Controller.GetProject().Model, canvas, filter) { }
+
 		protected Graphics(Func<Model> getModel, Canvas canvas, IViewFilter filter) : base(canvas, filter)
 		{
 			filter.AssertObject("filter sent to FWGraphics");
