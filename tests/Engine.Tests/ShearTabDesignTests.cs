@@ -138,5 +138,42 @@ namespace IXRARIX.Tests
             Assert.True(vac.ImportFromXML(Write(Job.Replace("W18X35", "NOSUCH"))));
             Assert.Equal(17.15, Designed(vac).Model.Beam.TDimension, 6);
         }
+
+        [Fact]
+        public void WebBlockShearAppliesOnlyToACopedBeam()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.ShearTab));
+            Assert.True(vac.ImportFromXML(Write(Job)));
+            var p = Designed(vac);
+            var set1 = vac.Project.LoadManager.DesignLoads.First(l => l.LoadSet == "Set 1");
+            var mb = p.Model.ToBuilder();
+            Assert.False(DesignThread.Check(mb.ToImmutable(), set1, true, false).WebBlockShear.Applies);
+            mb.Beam.IsCoped = true;
+            var bs = DesignThread.Check(mb.ToImmutable(), set1, true, false).WebBlockShear;
+            // Copes 4 x 1 top and bottom: web 18 - 1 - 1 = 16 tall, centred on the tab, so the
+            // lower bolt is 6.5 above the bottom cope; leh = a - offset = 2 - 0.5 = 1.5.
+            // Agv = (3 + 6.5)(0.3) = 2.85; Anv = (9.5 - 1.5(7/8))(0.3) = 2.456; Ant = (1.5 - 7/16)(0.3) = 0.319.
+            // J4-5: Rn = min(0.6(65)(2.456), 0.6(50)(2.85)) + 1.0(65)(0.319) = 85.5 + 20.72 = 106.22 k.
+            Assert.True(bs.Applies);
+            Assert.Equal(106.22, bs.NominalCapacity, 2);
+            Assert.Equal(40 / (0.75 * 106.21875), bs.UnityValue, 6);
+        }
+
+        [Fact]
+        public void EccentricBoltGroupCoefficientMatchesTheManualWhateverTheSignOfTheLoad()
+        {
+            Headless.Start();
+            var bolts = Model.Preferred().Tab.Bolts;
+            // e = 1 (a/2 of the conventional tab) is below the table; a negative zero X once broke it.
+            foreach (var (e, c) in new[] { (1.0, 1.63), (2.0, 1.18), (3.0, 0.88) })
+                foreach (var (x, y) in new[] { (0.0, 40.0), (-0.0, -40.0), (0.0, -40.0) })
+                {
+                    // AISC Manual Table 7-6 (n = 2, s = 3 in., angle 0): C = 1.18 at ex = 2, 0.88 at ex = 3.
+                    var r = new EccentricBoltGroup(bolts, e, x, y, 54).Solve();
+                    Assert.Null(r.Error);
+                    Assert.Equal(c, r.Item.C, 2);
+                }
+        }
     }
 }
