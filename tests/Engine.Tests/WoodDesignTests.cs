@@ -98,6 +98,20 @@ namespace IXRARIX.Tests
             Assert.Equal(z, yield.Z, 3);
         }
 
+        [Fact]
+        public void InDoubleShearEachSideMemberTakesHalfTheLoadAndBearsOnTwoPlanes()
+        {
+            var design = BoltedUnderDead(b => b.BoltGroup.Typical.IsDoubleShear = true);
+            // Modes II and IIIm do not apply; IIIs = 2·k3·D·ls·Fem/((2+Re)·3.2) = 2·1.2020 = 2.404 k
+            // governs (Is 3.150, IV 3.222, Im 3.675). The side member's row tear-out sees 1 k / 2.
+            Assert.False(design.WBSModeII.Applies || design.WBSModeIIIm.Applies);
+            var yield = design.LimitStates.OfType<WoodYieldLS>().Where(y => y.Applies).OrderBy(y => y.Z).First();
+            Assert.IsType<WBSModeIII_Side>(yield);
+            Assert.Equal(2.404, yield.Z, 3);
+            Assert.Equal(0.5, design.RowTearoutSide.Demand, 9);
+            Assert.Equal(1.0, design.RowTearoutMain.Demand, 9);
+        }
+
         [Theory]
         // Tension end distance of the side member (softwood, parallel): 7D = 5.25" for CΔ = 1,
         // 3.5D = 2.625" least; between them CΔ = a/7D = 4/5.25; below the least the bolt is not allowed.
