@@ -1049,11 +1049,11 @@ namespace IXRARIX.VAConnect
         #endregion
 
         #region GraphicView2D Drawing Setup - Line and Polygon
-        protected Shapes.Line DrawDimensionLine(ILine3D line, MouseButtonEventHandler handler)
+        protected Shapes.Line DrawDimensionLine(ILine3D line, MouseButtonEventHandler handler = null)
         {
             return DrawLine(line, IXRARIX.VAConnect.DrawingOptions.Dimensions, handler);
         }
-        protected Shapes.Line DrawLine(ILine3D line, DrawingOptions options, MouseButtonEventHandler handler)
+        protected Shapes.Line DrawLine(ILine3D line, DrawingOptions options, MouseButtonEventHandler handler = null)
         {
             Point pt1 = ModelToCanvas(line.StartPoint);
             Point pt2 = ModelToCanvas(line.EndPoint);
@@ -1084,7 +1084,7 @@ namespace IXRARIX.VAConnect
             return uiLine;
         }
 
-        protected Shapes.Polygon DrawPolygon(IPolygon3D poly, DrawingOptions options, MouseButtonEventHandler handler)
+        protected Shapes.Polygon DrawPolygon(IPolygon3D poly, DrawingOptions options, MouseButtonEventHandler handler = null)
         {
             Shapes.Polygon p = new Shapes.Polygon();
 
