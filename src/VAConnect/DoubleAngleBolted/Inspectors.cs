@@ -34,7 +34,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
         private static void BeamDialog(CopedBeamBuilder beam, string property) {
             // Shape and material persist across calls in these statics, so the next beam dialog
             // opens on the last choice.
-            InspectorUtilities.BeamDialog(beam, property, ref mLastShape, ref mLastMaterial, supportsChannels: true);
+            InspectorUtilities.BeamDialog(beam, property, ref mLastShape, ref mLastMaterial, includeC: true);
 
             // Set after the dialog so the channel flag follows the shape that was just picked.
             beam.IsChannel = mLastShape is IXRARIX.Data.Shapes.Database.DB_Channel;

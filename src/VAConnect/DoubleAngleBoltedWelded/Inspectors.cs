@@ -34,7 +34,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 
         private static void BeamDialog(CopedBeamBuilder beam, string property)
         {
-            InspectorUtilities.BeamDialog(beam, property, ref mLastShape, ref mLastMaterial, allowCoping: true);
+            InspectorUtilities.BeamDialog(beam, property, ref mLastShape, ref mLastMaterial, includeC: true);
             // Must run after the dialog so IsChannel follows the shape just chosen.
             beam.IsChannel = mLastShape is DB_Channel; //hack for coped channel beam in gui.
         }

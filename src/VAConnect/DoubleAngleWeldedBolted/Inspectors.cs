@@ -37,7 +37,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 
     private static void BeamDialog(CopedBeamBuilder beam, string property)
     {
-      InspectorUtilities.BeamDialog(beam, property, ref mLastShape, ref mLastMaterial, wOnly: true);
+      InspectorUtilities.BeamDialog(beam, property, ref mLastShape, ref mLastMaterial, includeC: false);
       // The channel flag is taken from the shape the dialog just stored, so it must run after the
       // dialog call.
       beam.IsChannel = mLastShape is DB_Channel;
