@@ -175,5 +175,24 @@ namespace IXRARIX.Tests
                     Assert.Equal(c, r.Item.C, 2);
                 }
         }
+
+        [Fact]
+        public void DetailingPassesTheDefaultTabAndFailsASingleSidedWeldThatCannotDevelopIt()
+        {
+            Headless.Start();
+            var ok = new ShearTabDetailingLS(Model.Preferred());
+            Assert.True(ok.DetailingIsOK);
+            Assert.Contains("Shear Tab has a conventional configuration.", ok.Messages);
+            Assert.Contains("Shear Tab fits in beam T dimension.", ok.Messages);
+            Assert.DoesNotContain(ok.Messages, m => m.StartsWith("FAILS"));
+
+            // One 3/16 weld on a 1/4 A36 tab: 0.1875 < sqrt(2)(0.25)(36)/(0.75(70)) = 0.242 (pg 10-49).
+            var mb = Model.Preferred().ToBuilder();
+            mb.Weld.UseTwo = false;
+            var single = new ShearTabDetailingLS(mb.ToImmutable());
+            Assert.False(single.DetailingIsOK);
+            Assert.Contains("FAILS: AISC recommends a double sided weld for the Shear Tab (pg 10-48).", single.Messages);
+            Assert.Contains("FAILS: Shear Tab strength should be developed by the fillet welds (pg 10-49).", single.Messages);
+        }
     }
 }
