@@ -207,6 +207,9 @@ namespace IXRARIX.VAConnect
 
         public double CrackedConcShearFactor(ShearReinforcing reinf, bool isUnCracked)
         {
+            // Uncracked concrete takes 1.4 whatever the reinforcing (ACI 318-19 17.7.2.5.1).
+            if (isUnCracked)
+                return 1.4;
             double factor = 1.0;
 
             switch (reinf)

@@ -123,6 +123,22 @@ namespace IXRARIX.Tests
         }
 
         [Fact]
+        public void UncrackedConcreteTakesACIsCrackingFactors()
+        {
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = 50, Fx = 10 });
+            var cracked = p.AnchorageDesign.First();
+            var model = new ModelBuilder(p.Model);
+            model.Pedestal.IsCracked = false;
+            Assert.True(VAC.Controller.ModifyModel(model.ToImmutable()));
+            var uncracked = ((BasePlateProject)VAC.Controller.Project).AnchorageDesign.First();
+
+            // ψc,N = 1.25 (ACI 318-19 17.6.2.5.2), ψc,P = 1.4 (17.6.3.3), ψc,V = 1.4 (17.7.2.5.1).
+            Assert.Equal(1.25, uncracked.TensionDesign.GroupTensionBreakout.NominalCapacity / cracked.TensionDesign.GroupTensionBreakout.NominalCapacity, 6);
+            Assert.Equal(1.4, uncracked.TensionDesign.PullOut.NominalCapacity / cracked.TensionDesign.PullOut.NominalCapacity, 6);
+            Assert.Equal(1.4, uncracked.ShearDesignX.GroupShearBreakout.NominalCapacity / cracked.ShearDesignX.GroupShearBreakout.NominalCapacity, 6);
+        }
+
+        [Fact]
         public void AColumnShapeTheReaderDoesNotKnowLeavesTheProjectAsItWas()
         {
             BasePlateProject before = NewWithDeadLoad(new ConnectionLoad { Fz = -100 });
