@@ -122,6 +122,25 @@ namespace IXRARIX.Tests
             Assert.StartsWith("AISC Design Guide #1 does not allow for axial tension and bending.", analysis.TaskInfo.Error.Heading);
         }
 
+        [Theory]
+        // Default 24 x 24 pedestal: A2 = 24 x 20 = 480 similar to the 18 x 15 plate, √(480/270)
+        // = 1.333: 0.85·3·1.333 = 3.40 (ACI 318-19 22.8.3.2, AISC J8-2).
+        [InlineData(false, 24, 3.4)]
+        // Grout: the bearing boundary is the plate, A2 = A1: 0.85·3 = 2.55 (J8-1).
+        [InlineData(true, 24, 2.55)]
+        // A 60 x 60 pedestal: √(A2/A1) = 3.33 is capped at 2: 1.7·3 = 5.1.
+        [InlineData(false, 60, 5.1)]
+        public void BearingStrengthTakesTheA2OverA1IncreaseUpToTwice(bool grout, double pedestal, double fpn)
+        {
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = -100 });
+            var model = new ModelBuilder(p.Model);
+            model.Pedestal.HasGrout = grout;
+            model.Pedestal.X = model.Pedestal.Y = pedestal;
+            model.Plate.CenterX = model.Plate.CenterY = pedestal / 2;
+            Assert.True(VAC.Controller.ModifyModel(model.ToImmutable()));
+            Assert.Equal(fpn, ((BasePlateProject)VAC.Controller.Project).BasePlateDesign.First().ConcreteBearing.NominalCapacity, 6);
+        }
+
         [Fact]
         public void UncrackedConcreteTakesACIsCrackingFactors()
         {
