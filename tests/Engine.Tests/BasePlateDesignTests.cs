@@ -142,6 +142,23 @@ namespace IXRARIX.Tests
         }
 
         [Fact]
+        public void TheGroupBreakoutAreaIsCutByThePedestalWithHefReducedNearItsEdges()
+        {
+            // Anchors at x = 4.5, 12, 19.5 and y = 6, 12, 18 on the 24 x 24 pedestal, hef = 12:
+            // every edge is within 1.5·hef, so h'ef = max(ca,max/1.5, s/3) = max(6/1.5, 15/3) = 5
+            // (ACI 318-19 17.6.2.1.2). ANc = (0 to 24)² = 576, ANco = 9·5² = 225;
+            // ψed = 0.7 + 0.3·4.5/7.5 = 0.88; Nb = 24·√3000·5^1.5 = 14.697 k; cracked ψc,N = 1:
+            // Ncbg = 576/225·0.88·14.697 = 33.109 k, and Nu = 1.4·50 = 70 gives 70/(0.70·33.109) = 3.020.
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = 50 });
+            var breakout = p.AnchorageDesign.First().TensionDesign.GroupTensionBreakout;
+            Assert.Equal(5, breakout.hefPrime, 9);
+            Assert.Equal(576, breakout.Anc, 6);
+            Assert.Equal(225, breakout.Anco, 9);
+            Assert.Equal(33.1093, breakout.NominalCapacity, 3);
+            Assert.Equal(3.0203, breakout.UnityValue, 3);
+        }
+
+        [Fact]
         public void UncrackedConcreteTakesACIsCrackingFactors()
         {
             BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = 50, Fx = 10 });
