@@ -122,6 +122,58 @@ namespace IXRARIX.Tests
             Assert.StartsWith("AISC Design Guide #1 does not allow for axial tension and bending.", analysis.TaskInfo.Error.Heading);
         }
 
+        [Theory]
+        // Default 24 x 24 pedestal: A2 = 24 x 20 = 480 similar to the 18 x 15 plate, √(480/270)
+        // = 1.333: 0.85·3·1.333 = 3.40 (ACI 318-19 22.8.3.2, AISC J8-2).
+        [InlineData(false, 24, 3.4)]
+        // Grout: the bearing boundary is the plate, A2 = A1: 0.85·3 = 2.55 (J8-1).
+        [InlineData(true, 24, 2.55)]
+        // A 60 x 60 pedestal: √(A2/A1) = 3.33 is capped at 2: 1.7·3 = 5.1.
+        [InlineData(false, 60, 5.1)]
+        public void BearingStrengthTakesTheA2OverA1IncreaseUpToTwice(bool grout, double pedestal, double fpn)
+        {
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = -100 });
+            var model = new ModelBuilder(p.Model);
+            model.Pedestal.HasGrout = grout;
+            model.Pedestal.X = model.Pedestal.Y = pedestal;
+            model.Plate.CenterX = model.Plate.CenterY = pedestal / 2;
+            Assert.True(VAC.Controller.ModifyModel(model.ToImmutable()));
+            Assert.Equal(fpn, ((BasePlateProject)VAC.Controller.Project).BasePlateDesign.First().ConcreteBearing.NominalCapacity, 6);
+        }
+
+        [Fact]
+        public void TheGroupBreakoutAreaIsCutByThePedestalWithHefReducedNearItsEdges()
+        {
+            // Anchors at x = 4.5, 12, 19.5 and y = 6, 12, 18 on the 24 x 24 pedestal, hef = 12:
+            // every edge is within 1.5·hef, so h'ef = max(ca,max/1.5, s/3) = max(6/1.5, 15/3) = 5
+            // (ACI 318-19 17.6.2.1.2). ANc = (0 to 24)² = 576, ANco = 9·5² = 225;
+            // ψed = 0.7 + 0.3·4.5/7.5 = 0.88; Nb = 24·√3000·5^1.5 = 14.697 k; cracked ψc,N = 1:
+            // Ncbg = 576/225·0.88·14.697 = 33.109 k, and Nu = 1.4·50 = 70 gives 70/(0.70·33.109) = 3.020.
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = 50 });
+            var breakout = p.AnchorageDesign.First().TensionDesign.GroupTensionBreakout;
+            Assert.Equal(5, breakout.hefPrime, 9);
+            Assert.Equal(576, breakout.Anc, 6);
+            Assert.Equal(225, breakout.Anco, 9);
+            Assert.Equal(33.1093, breakout.NominalCapacity, 3);
+            Assert.Equal(3.0203, breakout.UnityValue, 3);
+        }
+
+        [Fact]
+        public void UncrackedConcreteTakesACIsCrackingFactors()
+        {
+            BasePlateProject p = NewWithDeadLoad(new ConnectionLoad { Fz = 50, Fx = 10 });
+            var cracked = p.AnchorageDesign.First();
+            var model = new ModelBuilder(p.Model);
+            model.Pedestal.IsCracked = false;
+            Assert.True(VAC.Controller.ModifyModel(model.ToImmutable()));
+            var uncracked = ((BasePlateProject)VAC.Controller.Project).AnchorageDesign.First();
+
+            // ψc,N = 1.25 (ACI 318-19 17.6.2.5.2), ψc,P = 1.4 (17.6.3.3), ψc,V = 1.4 (17.7.2.5.1).
+            Assert.Equal(1.25, uncracked.TensionDesign.GroupTensionBreakout.NominalCapacity / cracked.TensionDesign.GroupTensionBreakout.NominalCapacity, 6);
+            Assert.Equal(1.4, uncracked.TensionDesign.PullOut.NominalCapacity / cracked.TensionDesign.PullOut.NominalCapacity, 6);
+            Assert.Equal(1.4, uncracked.ShearDesignX.GroupShearBreakout.NominalCapacity / cracked.ShearDesignX.GroupShearBreakout.NominalCapacity, 6);
+        }
+
         [Fact]
         public void AColumnShapeTheReaderDoesNotKnowLeavesTheProjectAsItWas()
         {
