@@ -174,16 +174,24 @@ namespace IXRARIX.Tests
             Assert.Equal(1.4, uncracked.ShearDesignX.GroupShearBreakout.NominalCapacity / cracked.ShearDesignX.GroupShearBreakout.NominalCapacity, 6);
         }
 
-        [Fact]
-        public void AColumnShapeTheReaderDoesNotKnowLeavesTheProjectAsItWas()
+        [Theory]
+        [InlineData("<ShapeType>IBEAM</ShapeType>", "<ShapeType>ANGLE</ShapeType>")]
+        [InlineData("<ConnectionShape>", "<Shape>")]
+        public void ABadFileOrAPedestalSmallerThanThePlateLeavesTheProjectAsItWas(string good, string bad)
         {
             BasePlateProject before = NewWithDeadLoad(new ConnectionLoad { Fz = -100 });
-            string path = WriteTemp(Xml.Replace("IBEAM", "ANGLE"));
+            string path = WriteTemp(Xml.Replace(good, bad).Replace("</ConnectionShape>", bad == "<Shape>" ? "</Shape>" : "</ConnectionShape>"));
             Assert.False(VAC.Controller.ImportFromXML(path));
             File.Delete(path);
+
+            var model = new ModelBuilder(before.Model);
+            model.Pedestal.X = model.Pedestal.Y = 16;
+            Assert.False(VAC.Controller.ModifyModel(model.ToImmutable()));
+
             BasePlateProject after = (BasePlateProject)VAC.Controller.Project;
-            Assert.Equal(before.Model.BasePlate.LengthX, after.Model.BasePlate.LengthX);
+            Assert.Equal(24, after.Model.Pedestal.LengthX);
             Assert.Equal(-100, after.LoadManager.ServiceCases.First(s => s.LoadSource == LoadSource.Dead_Loads).ConnectionLoads.Single().Fz);
+            Assert.NotNull(after.BasePlateDesign);
         }
     }
 }
