@@ -193,6 +193,34 @@ namespace IXRARIX.Tests
         }
 
         [Fact]
+        public void AToeNailOrALagScrewInEndGrainHoldsLessInWithdrawal()
+        {
+            // The job test's nail (W = 59.9 lb) toe-nailed, Ctn switched on in the settings:
+            // §12.5.4.1 Ctn = 0.67 (CM gives way to it): W' = 0.9·0.67·59.9 = 36.1 lb.
+            var vac = Headless.Start();
+            FastenerUnderDead(vac, b => { });
+            var settings = (FW.FastenerWithdrawalSettings.FWBuilder)vac.Project.Settings.ToBuilder();
+            settings.Parameters.CtnOption = IXRARIX.Design.Members.Wood.CFactorOption.Calculate;
+            Assert.True(vac.ModifySettings(settings.ToImmutable()));
+            var d = Designed<FW.FWProject>(vac, p => p.DesignSet).DesignSet.ControllingDesign;
+            Assert.Equal(0.67, d.WoodToeNailFactor.CFactor);
+            Assert.Equal(0.0361, d.FWWithdrawal.Strength, 4);
+
+            // The lag screw of the test above driven into end grain: §12.5.2 Ceg = 0.75:
+            // W' = 0.9·0.75·605.4 = 408.7 lb.
+            d = FastenerUnderDead(Headless.Start(), b =>
+            {
+                b.Main.FastenerInSideGrain = false;
+                b.Fastener.Length = 4.0;
+                b.Fastener.Type = IXRARIX.VAConnect.Design.Wood.WithdrawalType.LagScrew;
+                b.Fastener.Diameter = 0.5;
+                b.Fastener.HeadDiameter = 0.75;
+            }).DesignSet.ControllingDesign;
+            Assert.Equal(0.75, d.WoodEndGrainFactor.CFactor);
+            Assert.Equal(0.4087, d.FWWithdrawal.Strength, 4);
+        }
+
+        [Fact]
         public void AFastenerThatStopsInTheSideMemberFailsTheDetailingAndHoldsNothing()
         {
             var p = FastenerUnderDead(Headless.Start(), b => b.Fastener.Length = 0.5);
