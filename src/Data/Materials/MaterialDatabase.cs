@@ -51,13 +51,17 @@ namespace IXRARIX.Data.Materials
 
 		private static double Number(string text) => double.Parse(text, CultureInfo.InvariantCulture);
 
-		private static List<Dictionary<string, string>> ReadRows(string resource, List<BaseDataError> errors)
+		/// <summary>
+		/// The rows of an embedded CSV library, each by its header's column names; the shape
+		/// database reads its library the same way.
+		/// </summary>
+		internal static List<Dictionary<string, string>> ReadRows(string resource, List<BaseDataError> errors, string what = "material")
 		{
 			var rows = new List<Dictionary<string, string>>();
 			using var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource);
 			if (stream == null)
 			{
-				errors.Add(new BaseDataError("The material database is missing.", resource, true));
+				errors.Add(new BaseDataError($"The {what} database is missing.", resource, true));
 				return rows;
 			}
 			using var reader = new StreamReader(stream);

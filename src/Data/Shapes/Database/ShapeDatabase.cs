@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Reflection;
+using IXRARIX.Data.Materials;
 
 namespace IXRARIX.Data.Shapes.Database
 {
@@ -54,36 +53,19 @@ namespace IXRARIX.Data.Shapes.Database
 				return errors;
 
 			var db = new ShapeDatabase();
-			using var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(cResource);
-			if (stream == null)
+			foreach (var row in MaterialDatabase.ReadRows(cResource, errors, "shape"))
 			{
-				errors.Add(new BaseDataError("The shape database is missing.", cResource, true));
+				if (!mFamilies.TryGetValue(row["Family"], out var family))
+				{
+					errors.Add(new BaseDataError($"Cannot read the shape '{row["Name"]}'.", cResource));
+					continue;
+				}
+				var values = row.Where(c => c.Key != "Family" && c.Key != "Name" && c.Value.Length > 0)
+					.ToDictionary(c => c.Key, c => double.Parse(c.Value, CultureInfo.InvariantCulture));
+				db.mShapes.Add(family.make(row["Name"], family.material, values));
+			}
+			if (errors.Any(e => e.IsFatal))
 				return errors;
-			}
-
-			using var reader = new StreamReader(stream);
-			string[] header = null;
-			for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
-			{
-				if (line.Length == 0 || line.StartsWith("#"))
-					continue;
-				string[] cells = line.Split(',');
-				if (header == null)
-				{
-					header = cells;
-					continue;
-				}
-				if (cells.Length != header.Length || !mFamilies.TryGetValue(cells[0], out var family))
-				{
-					errors.Add(new BaseDataError($"Cannot read the line '{line}'.", cResource));
-					continue;
-				}
-				var values = new Dictionary<string, double>();
-				for (int i = 2; i < cells.Length; i++)
-					if (cells[i].Length > 0)
-						values[header[i]] = double.Parse(cells[i], CultureInfo.InvariantCulture);
-				db.mShapes.Add(family.make(cells[1], family.material, values));
-			}
 			mDB = db;
 			return errors;
 		}
