@@ -13,7 +13,7 @@ namespace IXRARIX.Data
     /// managers). The grid asks the object, property by property, through these hooks; by default
     /// the answers come from the property's attributes.
     /// </summary>
-    public class UIObject
+    public class UIObject : INotifyPropertyChanged
     {
         #region Hooks
 
@@ -62,6 +62,11 @@ namespace IXRARIX.Data
         public virtual IReadOnlyList<string> StringDropDownOptions(string propertyName) => null;
 
         /// <summary>
+        /// Shows the dialog of a [DialogControl] property. There is none unless a subclass shows it.
+        /// </summary>
+        public virtual void ShowDialog(string propertyName) { }
+
+        /// <summary>
         /// The properties the inspector shows: the public ones not marked [Browsable(false)].
         /// </summary>
         public virtual IEnumerable<IXRARIXPropertyInfo> BrowsableProperties() =>
@@ -90,6 +95,13 @@ namespace IXRARIX.Data
         public event EventHandler CategoriesInvalidated;
 
         protected void InvalidateCategories() => CategoriesInvalidated?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>
+        /// Raised when a property changed outside the inspector's own edits.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
         /// <summary>
         /// A display-name map of the given enum values, built on first use.

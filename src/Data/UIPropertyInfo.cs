@@ -77,8 +77,8 @@ namespace IXRARIX.Data
         }
 
         /// <summary>
-        /// The inspector shows the dialog of a [DialogControl] property itself.
+        /// The object shows the dialog of its [DialogControl] property.
         /// </summary>
-        public void ShowDialog() { }
+        public void ShowDialog() => mObject.ShowDialog(ID);
     }
 }

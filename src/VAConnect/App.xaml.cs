@@ -3,9 +3,11 @@ using System.Windows;
 using System.Windows.Threading;
 using IXRARIX.Core.Licensing;
 using IXRARIX.Core.Utility;
+using IXRARIX.Data.Management;
 using IXRARIX.Licensing;
 using IXRARIX.UI.Controls;
 using IXRARIX.UI.Utilities;
+using IXRARIX.UI.Validation;
 using IXRARIX.VAConnect;
 using IXRARIX.VAConnect.Validation;
 

@@ -5,6 +5,7 @@ using IXRARIX.Core.Utility;
 using IXRARIX.Data.Load;
 using IXRARIX.UI.Controls;
 using IXRARIX.UI.Utilities;
+using static IXRARIX.VAConnect.VAC;
 namespace IXRARIX.VAConnect {
 	
 	public partial class CreateModifyFactoredCombination : Window {

@@ -32,6 +32,11 @@ namespace IXRARIX.Data.Materials
 		public static MaterialDatabase DB { get; private set; }
 
 		/// <summary>
+		/// Every material of the library, in the order read.
+		/// </summary>
+		public IReadOnlyList<Material> Materials => mMaterials;
+
+		/// <summary>
 		/// Reads the library; rows that can't be read are skipped and reported.
 		/// </summary>
 		public static IReadOnlyList<BaseDataError> LoadDatabase()

@@ -12,6 +12,7 @@ using IXRARIX.Data;
 using IXRARIX.FEA;
 using IXRARIX.UI.Dialogs;
 using IXRARIX.UI.Inspector;
+using IXRARIX.VisualAnalysis.Data.Analysis;
 using System.Windows.Controls;
 
 namespace IXRARIX.VAConnect.BasePlate

@@ -281,7 +281,7 @@ namespace IXRARIX.VAConnect.BasePlate
         {
             if (mFilter.DrawDimensions && mFilter.DrawColumn)
             {
-                //there are three column types: RECTANGLE, ROUND, and WSHAPE
+                //there are three column types: RECTANGLE, ROUND, and IBEAM
                 switch (Column.ShapeType)
                 {
                     case ColumnType.RECTANGLE:
@@ -290,7 +290,7 @@ namespace IXRARIX.VAConnect.BasePlate
                     case ColumnType.ROUND:
                         DrawRoundDimensions();
                         break;
-                    case ColumnType.WSHAPE:
+                    case ColumnType.IBEAM:
                         DrawWShapeDimensions();
                         break;
                     // Any other shape type draws no column dimensions.

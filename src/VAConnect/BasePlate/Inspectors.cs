@@ -47,11 +47,11 @@ namespace IXRARIX.VAConnect.BasePlate
 		{
 			switch(colType){
 				case ColumnType.IBEAM:
-					return typeof (IXRARIX.Data.Shapes.IMember);
+					return typeof (IXRARIX.Data.Shapes.I_IShape);
 				case ColumnType.RECTANGLE:
-					return typeof (IXRARIX.Data.Shapes.IHSSSlice);
+					return typeof (IXRARIX.Data.Shapes.IRectangularTube);
 				case ColumnType.ROUND:
-					return typeof (IXRARIX.Data.Shapes.IPipeMember);
+					return typeof (IXRARIX.Data.Shapes.IPipe);
 				default:
 					// Reached only for a ColumnType with no case above, so a new column type needs
 					// a mapping here.

@@ -5,6 +5,7 @@ using IXRARIX.Data.Materials;
 using IXRARIX.Data.Shapes;
 using IXRARIX.Data.Shapes.Database;
 using IXRARIX.VAConnect.ShearTab;
+using IXRARIX.Core.Units;
 using static IXRARIX.Core.Units.Unit;
 using IXRARIX.Core.Interfaces;
 
@@ -414,9 +415,9 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate {
 		}
 
 		/// <summary>
-		/// The constructor is private, so instances can only be created from inside this class.
+		/// Draws the open project's model; the shear-tab drawing gets its shear-tab part.
 		/// </summary>
-		private Graphics(FilterViewBuilder filter) : base(filter) => mFilter = filter;
+		public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : base(() => Model.ToShearTab(), canvas, filter) => mFilter = filter;
 
 
 		private readonly IViewFilter mFilter;

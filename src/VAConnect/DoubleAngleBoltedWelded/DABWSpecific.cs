@@ -19,7 +19,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 
         public BaseViewFilter Filter => ViewFilter.Filter;
 
-        public BaseReportManager ReportManager => DoubleAngleBoltedWelded.ReportManager.Manager;
+        public BaseReportManager ReportManager => global::IXRARIX.VAConnect.DoubleAngleBoltedWelded.ReportManager.Manager;
 
         public Inspector InspectorFactory()
         {

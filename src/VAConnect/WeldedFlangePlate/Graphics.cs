@@ -15,6 +15,11 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
     {
         private readonly IViewFilter mFilter;
 
+        /// <summary>
+        /// Draws the open project's model; the shear-tab drawing gets its shear-tab part.
+        /// </summary>
+        public Graphics(System.Windows.Controls.Canvas canvas, IViewFilter filter) : base(() => Model.ToShearTab(), canvas, filter) => mFilter = filter;
+
         protected override void Draw()
         {
             // Base drawing goes first so the plates, welds and dimension lines drawn after it

@@ -40,6 +40,11 @@ namespace IXRARIX.Data.Shapes.Database
 
 		public static ShapeDatabase DB => mDB;
 
+		/// <summary>
+		/// Every shape of the library, in the order read.
+		/// </summary>
+		public IReadOnlyList<DB_Base> Shapes => mShapes;
+
 		public static bool HasBeenLoaded => mDB != null;
 
 		/// <summary>

@@ -22,5 +22,18 @@ namespace IXRARIX.UI.Dialogs.Shapes
 				.ToList();
 			return ListDialog.Pick("Shapes", shapes, shapes.FirstOrDefault(s => s.Name == last?.Name));
 		}
+
+		/// <summary>
+		/// A shape of a part of the library (by its usual material) and of a category (by its kind)
+		/// that pass the filters, starting at the last one picked.
+		/// </summary>
+		/// <returns>The shape picked, or null.</returns>
+		public static DB_Base Show(DB_Base last, Func<SubDatabase, bool> subDatabase, Func<Category, bool> category)
+		{
+			var shapes = ShapeDatabase.DB.Shapes
+				.Where(s => subDatabase(new SubDatabase(MaterialDatabase.DB.FindMaterial(s.DefaultMaterial)?.GetType())) && category(new Category(s.GetType())))
+				.ToList();
+			return ListDialog.Pick("Shapes", shapes, shapes.FirstOrDefault(s => s.Name == last?.Name));
+		}
 	}
 }

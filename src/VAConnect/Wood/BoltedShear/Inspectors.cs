@@ -9,6 +9,7 @@ using IXRARIX.Data.Shapes.Database;
 using IXRARIX.Data.Materials;
 using IXRARIX.Data.WoodMaterials;
 using static IXRARIX.VAConnect.Extensions;
+using PhysicalWoodMaterial = IXRARIX.Data.Materials.Wood;
 
 namespace IXRARIX.VAConnect.Wood.BoltedShear
 {

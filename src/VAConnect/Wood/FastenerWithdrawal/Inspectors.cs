@@ -33,7 +33,7 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 		/// <summary>
 		/// Material types the member dialog accepts; subclasses of these types are accepted too.
 		/// </summary>
-		private static IEnumerable<Type> mMaterialTypes = new[] { typeof(Wood), typeof(Glulam), typeof(CLT), typeof(LVL) };
+		private static IEnumerable<Type> mMaterialTypes = new[] { typeof(IXRARIX.Data.Materials.Wood), typeof(Glulam), typeof(CLT), typeof(LVL) };
 
 		public static Inspector Current() { return InspectorUtilities.Current(mInspectors); }
 		private static Model Model { get { return VAC.Controller.GetProject().Model; } }
