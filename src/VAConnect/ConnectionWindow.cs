@@ -206,6 +206,7 @@ namespace IXRARIX.VAConnect
 			Bind(UICommands.PanUp, _ => mFrame.PanUp(), IsProjectOpen);
 			Bind(UICommands.PanDown, _ => mFrame.PanDown(), IsProjectOpen);
 
+			Bind(UICommands.Preferences, _ => VAC.Controller.ModifyUserPreferences(), IsProjectOpen);
 			Bind(UICommands.LoadCaseManager, _ => new LoadCombinationDialog { Owner = this }.ShowDialog(), IsProjectOpen);
 			Bind(UICommands.IncreasePrecision, _ => IncreasePrecision());
 			Bind(UICommands.OpenCustomData, _ => OpenCustomData());
@@ -322,11 +323,11 @@ namespace IXRARIX.VAConnect
 		}
 
 		/// <summary>
-		/// No preferences dialog is written yet (the Preferences command is not bound): the
-		/// preferences stay as they are.
+		/// The preferences dialog, over the user's preferences and settings.
 		/// </summary>
 		public void ShowPreferencesUI(UserPreferences prefs, UserPreferences settings)
 		{
+			new PreferencesDialog(prefs, settings) { Owner = this }.ShowDialog();
 		}
 
 		/// <summary>

@@ -13,6 +13,11 @@ namespace IXRARIX.Data.Preferences
 	{
 		private readonly List<IPreferenceCategory> mCategories = new List<IPreferenceCategory>();
 
+		/// <summary>
+		/// The categories, in the order added.
+		/// </summary>
+		public IReadOnlyList<IPreferenceCategory> Categories => mCategories;
+
 		protected IPreferenceCategory AddCategory(string name)
 		{
 			var category = new PreferenceCategory(name);
