@@ -24,7 +24,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
            // Runs the design step on the shared design thread, feeding the project's current
            // design input and reporting through DesignDone; the token source lets the run be
            // cancelled.
-           return Run<DesignInput, DesignResult>(DesignThread.Instance, "Bolted End Plate Design", mProject.DesignInput, mProject.DesignDone, source);
+           return Run<DesignInput, DesignResult>(DesignThread.Instance, "Column Splice Design", mProject.DesignInput, mProject.DesignDone, source);
         }
     }
 

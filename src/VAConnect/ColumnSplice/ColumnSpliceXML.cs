@@ -28,10 +28,6 @@ namespace IXRARIX.VAConnect.ColumnSplice
             if (connection != null)
             {
                 string? name = connection.Element("Name")?.Value;
-                if (name != null)
-                {
-                    m.FlangePlate.Name = name;
-                }
 
                 // The upper column is read first because the default flange plate is sized from
                 // it.
@@ -57,9 +53,12 @@ namespace IXRARIX.VAConnect.ColumnSplice
                     return flange.Error;
                 }
 
-                // Replaces the plate builder wholesale, so the Name set above is not carried over
-                // to it.
+                // Replaces the plate builder wholesale, so the Name read above is set on it.
                 m.FlangePlate = flange;
+                if (name != null)
+                {
+                    m.FlangePlate.Name = name;
+                }
             }
 
             var built = m.ToImmutable();
@@ -77,7 +76,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
         private static Return<T> ReadColumn<T>(XElement connection, bool isUpper)
             where T : BeamBuilder, new()
         {
-            string name = isUpper ? "Upper Column" : "Lower Column";
+            string name = isUpper ? "UpperColumn" : "LowerColumn";
             XElement? element = connection?.Element(name);
             // A missing element yields a default builder instead of an error, for either column.
             if (element == null)

@@ -93,7 +93,8 @@ namespace IXRARIX.VAConnect.ColumnSplice
         {
             var plateLength = model.FlangePlate.LengthX;
             var plateThickness = model.FlangePlate.Thickness;
-            var holeDia = Spec.CalcStandardHoleDiameter(model.FlangePlate.BoltGroup.Typical.Size);
+            // The net area takes each hole 1/16 in. wider than its nominal size (AISC 360-22 B4.3b).
+            var holeDia = Spec.CalcStandardHoleDiameter(model.FlangePlate.BoltGroup.Typical.Size, considerMaterialDamage: true);
             // Two holes are deducted from the plate length, one for each bolt line across the
             // plate.
             var shearArea = (plateLength - 2 * holeDia) * plateThickness;
@@ -120,7 +121,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
         {
             var plateLength = model.FlangePlate.LengthX;
             var plateThickness = model.FlangePlate.Thickness;
-            var holeDia = Spec.CalcStandardHoleDiameter(model.FlangePlate.BoltGroup.Typical.Size);
+            var holeDia = Spec.CalcStandardHoleDiameter(model.FlangePlate.BoltGroup.Typical.Size, considerMaterialDamage: true);
             var tensionArea = plateThickness * (plateLength - 2 * holeDia);
             var capacity = Spec.ElementTensionRupture(model.FlangePlate.Fu, tensionArea)
                                .MapIf(detailingFails, FailedDetailing);
