@@ -32,11 +32,6 @@ public class BOHXML : XMLReader
         {
             XElement? name = connection.Element("Name");
             string? nameValue = name?.Value;
-            if (nameValue != null)
-            {
-                // The connection name is stored on the cap plate.
-                model.CapPlate.Name = nameValue;
-            }
 
             // Each part stops the import with its own error. The column is read before the cap
             // plate and bolts because their sizes come from it.
@@ -60,6 +55,11 @@ public class BOHXML : XMLReader
                 return cap.Error;
             }
             model.CapPlate = cap;
+            if (nameValue != null)
+            {
+                // The connection name is stored on the cap plate.
+                model.CapPlate.Name = nameValue;
+            }
 
             Return<BoltGroupBuilder> bolts = InitializeBoltGroup(model.HSS, model.WShape);
             if (bolts.Error != null)
@@ -171,8 +171,7 @@ public class BOHXML : XMLReader
 
     private static Return<HSSBuilder> ReadColumn(XElement? connection)
     {
-        // This reads the "Beam" element, the same element ReadBeam reads.
-        XElement? column = connection?.Element("Beam");
+        XElement? column = connection?.Element("Column");
         if (column == null)
         {
             // Column is not present, that's okay, just return the blank object
