@@ -472,12 +472,12 @@ namespace IXRARIX.VAConnect
         return new SpecCapacity(rows.Error, ETUnit.LENGTH_SMALL_UNIT, "DG 4 Table 3.2");
       var h0 = rows.Item[0];
       var h1 = rows.Item[1];
-      // Case 1 applies when the edge distance de is at most s; it halves the h0/s term and uses de
-      // in place of s in the sum.
+      // Case 1 applies when the edge distance de is at most s; the outer yield line then lies at
+      // the plate edge, 1/(2de) in place of 1/s, and de takes the place of s in the sum.
       bool case1 = de <= s;
-      var term1 = case1 ? 0.5 : 1.0;
+      var term1 = case1 ? 0.5 / de : 1.0 / s;
       var sMin = Math.Min(de, s);
-      var sigmaLC = h1 * (1.0 / pfi + 1.0 / s) + h0 * (term1 / s + 1.0 / pfo);
+      var sigmaLC = h1 * (1.0 / pfi + 1.0 / s) + h0 * (term1 + 1.0 / pfo);
       var suum = h1 * (pfi + s) + h0 * (sMin + pfo);
       return new SpecCapacity(0.5 * bp * sigmaLC + 2.0 * suum / g,
                               ETUnit.LENGTH_SMALL_UNIT,
