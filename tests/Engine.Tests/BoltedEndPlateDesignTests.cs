@@ -63,6 +63,99 @@ namespace IXRARIX.Tests
         }
 
         [Fact]
+        public void ImportedJobDesignsEachLoadAndThePlateFlexureAndBoltTensionAgreeWithTheHandWork()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            Assert.True(vac.ImportFromXML(Write(Job)));
+            var p = Designed(vac);
+            var m = p.Model;
+            // Derived from the W18X50 beam: plate (bf + 1) x (d + 7) x tf = 8.5 x 25 x 0.57, A992
+            // (Fu 65 from the database); 3/4 in. Group 150 bolts, g = min(7.5 - 1.5(0.75), 5.5) = 5.5,
+            // pitch 4 + tf = 4.57 (pf = 2); CJP welds. T = d - 2 kdes = 14.3 - 2(1.46) = 11.38.
+            Assert.Equal(("EP-1", 8.5, 25.0, 0.57, 65.0), (m.EndPlate.Name, m.EndPlate.LengthX, m.EndPlate.LengthY, m.EndPlate.Thickness, m.EndPlate.Fu));
+            Assert.Equal((BoltDiameter.D0750, BoltMaterial.Group150, 5.5, 4.57, 4), (m.BoltGroup.Typical.Size, m.BoltGroup.Typical.BoltType, m.BoltGroup.Gauge, m.BoltGroup.Pitch, m.BoltGroup.BoltCount));
+            Assert.True(m.FlangeWeld.IsCJP && m.WebWeld.IsCJP);
+            Assert.Equal(11.38, m.Column.TDimension, 6);
+            Assert.Equal(2, p.DesignSet.Results.Count);
+            Assert.All(p.DesignSet.Results, r => Assert.Equal(15, r.LimitStates.Count));
+            Assert.Equal(BEPDetailing.Status.OK, p.DesignSet.Detailing.DetailingStatus);
+            Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsInfinity(ls.UnityValue) || double.IsNaN(ls.UnityValue));
+
+            // DG 4 Table 3.1 (4E): h0 = d - tf/2 + pfo = 18 - 0.285 + 2 = 19.715, h1 = d - 3tf/2 - pfi = 15.145.
+            // Pt = Fnt Ab = 113(0.4418) = 49.92 k (AISC 360-22 Table J3.2); Mnp = 2 Pt (h0 + h1) = 3480.55 k-in.
+            // Bolt tension rupture (Set 1, Mu = 1500): 1500 / (0.75 x 3480.55 = 2610.41) = 0.575.
+            var set1 = p.DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            Assert.Equal(3480.55, set1.BoltTensionRupture.NominalCapacity, 2);
+            Assert.Equal(0.5746, set1.BoltTensionRupture.UnityValue, 4);
+            // End plate flexure (DG 4 3.2.5, no prying): s = sqrt(8.5 x 5.5)/2 = 3.419 > pfi = 2;
+            // Yp = 8.5/2 [15.145(1/2 + 1/3.419) + 19.715/2 - 1/2] + 2/5.5 [15.145(2 + 3.419)] = 120.62;
+            // phiMpl = 0.9(50)(0.57^2)(120.62) = 1763.6 k-in against 1.11 phiMnp = 1.11(2610.41) = 2897.6:
+            // the plate is too thin for thick-plate behaviour, unity 1.643, the same for each load.
+            Assert.Equal(1763.56, set1.EndPlateFlexure.Strength, 2);
+            Assert.Equal(2897.56, set1.EndPlateFlexure.Demand, 2);
+            Assert.All(p.DesignSet.Results, r => Assert.Equal(1.643, r.EndPlateFlexure.UnityValue, 3));
+            Assert.Same(set1.EndPlateFlexure, p.ApplicableFlatLimitStates().MaxBy(ls => ls.UnityValue));
+            // The load-free checks never control a load: Set 1's bolt tension does.
+            Assert.Same(set1, p.DesignSet.ControllingDesign);
+            Assert.Same(set1.BoltTensionRupture, set1.ControllingLimitState);
+
+            // A 1 in. plate develops the bolts: 0.9(50)(1)(120.62) = 5428 k-in, unity 2897.6/5428 = 0.534.
+            var mb = m.ToBuilder();
+            mb.EndPlate.Thickness = 1.0;
+            Assert.Equal(0.534, Redesigned(vac, mb).DesignSet.Results[0].EndPlateFlexure.UnityValue, 3);
+        }
+
+        [Fact]
+        public void NewProjectWithItsDefaultModelDesignsOnceALoadIsAdded()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            var cases = vac.Project.LoadManager.ServiceCases;
+            foreach (var (source, fy, mz) in new[] { (LoadSource.Dead_Loads, 10.0, 300.0), (LoadSource.Live_Loads, 20.0, 600.0) })
+            {
+                var sc = cases.First(c => c.LoadSource == source);
+                Assert.True(vac.ModifyConnectionLoad(sc.FindLoad("Load Set 1"), new ConnectionLoad { LoadSet = "Load Set 1", Fy = fy, Mz = mz }, sc));
+            }
+            var p = Designed(vac);
+
+            // Default: W21X55 beam (d 20.8, tf 0.522), 3/4 in. Group 120 bolts, pf = 2.
+            // 1.2D + 1.6L: Mu = 1.2(300) + 1.6(600) = 1320 k-in. h0 = 20.8 - 0.261 + 2 = 22.539,
+            // h1 = 20.8 - 0.783 - 2 = 18.017; Mnp = 2(90)(0.4418)(40.556) = 3225.1 k-in;
+            // unity 1320 / (0.75 x 3225.1 = 2418.8) = 0.546.
+            Assert.Equal(vac.Project.LoadManager.DesignLoads.Count, p.DesignSet.Results.Count);
+            var worst = p.DesignSet.ControllingLimitState(BEPDesign.LS.BoltTensionRupture);
+            Assert.Equal(1320.0, worst.Demand, 6);
+            Assert.Equal(2418.81, worst.Strength, 2);
+            Assert.Equal(0.546, worst.UnityValue, 3);
+        }
+
+        [Fact]
+        public void ReaderErrorsGiveTheirMessageAndLeaveTheProjectAsItWas()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            var p = (BEPProject)vac.Project;
+            var model = p.Model;
+            int cases = p.LoadManager.ServiceCases.Count;
+            var column = "<ConnectionShape><Depth>14.3</Depth><WebThickness>0.525</WebThickness><FlangeThickness>0.86</FlangeThickness>\n        <FlangeWidth>14.6</FlangeWidth><ShapeName>W14X109</ShapeName></ConnectionShape>";
+            foreach (var (from, to, message) in new[]
+            {
+                (column, "", "The XML file did not contain a definition for the member cross-section."),
+                ("<Fy>50</Fy><Name>A992</Name></Material>\n    </Column>", "<Name>A992</Name></Material>\n    </Column>", "The XML contained an invalid material."),
+                // A column narrower than the 8.5 in. plate fails the model's validation.
+                ("<FlangeWidth>14.6</FlangeWidth>", "<FlangeWidth>8</FlangeWidth>", "End Plate width must be less than or equal to the column flange width."),
+            })
+            {
+                Assert.Contains(from, Job);
+                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                Assert.StartsWith(message, error);
+                Assert.Same(model, p.Model);
+                Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
+            }
+        }
+
+        [Fact]
         public void YieldLineParameterFollowsTheEndPlateConfigurationAndItsEdgeDistanceCase()
         {
             // The job's plate: bp = 8.5, bf = 7.5, g = 5.5, pf = 2, s = sqrt(8.5 x 5.5)/2 = 3.419,
@@ -101,5 +194,65 @@ namespace IXRARIX.Tests
             Assert.Equal(0.375, d.EndPlateStiffenerThickness.Strength, 6);
         }
 
+        [Fact]
+        public void ColumnStiffenersChangeTheFlangeYieldLineAndTakeTheFlangeForceTheWebCannot()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            Assert.True(vac.ImportFromXML(Write(Job.Replace("<FMoment>1500</FMoment>", "<FMoment>6000</FMoment>"))));
+            var p = Designed(vac);
+            var d = p.DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            // Unstiffened column flange (DG 4 Table 3.4): s = sqrt(14.6 x 5.5)/2 = 4.481, c = 4.57;
+            // Yc = 7.3(34.86/4.481) + 2/5.5 [15.145(4.481 + 3.428) + 19.715(4.481 + 1.143) + 4.57^2/2]
+            //   + 5.5/2 = 147.21; Mcf = 50(0.86^2)(147.21) = 5443.7 k-in.
+            Assert.Equal(5443.73, d.ColFlangeFlexure.NominalCapacity, 2);
+            // Ffu = Mu / (d - tf) = 6000 / 17.43 = 344.23 k. Web yielding (J10-2): (5(1.46) + 2(0.57)
+            // + N)(50)(0.525) with N = tf + 2(5/16 backing) = 1.195: 252.92 k, unity 1.361.
+            Assert.Equal(252.92, d.ColumnWebYield.Strength, 2);
+            Assert.Equal(1.361, d.ColumnWebYield.UnityValue, 3);
+            Assert.False(d.ColumnStiffenerDesignForce.Applies);
+
+            var mb = p.Model.ToBuilder();
+            mb.Column.ColumnDesignData.HasContinuityPlates = true;
+            d = Redesigned(vac, mb).DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            // Stiffened (psi = pso = pf = 2 < s): Yc = 7.3[(15.145 + 19.715)(1/4.481 + 1/2)]
+            //   + 2/5.5 [(15.145 + 19.715)(4.481 + 2)] = 266.18; Mcf = 50(0.86^2)(266.18) = 9843.5 k-in.
+            Assert.Equal(9843.52, d.ColFlangeFlexure.NominalCapacity, 2);
+            // Stiffener force (DG 4 3.2.19): the weakest unstiffened limit of flange 0.9(5443.7)/17.43
+            // = 281.09, web yielding 252.92, buckling 0.9(367.48) = 330.73, crippling 0.75(380.47)
+            // = 285.35 is web yielding; Fsu = 344.23 - 252.92 = 91.32 k. The web yield it relieves
+            // shows unity 1 and no longer controls.
+            var f = d.ColumnStiffenerDesignForce;
+            Assert.True(f.Applies);
+            Assert.Equal("Column Web Yield", f.UnstiffenedColumnLimit);
+            Assert.Equal(91.32, f.Demand, 2);
+            Assert.Equal(1.0, d.ColumnWebYield.UnityValue);
+            Assert.NotSame(d.ColumnWebYield, d.ControllingLimitState);
+        }
+
+        [Fact]
+        public void ColumnWebChecksNearTheColumnTopHalveAndFollowTheCompressionFlange()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            Assert.True(vac.ImportFromXML(Write(Job)));
+            var mb = Designed(vac).Model.ToBuilder();
+            mb.Column.ColumnDesignData.DistToTopOfBeam = 4.0;
+            var p = Redesigned(vac, mb);
+            var up = p.DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            var down = p.DesignSet.Results.Single(r => r.LoadSet == "Set 2");
+            // 4 in. from the column top (< dc = 14.3): J10-3, (2.5(1.46) + 0.57 + 1.195)(50)(0.525) = 142.14 k.
+            Assert.Equal(142.14, up.ColumnWebYield.NominalCapacity, 2);
+            Assert.Equal(142.14, down.ColumnWebYield.NominalCapacity, 2);
+            // Positive moment puts the top flange in compression, 4 in. < dc/2 from the top:
+            // buckling 12 twc^3 sqrt(E Fy)/h = 183.74 k (Eqn 3.27); crippling (N/dc = 0.084 < 0.2)
+            // 0.4 twc^2 [1 + 3(N/dc)(tw/tf)^1.5] sqrt(E Fy tf/tw) = 190.23 k (Eqn 3.30).
+            Assert.Equal(183.74, up.ColumnWebBuckling.NominalCapacity, 2);
+            Assert.Equal(190.23, up.ColumnWebCrippling.NominalCapacity, 2);
+            // Negative moment: the bottom flange, 4 + 18 = 22 in. down, takes the full 367.48 k
+            // (Eqn 3.26) and 380.47 k (Eqn 3.29).
+            Assert.Equal(367.48, down.ColumnWebBuckling.NominalCapacity, 2);
+            Assert.Equal(380.47, down.ColumnWebCrippling.NominalCapacity, 2);
+        }
     }
 }

@@ -28,8 +28,6 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
             if (connection != null)
             {
                 var name = connection.Element("Name")?.Value;
-                if (name != null)
-                    builder.EndPlate.Name = name;
 
                 // Beam is read before the plate and bolts because both are sized from the beam's
                 // dimensions and strengths.
@@ -50,6 +48,9 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
                     return builderEP.Error;
 
                 builder.EndPlate = builderEP;
+                // The name goes on the plate derived from the beam, which replaces the default one.
+                if (name != null)
+                    builder.EndPlate.Name = name;
 
                 var builderBGroup = InitializeBoltGroup(builder.Beam);
                 if (builderBGroup.Error != null)
