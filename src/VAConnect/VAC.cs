@@ -400,6 +400,7 @@ namespace IXRARIX.VAConnect
         }
         private string ReadLegacy(BinaryReader stream)
         {
+            mCurrentProject = MakeProject();
             var (error, inform) = mCurrentProject.ReadLegacy(stream);
             if (error == null && inform != null)
             {
