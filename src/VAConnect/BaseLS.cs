@@ -72,7 +72,7 @@ namespace IXRARIX.VAConnect
 		/// <summary>
 		/// Fills every report parameter whose name starts with the prefix up to the ending key,
 		/// reading the value by reflection from the property named by the rest of the parameter
-		/// name.
+		/// name. With ignorePrefix, every parameter and data set is this object's, by its own name.
 		/// </summary>
 		public virtual void InsertReportData(LocalReport report, string prefix, char prefixEndingKey, bool ignorePrefix)
 		{
@@ -88,12 +88,12 @@ namespace IXRARIX.VAConnect
 						// With no ending key the index is -1 and the substring is empty, so such a
 						// parameter only matches an empty prefix.
 						int pKeyIndex = pName.IndexOf(prefixEndingKey);
-						if (pName.Substring(0, pKeyIndex + 1) == prefix)
+						if (ignorePrefix || pName.Substring(0, pKeyIndex + 1) == prefix)
 						{
                             // The prefix is removed everywhere in the name, not just at the start,
                             // so a prefix that also appears later in the name corrupts the
                             // property name.
-                            string pValue = ReflectionUtility.DisplayValue(pName.Replace(prefix, ""), spType, this, true);
+                            string pValue = ReflectionUtility.DisplayValue(ignorePrefix ? pName : pName.Replace(prefix, ""), spType, this, true);
                             // Report Viewer rejects empty parameter values, so every mapped
                             // property must display something.
                             Debugging.AssertCondition(pValue != "", "Local reports do not allow empty strings for parameters.");
@@ -109,7 +109,7 @@ namespace IXRARIX.VAConnect
 					{
 						// Data sets are matched by containing the prefix anywhere in their name, a
 						// looser test than the one used for parameters.
-						if (datasetName.Contains(prefix))
+						if (ignorePrefix || datasetName.Contains(prefix))
 						{
 							this.InsertReportTable(report, datasetName);
 						}
@@ -156,8 +156,7 @@ namespace IXRARIX.VAConnect
                     report = new LocalReport();
                     report.ReportEmbeddedResource = mLocalReportPath;
 
-                    // Builds the report with the fixed prefix "dummy" and ending key '*', so only
-                    // parameters named like "dummy*Property" are filled.
+                    // The definition on its own names its parameters without a prefix.
                     this.InsertReportData(report, "dummy", '*', true);
                 }
                 return report;
