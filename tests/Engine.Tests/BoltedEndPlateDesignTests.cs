@@ -195,6 +195,31 @@ namespace IXRARIX.Tests
         }
 
         [Fact]
+        public void BeamWebWeldTakesTheWeakerBaseMetalInItsOwnSteelOrTheFilletNearTheTensionBolts()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            Assert.True(vac.ImportFromXML(Write(Job)));
+            var mb = Designed(vac).Model.ToBuilder();
+            (mb.EndPlate.Thickness, mb.EndPlate.Fy, mb.EndPlate.Fu) = (0.1875, 36.0, 58.0);
+            var w = Redesigned(vac, mb).DesignSet.Results.Single(r => r.LoadSet == "Set 1").BeamWebWeld;
+            // CJP (DG 4 Figure 2.8): Leff = min(d/2 - tf, d - 1.5tf - p/2 - 2db) = min(8.43, 13.36).
+            // Web: min(1.0(0.6)(50)(8.43)(0.355) = 89.78, 0.75(0.6)(65)(2.993) = 87.54); a 3/16 in.
+            // A36 plate, both faces: 1.0(0.6)(36)(2)(8.43)(0.1875) = 68.28 k controls; 30/68.28 = 0.439.
+            Assert.Equal(68.28, w.Strength, 2);
+            Assert.Equal(0.439, w.UnityValue, 3);
+
+            mb.WebWeld.IsCJP = false;
+            w = Redesigned(vac, mb).DesignSet.Results[0].BeamWebWeld;
+            // The reader's 1/4 in. E70 fillets on both faces must develop 0.9 Fy tw = 0.9(50)(0.355)
+            // = 15.98 k/in near the tension bolts (J2.4, 90 degrees): 0.75(0.6)(70)(1.5)(2)(0.25)(0.7071)
+            // = 16.71 k/in, unity 0.956.
+            Assert.Equal(15.975, w.Demand, 3);
+            Assert.Equal(16.71, w.Strength, 2);
+            Assert.Equal(0.956, w.UnityValue, 3);
+        }
+
+        [Fact]
         public void ColumnStiffenersChangeTheFlangeYieldLineAndTakeTheFlangeForceTheWebCannot()
         {
             var vac = Headless.Start();

@@ -84,8 +84,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
         public override int CompareControlling(BaseLS other)
         {
-            // Any of these limit states ranks above this one when choosing the controlling check,
-            // whatever their values.
+            // This limit state ranks above any of these load-free checks, whatever their values, so
+            // they never control a load's design.
             if (
                 other is EndPlateFlexure
                 or EndPlateStiffenerThickness

@@ -130,7 +130,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
         private CheckUnity WebBaseMetalShear()
         {
-            return BaseMetalShear(ShearLength(), mModel.Beam.WebThickness, "beam web");
+            return BaseMetalShear(ShearLength(), mModel.Beam.WebThickness, mModel.Beam.Fy, mModel.Beam.Fu, "beam web");
         }
 
         private CheckUnity PlateBaseMetalShear()
@@ -138,31 +138,31 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
             // - DG 4 Figure 2.8 note 4 -
             // For stiffened and 4-bolt configurations, the plate can sometimes be thinner than the
             // flange, hence web thickness is weaker.
-            return BaseMetalShear(2 * ShearLength(), mModel.EndPlate.Thickness, "end plate");
+            return BaseMetalShear(2 * ShearLength(), mModel.EndPlate.Thickness, mModel.EndPlate.Fy, mModel.EndPlate.Fu, "end plate");
         }
 
-        private CheckUnity BaseMetalShear(double leff, double t, string element)
+        private CheckUnity BaseMetalShear(double leff, double t, double fy, double fu, string element)
         {
             return CheckUnityComparer.Worst(
-                BaseMetalShearYield(leff, t, element),
-                BaseMetalShearRupture(leff, t, element)
+                BaseMetalShearYield(leff, t, fy, element),
+                BaseMetalShearRupture(leff, t, fu, element)
             );
         }
 
-        private CheckUnity BaseMetalShearYield(double leff, double t, string element)
+        private CheckUnity BaseMetalShearYield(double leff, double t, double fy, string element)
         {
-            // Both yield and rupture use the beam's Fy and Fu even for the end plate element.
+            // Yield and rupture take the Fy and Fu of the element checked, beam web or end plate.
             return new CheckUnity(Math.Abs(Vu), 1.0,
-                Spec.ElementShearYield(mModel.Beam.Fy, leff * t)
+                Spec.ElementShearYield(fy, leff * t)
                     .WithDetail("Leff", ETUnit.LENGTH_SMALL_UNIT, leff)
                     .WithDetail(new TextDetail($"Controlled by shear yielding of the {element} base metal."))
             ).WithDetail("ϕ", 1.0);
         }
 
-        private CheckUnity BaseMetalShearRupture(double leff, double t, string element)
+        private CheckUnity BaseMetalShearRupture(double leff, double t, double fu, string element)
         {
             return new CheckUnity(Math.Abs(Vu), 0.75,
-                Spec.ElementShearRupture(mModel.Beam.Fu, leff * t)
+                Spec.ElementShearRupture(fu, leff * t)
                     .WithDetail("Leff", ETUnit.LENGTH_SMALL_UNIT, leff)
                     .WithDetail(new TextDetail($"Controlled by shear rupture of the {element} base metal."))
             ).WithDetail("ϕ", 0.75);
