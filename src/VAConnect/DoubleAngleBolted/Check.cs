@@ -251,8 +251,8 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted {
     /// Each accessor casts the stored result; the cast throws if the constructor order and enum
     /// order drift apart.
     /// </summary>
-    public BoltGroupBaseLS SupportBoltTensionCapacity =>
-          (BoltGroupBaseLS)this[LS.SupportBoltTensionCapacity];
+    public BoltShearTensionPryingLS SupportBoltTensionCapacity =>
+          (BoltShearTensionPryingLS)this[LS.SupportBoltTensionCapacity];
     public BoltGroupBaseLS LLBeamBoltCapacity =>
           (BoltGroupBaseLS)this[LS.LLBeamBoltCapacity];
     public BoltGroupBaseLS BeamBoltCapacity =>
