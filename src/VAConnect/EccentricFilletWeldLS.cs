@@ -247,7 +247,7 @@ namespace IXRARIX.VAConnect
     public class EccentricFilletWeldCShapeLS : EccentricFilletWeldBaseLS
     {
         public EccentricFilletWeldCShapeLS(string element, FilletWeld w, double lengthY, double lengthX, double demandVertShearKip, double demandHorShearKip, double loadToVertWeldDistance, bool legsTowardsEccentricity, string loadset, string loadcombo, int loadkey)
-            : base(element, w, GetEWG(w,lengthX, lengthY, loadToVertWeldDistance, demandHorShearKip, demandVertShearKip, legsTowardsEccentricity), 
+            : base(element, w, GetEWG(w,lengthX, lengthY, EX(lengthY, lengthX, loadToVertWeldDistance, legsTowardsEccentricity), demandHorShearKip, demandVertShearKip, legsTowardsEccentricity), 
                   Xl(lengthY, lengthX),
                   Yl(lengthY),
                   EX(lengthY, lengthX, loadToVertWeldDistance, legsTowardsEccentricity), 
@@ -278,7 +278,7 @@ namespace IXRARIX.VAConnect
     public class EccentricFilletWeldLShapeLS : EccentricFilletWeldBaseLS
     {
         public EccentricFilletWeldLShapeLS(string element, FilletWeld w , double lengthY, double lengthX, double fvy, double fvx, double exPlusxl, string loadset, string loadcombo, int loadkey) 
-            : base(element, w, GetEWG(w, lengthX, lengthY, exPlusxl, fvx, fvy),
+            : base(element, w, GetEWG(w, lengthX, lengthY, EX(lengthY, lengthX, exPlusxl), fvx, fvy),
                   Xl(lengthY, lengthX),
                   Yl(lengthY, lengthX),
                   EX(lengthY, lengthX, exPlusxl),

@@ -115,10 +115,11 @@ public class DoubleAngleWeldedXML : XMLReader
     static double GetT(string shapeName, double d, double tf)
     {
         // Falls back to flange thickness when the shape is not found or is neither an I-shape nor
-        // a channel, which gives a larger T than a kdes lookup would.
+        // a channel, which gives a larger T than a kdes lookup would. The name is matched as the
+        // other readers match it, ignoring case and spaces (W18X35 is the database's W18x35).
         double KdesHelper()
         {
-            var shape = ShapeDatabase.DB.FindShape(shapeName);
+            var shape = ShapeDatabase.DB.FindShape(shapeName, true, true);
             if (shape is I_IShape i_iShape)
             {
                 return i_iShape.Kdes;
