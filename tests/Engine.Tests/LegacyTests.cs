@@ -98,7 +98,7 @@ namespace IXRARIX.Tests
         /// A 16 x 16 x 1/2 plate (Fy 36) centred on a 28 x 28 x 24 pedestal (f'c 4, no grout) under
         /// a 10 x 10 I column (tf 0.75, tw 0.5); eight 3/4 in. headed anchors, 3 by 3. Loads are Fz.
         /// </summary>
-        private static byte[] BasePlateFile(double dead, double live)
+        internal static byte[] BasePlateFile(double dead, double live)
         {
             var stream = new MemoryStream();
             using (var w = new BinaryWriter(stream))
