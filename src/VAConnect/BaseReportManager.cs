@@ -540,7 +540,7 @@ namespace IXRARIX.VAConnect
         /// <param name="items">The report items.</param>
         /// <param name="objects">The model data.</param>
         /// <remarks>Only used in model report.</remarks>
-        protected void ModelSummaryText(List<RDLCUtilities.ReportDataItem> items, UIObject[] objects)
+        protected void ModelSummaryText(List<RDLCUtilities.ReportDataItem> items, params UIObject[] objects)
         {
             items.Add(new RDLCUtilities.ReportDataItem("Connection Model Report",
                mNextPrefix, mHeadingFontSize, true));
@@ -864,7 +864,7 @@ namespace IXRARIX.VAConnect
             /// <param name="displayName">The display name.</param>
             /// <param name="category">The category.</param>
             /// <param name="description">The description.</param>
-            public DetailedItem(System.Func<T, IRDLCReportObject> transform, BaseReportManager parent, bool include, string iD, string displayName, string category, string description) : base(parent, include, iD, displayName, category, description)
+            public DetailedItem(System.Func<T, IRDLCReportObject> transform, BaseReportManager parent, bool include, string iD, string displayName, string category, string description = null) : base(parent, include, iD, displayName, category, description)
             {
                 mTransform = transform;
             }

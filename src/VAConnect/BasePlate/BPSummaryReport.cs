@@ -48,7 +48,7 @@ namespace IXRARIX.VAConnect.BasePlate
 
             AnchorBoltBuilder bolt = project.Model.Anchorage.Bolt.ToBuilder();
             report.SetParameters(new ReportParameter(prefix + "dia",
-                bolt.DisplayEnum("Size")));
+                bolt.DisplayValue("Size", false)));
             report.SetParameters(new ReportParameter(prefix + "BoltEmbed",
                 bolt.DisplayValue("Embed", true)));
             report.SetParameters(new ReportParameter(prefix + "BoltFy",
@@ -56,7 +56,7 @@ namespace IXRARIX.VAConnect.BasePlate
             report.SetParameters(new ReportParameter(prefix + "BoltFu",
                 bolt.DisplayValue("Fu", true)));
             report.SetParameters(new ReportParameter(prefix + "BoltType",
-                bolt.DisplayEnum("Type")));
+                bolt.DisplayValue("Type", false)));
 
             // Pedestal
             PedestalBuilder ped = new PedestalBuilder(project.Model.Pedestal);
@@ -208,12 +208,12 @@ namespace IXRARIX.VAConnect.BasePlate
                 string loadState = AddLoad(shear.ControllingLimitState);
                 report.SetParameters(new ReportParameter(prefix + "LoadKey4", loadState));
 
-                BoltShearLS bolt = shear.BoltShear;
-                string vu = ReflectionUtility<BoltShearLS>.DisplayDoubleValue("Vu", bolt, true);
-                string vn = ReflectionUtility<BoltShearLS>.DisplayDoubleValue("PhiVsa", bolt, true);
+                BoltShearLS boltShear = shear.BoltShear;
+                string vu = ReflectionUtility<BoltShearLS>.DisplayDoubleValue("Vu", boltShear, true);
+                string vn = ReflectionUtility<BoltShearLS>.DisplayDoubleValue("PhiVsa", boltShear, true);
                 report.SetParameters(new ReportParameter(prefix + "Vu1", vu));
                 report.SetParameters(new ReportParameter(prefix + "Vn1", vn));
-                report.SetParameters(new ReportParameter(prefix + "ShearUnity1", bolt.UnityDisplay));
+                report.SetParameters(new ReportParameter(prefix + "ShearUnity1", boltShear.UnityDisplay));
 
                 BaseLS ls = shear.BreakoutLimitState;
                 vu = Unit.report(ETUnit.FORCE_UNIT, ls.Demand);

@@ -21,6 +21,10 @@ namespace IXRARIX.VAConnect.BasePlate
         /// The single instance is created lazily on first access. The creation is not guarded by a
         /// lock.
         /// </summary>
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [Browsable(false)]
         public static ReportManager Manager => mInstance ?? (mInstance = new ReportManager());
         static ReportManager mInstance;
@@ -941,7 +945,7 @@ namespace IXRARIX.VAConnect.BasePlate
             if (items.Count == 0)
             {
                 // no report was included
-                items.Add(new ReportDataItem("The report is empty.", mNextPrefix, SmallFontSizePt, false));
+                items.Add(new ReportDataItem("The report is empty.", mNextPrefix, mMessageFontSize, false));
             }
 
             SetReportViewer(items, viewer.LocalReport, true, true);
@@ -960,7 +964,7 @@ namespace IXRARIX.VAConnect.BasePlate
 
         void AnchorageImage(List<ReportDataItem> items)
         {
-            items.Add(new ReportDataItem("Anchor Bolt Layout", mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem("Anchor Bolt Layout", mNextPrefix, mHeadingFontSize, true));
             var imageDimension = 768;
             var height = 700.0;
             var image = new FullPageImage(false, AnchorageFilter.Instance, height, imageDimension);
@@ -980,7 +984,7 @@ namespace IXRARIX.VAConnect.BasePlate
             {
                 if (mIncludeBasePlateAnalysis)
                 {
-                    items.Add(new ReportDataItem("Base Plate Analysis", mNextPrefix, TitleFontSizePt, true));
+                    items.Add(new ReportDataItem("Base Plate Analysis", mNextPrefix, mHeadingFontSize, true));
                     if (IsDG1)
                     {
                         DG1AnalysisDetailedReport(items, design);
@@ -993,7 +997,7 @@ namespace IXRARIX.VAConnect.BasePlate
 
                 if (mIncludePlateBending || mIncludeConcreteBearing || mIncludeBPDetailing)
                 {
-                    items.Add(new ReportDataItem("Base Plate Design Checks", mNextPrefix, TitleFontSizePt, true));
+                    items.Add(new ReportDataItem("Base Plate Design Checks", mNextPrefix, mHeadingFontSize, true));
                     var list = new List<IRDLCReportObject>();
                     // Concrete bearing is added before plate bending, so it prints first whatever
                     // order the options are listed in.
@@ -1017,8 +1021,8 @@ namespace IXRARIX.VAConnect.BasePlate
             }
             else
             {
-                items.Add(new ReportDataItem("Base Plate Report", mNextPrefix, TitleFontSizePt, true));
-                items.Add(new ReportDataItem("No results exist", mNextPrefix, SmallFontSizePt, false));
+                items.Add(new ReportDataItem("Base Plate Report", mNextPrefix, mHeadingFontSize, true));
+                items.Add(new ReportDataItem("No results exist", mNextPrefix, mMessageFontSize, false));
             }
         }
 
@@ -1049,12 +1053,12 @@ namespace IXRARIX.VAConnect.BasePlate
                 "* Use mesh refinement to ensure FEA results have converged.",
                 "* Use the 'Export FEA model to VisualAnalysis' feature to view the FEA model and its results in detail."
                 );
-            items.Add(new ReportDataItem(cat, mNextPrefix, SmallFontSizePt, false));
+            items.Add(new ReportDataItem(cat, mNextPrefix, mMessageFontSize, false));
         }
 
         void AnchorageDetailedReport(List<ReportDataItem> items)
         {
-            items.Add(new ReportDataItem("Anchorage Design", mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem("Anchorage Design", mNextPrefix, mHeadingFontSize, true));
 
             var list = new List<IRDLCReportObject>();
             var anchorages = VAC.Controller.GetProject().AnchorageDesign;
@@ -1117,7 +1121,7 @@ namespace IXRARIX.VAConnect.BasePlate
             }
             else
             {
-                items.Add(new ReportDataItem("No results exist", mNextPrefix, SmallFontSizePt, false));
+                items.Add(new ReportDataItem("No results exist", mNextPrefix, mMessageFontSize, false));
             }
         }
 
@@ -1126,7 +1130,7 @@ namespace IXRARIX.VAConnect.BasePlate
             var listOfLoads = DesignLoads().Select(a => new UIUltimateColumnReaction(a)).ToList();
 
             var table = new ReflectionTable("Design Loads", typeof(UIUltimateColumnReaction), null);
-            items.Add(new ReportDataItem(table.Title, mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem(table.Title, mNextPrefix, mHeadingFontSize, true));
             table.SetVisiblePropertyNames(new[] { "LoadKey", "Fx", "Fy", "Fz", "Mx", "My" });
             table.SetData(listOfLoads);
             // The footnote is set only after SetData, so an empty table still shows its headings
@@ -1170,7 +1174,7 @@ namespace IXRARIX.VAConnect.BasePlate
             var rows = bpDesign?.Count() ?? 0;
             const int columns = 9;
             var table = new TableData("Base Plate Design", columns, rows);
-            items.Add(new ReportDataItem(table.Title, mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem(table.Title, mNextPrefix, mHeadingFontSize, true));
 
             var fieldNames = new[] { "LoadKey", "Pu", "Mux", "Muy", "Fpu", "Mu" };
             var headings = new List<string>();
@@ -1235,7 +1239,7 @@ namespace IXRARIX.VAConnect.BasePlate
 
         void BasePlateAnalysisTable(List<ReportDataItem> list)
         {
-            list.Add(new ReportDataItem("Base Plate Analysis", mNextPrefix, TitleFontSizePt, true));
+            list.Add(new ReportDataItem("Base Plate Analysis", mNextPrefix, mHeadingFontSize, true));
             // The DG1 and FEA tables have different columns and widths, and the choice follows the
             // project's current method.
             var item = IsDG1 ? BasePlateDG1AnalysisTable(list, "Base Plate Analysis") : BasePlateFEAAnalysisTable(list, "Base Plate Analysis");
@@ -1383,7 +1387,7 @@ namespace IXRARIX.VAConnect.BasePlate
 
         void AnchorTensionTable(List<ReportDataItem> items)
         {
-            items.Add(new ReportDataItem("Anchorage Tension Design", mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem("Anchorage Tension Design", mNextPrefix, mHeadingFontSize, true));
             // A missing anchorage design gives an empty sequence, so the table shows only its
             // headings.
             var results = VAC.Controller.GetProject().AnchorageDesign?.TensionDesigns
@@ -1442,7 +1446,7 @@ namespace IXRARIX.VAConnect.BasePlate
         {
             var project = VAC.Controller.GetProject();
             var anchorResults = project.AnchorageResults;
-            items.Add(new ReportDataItem("Bolt Forces", mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem("Bolt Forces", mNextPrefix, mHeadingFontSize, true));
             const int columns = 7;
             // Every pair of bolt and analysis result gives one row. For example, 4 bolts and 3
             // loads give 12 rows.
@@ -1513,7 +1517,7 @@ namespace IXRARIX.VAConnect.BasePlate
             // prevent breakout.
             if(VAC.Controller.GetProject().Model.Anchorage.TensionReinforcing == TensionReinforcing.BarsSizedToPreventBreakout)
             {
-                list.Add(new ReportDataItem("Note: Rebar to be designed to prevent tension breakout", mNextPrefix, SmallFontSizePt, false));
+                list.Add(new ReportDataItem("Note: Rebar to be designed to prevent tension breakout", mNextPrefix, mMessageFontSize, false));
             }
         }
 
@@ -1522,13 +1526,13 @@ namespace IXRARIX.VAConnect.BasePlate
             AddLimitStateTable(list, typeof(SingleTensionBreakoutLS));
             if (VAC.Controller.GetProject().Model.Anchorage.TensionReinforcing == TensionReinforcing.BarsSizedToPreventBreakout)
             {
-                list.Add(new ReportDataItem("Note: Rebar to be designed to prevent tension breakout", mNextPrefix, SmallFontSizePt, false));
+                list.Add(new ReportDataItem("Note: Rebar to be designed to prevent tension breakout", mNextPrefix, mMessageFontSize, false));
             }
         }
 
         void AnchorShearTable(List<ReportDataItem> items)
         {
-            items.Add(new ReportDataItem("Anchorage Shear Design", mNextPrefix, TitleFontSizePt, true));
+            items.Add(new ReportDataItem("Anchorage Shear Design", mNextPrefix, mHeadingFontSize, true));
             var results = VAC.Controller.GetProject().AnchorageDesign?.ShearDesigns
            ?? Enumerable.Empty<AnchorageShearDesign>();
             const int columns = 6;
@@ -1588,7 +1592,7 @@ namespace IXRARIX.VAConnect.BasePlate
             AddLimitStateTable(list, typeof(GroupShearBreakoutLS));
             if (VAC.Controller.GetProject().Model.Anchorage.ShearReinforcing == ShearReinforcing.BarsSizedToPreventBreakout)
             {
-                list.Add(new ReportDataItem("Note: Rebar to be designed to prevent shear breakout", mNextPrefix, SmallFontSizePt, false));
+                list.Add(new ReportDataItem("Note: Rebar to be designed to prevent shear breakout", mNextPrefix, mMessageFontSize, false));
             }
         }
 

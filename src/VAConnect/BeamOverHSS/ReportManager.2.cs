@@ -14,6 +14,10 @@ namespace IXRARIX.VAConnect.BeamOverHSS
 
     internal class ReportManager : BaseReportManager
     {
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [System.ComponentModel.Browsable(false)]
         public static ReportManager Manager => sManager;
 

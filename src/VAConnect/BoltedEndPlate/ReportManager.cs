@@ -28,7 +28,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
         /// distinct key in list order (Prop0, Prop1, ...); the order of the list therefore fixes
         /// each item's ID.
         /// </summary>
-        public ReportManager() {
+        public ReportManager() : base(ViewFilter.Filter) {
             int id = 0;
             string NextKey() => $"Prop{id++}";
 
@@ -234,7 +234,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
         }
 
         private void DetailedReport(List<ReportDataItem> items) {
-            items.Add(new ReportDataItem("Bolted End Plate: Detailed Reports", mNextPrefix, 16d, centerInTable: true));
+            items.Add(new ReportDataItem("Bolted End Plate: Detailed Reports", mNextPrefix, 16d));
             var reports = new List<IRDLCReportObject>();
             // Without a design set, no detailed reports are added and the "No results exist" line
             // is written.
@@ -287,7 +287,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
                 .ToList();
 
             var table = new ReflectionTable("Design Loads", typeof(UIBEPUltimateReaction));
-            items.Add(new ReportDataItem(table.Title, mNextPrefix, 16d, centerInTable: true));
+            items.Add(new ReportDataItem(table.Title, mNextPrefix, 16d));
             // Only the load key, shear and moment columns are shown, which matches the three
             // widths passed below.
             table.SetVisiblePropertyNames(nameof(UltimateLoad.LoadKey), nameof(UltimateLoad.Fv), nameof(UltimateLoad.Mz));
@@ -299,7 +299,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
         }
 
         private void DesignTable(List<ReportDataItem> items) {
-            items.Add(new ReportDataItem("Bolted End Plate: Design Summary", mNextPrefix, 16d, centerInTable: true));
+            items.Add(new ReportDataItem("Bolted End Plate: Design Summary", mNextPrefix, 16d));
 
             // A missing design set produces a table with headings and no rows.
             var results = VAC.Controller.GetProject().DesignSet?.Results ?? Enumerable.Empty<BEPDesign>();

@@ -31,6 +31,10 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
         /// <summary>
         /// Accessor to the Manager that is used to configure reports.
         /// </summary>
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [Browsable(false)]
         public static ReportManager Manager
         {

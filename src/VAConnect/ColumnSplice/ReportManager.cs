@@ -31,6 +31,10 @@ namespace IXRARIX.VAConnect.ColumnSplice
 
         private readonly List<ReportItem> mItems = CreateItems();
 
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [Browsable(false)]
         public static ReportManager Manager { get; } = new ReportManager();
 

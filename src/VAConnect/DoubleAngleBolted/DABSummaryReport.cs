@@ -65,7 +65,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
             SetParameters( report, prefix, "SupFy", support, "Fy" );
             SetParameters( report, prefix, "SupFu", support, "Fu" );
 
-            BoltBuilder shear = project.Model.DoubleAngleBolted.Bolts.Typical.ToBuilder();
+            var shear = project.Model.DoubleAngleBolted.Bolts.Typical.ToBuilder();
             SetParameters( report, prefix, "dia", shear, "Size" );
             SetParameters( report, prefix, "BoltType", shear, "BoltType" );
             SetParameters( report, prefix, "TC", shear, "ThreadCondition" );

@@ -29,6 +29,10 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
 
         static readonly ReportManager mManager = new ReportManager();
         
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [Browsable(false)]
         public static ReportManager Manager { get { return mManager; } }
         
@@ -148,7 +152,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
                 list.Add(new ReportDataItem("The report is empty.", mNextPrefix, 9, false));
             }
 
-            RDLCUtilities.RDLCUtilities.SetReportViewer(list, viewer.LocalReport, true, true);
+            RDLCUtilities.SetReportViewer(list, viewer.LocalReport, true, true);
             finished(viewer);
         }
 

@@ -100,7 +100,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
       report.SetParameters(new ReportParameter(prefix + "SupFu", support.DisplayValue("Fu", true)));
 
       // Bolt Parameters
-      BoltBuilder bolt = project.Model.DoubleAngleBoltedWelded.BoltsOutstanding.Typical.ToBuilder(); // assume Typical same for InToGether Angle
+      var bolt = project.Model.DoubleAngleBoltedWelded.BoltsOutstanding.Typical.ToBuilder(); // assume Typical same for InToGether Angle
       report.SetParameters(new ReportParameter(prefix + "dia", bolt.DisplayValue("Size", true)));
       report.SetParameters(new ReportParameter(prefix + "BoltType", bolt.DisplayValue("BoltType", true)));
       report.SetParameters(new ReportParameter(prefix + "TC", bolt.DisplayValue("ThreadCondition", true)));

@@ -81,9 +81,9 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
                 item.Add(items);
 
             if (items.Count == 0) 
-                items.Add(new ReportDataItem("The report is empty.", mNextPrefix, size: 9, bold: false));
+                items.Add(new ReportDataItem("The report is empty.", mNextPrefix, fontSize: 9, useBold: false));
 
-            RDLCUtilities.SetReportViewer(items, viewer.LocalReport, landscape: true, changeOrientation: true);
+            RDLCUtilities.SetReportViewer(items, viewer.LocalReport);
             finished(viewer);
         }
 
@@ -99,7 +99,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 
         private void DetailedReport(List<ReportDataItem> items)
         {
-            items.Add(new ReportDataItem("Double Angle Bolted/Welded: Detailed Reports", mNextPrefix, size: 16, bold: true));
+            items.Add(new ReportDataItem("Double Angle Bolted/Welded: Detailed Reports", mNextPrefix, fontSize: 16, useBold: true));
 
             var ports = new List<IRDLCReportObject>();
             var set = VAC.Controller.GetProject().DesignSet;
@@ -110,7 +110,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
                     item.Add(set, ports);
             }
             if (ports.Count > 0) AddReport(ports, items);
-            else items.Add(new ReportDataItem("No results exist", mNextPrefix, size: 9, bold: false));
+            else items.Add(new ReportDataItem("No results exist", mNextPrefix, fontSize: 9, useBold: false));
         }
 
         private void LimitStateTable(List<ReportDataItem> list, Check.LS ls)

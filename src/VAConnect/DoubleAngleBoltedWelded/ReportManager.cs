@@ -20,6 +20,10 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
         /// </summary>
         private static readonly ReportManager mInstance;
 
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [Browsable(false)]
         public static ReportManager Manager => mInstance;
 

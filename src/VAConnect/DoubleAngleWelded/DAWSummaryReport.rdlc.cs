@@ -129,7 +129,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
 			SetParameter("BmFexx", Unit.show(ETUnit.STRESS_UNIT, beamFilletWeld.Fexx, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref a);
 			SetParameter("BmWeldSize", Unit.show(ETUnit.LENGTH_SMALL_UNIT, beamFilletWeld.Size, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref a);
 			SetParameter("SteelSpec", project.SteelSpec, ref a);
-			Check.LS[] doubleAngleWeldedLimitStates = Check.DoubleAngleWeldedLimitStates;
+			var doubleAngleWeldedLimitStates = Check.DoubleAngleWeldedLimitStates;
 			// One group of parameters per limit state, each told apart by the suffix from
 			// LimitSuffix.
 			foreach (Check.LS limit in doubleAngleWeldedLimitStates)

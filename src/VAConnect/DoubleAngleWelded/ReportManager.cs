@@ -31,7 +31,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
         
         [Category("Summary")]
         [Description("A single report summarizing each limit state check.")]
-        [BooleanText("Included", Options.NOT_INCLUDED)]
+        [BooleanText("Included", "")]
         [DisplayName("Design Summary")]
         public bool IncludeSummaryReport
         {
@@ -48,7 +48,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
         #region DetailedReport
         [Category("Detailed Reports")]
         [DisplayName("Detailed Reports")]
-        [BooleanText("Included", Options.NOT_INCLUDED)]
+        [BooleanText("Included", "")]
         [Description("A hand-calculation sytle report for the double angle welded design.")]
         public bool IncludeDetailedReport
         {
@@ -118,7 +118,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
         /// Every report item gets a sequential "PropN" id, so the order of this list fixes each
         /// item's property id.
         /// </summary>
-        public ReportManager()
+        public ReportManager() : base(ViewFilter.Filter)
         {
             var id = 0;
 

@@ -58,7 +58,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
             SetParameters( report, prefix, "SupFy", support, "Fy" );
             SetParameters( report, prefix, "SupFu", support, "Fu" );
 
-            BoltBuilder shear = project.Model.DoubleAngleWeldedBolted.Bolts.Typical.ToBuilder();
+            var shear = project.Model.DoubleAngleWeldedBolted.Bolts.Typical.ToBuilder();
             SetParameters( report, prefix, "dia", shear, "Size" );
             SetParameters( report, prefix, "BoltType", shear, "BoltType" );
             SetParameters( report, prefix, "TC", shear, "ThreadCondition" );

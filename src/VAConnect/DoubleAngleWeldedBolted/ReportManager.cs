@@ -175,7 +175,7 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 
     private readonly List<ReportItem> mItems;
 
-    public ReportManager()
+    public ReportManager() : base(ViewFilter.Filter)
     {
       int id = 0;
       // IDs are handed out in list order as Prop0, Prop1 and so on; the summary item uses the

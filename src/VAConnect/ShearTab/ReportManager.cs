@@ -36,7 +36,7 @@ namespace IXRARIX.VAConnect.ShearTab
 
         private static readonly ReportManager sManager = new ReportManager();
 
-        private ReportManager() : base()
+        private ReportManager() : base(ViewFilter.Filter)
         {
             mItems = new List<ReportItem>();
             // Each limit state adds two items, a detailed item and then a table item, so the IDs

@@ -34,6 +34,10 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
         private readonly System.Collections.Generic.List<ReportItem> mItems;
 
         [System.ComponentModel.Browsable(false)]
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         public static ReportManager Manager => sManager;
 
         #region Properties
@@ -86,7 +90,7 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
                 {
                     // A stored -1 shows as the controlling label, so the getter and setter
                     // round-trip through the same text.
-                    ret = this.mDetailedReportLoad == -1 ? this.mControllingString :
+                    ret = this.mDetailedReportLoad == -1 ? mControllingString :
                         this.mDetailedReportLoad.ToString();
                 }
 

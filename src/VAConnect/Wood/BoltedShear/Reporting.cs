@@ -31,6 +31,10 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear
         }
         #endregion
         #region Properties
+        private ReportManager() : base(ViewFilter.Filter)
+        {
+        }
+
         [Browsable(false)]
         public static ReportManager Manager { get; }
         [BooleanText("Included")]

@@ -65,7 +65,7 @@ namespace IXRARIX.VAConnect.Wood.BoltedShear
 
             void mInsert(string parameter, UIObject builder, string property)
             {
-                Set(parameter, builder.DisplayValue(property));
+                Set(parameter, builder.DisplayValue(property, true));
             }
 
             void Set(string parameter, string value)

@@ -71,11 +71,11 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 			}
 
 			string Report(bool value, UIObject builder, string property) =>
-				!value ? "N/A" : builder.DisplayValue(property);
+				!value ? "N/A" : builder.DisplayValue(property, true);
 
 			void SetDisplay(string parameter, UIObject builder, string property)
 			{
-				SetValue(parameter, builder.DisplayValue(property));
+				SetValue(parameter, builder.DisplayValue(property, true));
 			}
 
 			void SetValue(string parameter, string value)

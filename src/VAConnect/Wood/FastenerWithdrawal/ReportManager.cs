@@ -9,7 +9,6 @@ using IXRARIX.UI.Reporting;
 using IXRARIX.VAConnect.Design.Wood;
 using IXRARIX.Core.Utility;
 using IXRARIX.Core.Utility.Reflection;
-using static IXRARIX.VAConnect.Wood.Reporting.ReportUtility;
 using Microsoft.Reporting.WinForms;
 
 namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
@@ -34,6 +33,10 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 		private int mCFactorDetailedReportLoad;
 
 		private readonly List<ReportItem> mItems;
+		private ReportManager() : base(ViewFilter.Filter)
+		{
+		}
+
 		[Browsable(false)]
 		public static ReportManager Manager { get; } = new ReportManager();
 
