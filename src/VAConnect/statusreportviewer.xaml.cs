@@ -35,7 +35,7 @@ namespace IXRARIX.VAConnect
                     BorderStyle = BorderStyle.None
                 };
 
-                RDLCUtilities.SetReportViewer(reports, mReportViewer.LocalReport, showBorder: false, hideUI: false);
+                RDLCUtilities.SetReportViewer(reports, mReportViewer.LocalReport, includeHeader: false, includeFooter: false);
 
                 mHost = new WindowsFormsHost() { Child = mReportViewer };
                 // The report is refreshed after it is placed in the host, so it starts rendering
