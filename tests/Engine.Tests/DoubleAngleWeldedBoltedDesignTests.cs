@@ -66,6 +66,7 @@ namespace IXRARIX.Tests
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
             Assert.Equal(2, p.DesignSet.Results.Count);
             Assert.All(p.DesignSet.Results, r => Assert.Equal(19, r.LimitStates.Count));
+            Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsNaN(ls.UnityValue) || double.IsInfinity(ls.UnityValue));
             Assert.True(p.DesignSet.Detailing.DetailingIsOK);
 
             // Default 2L 4 x 3-1/2 x 1/4 x 6 A36 (Fy 36, Fu 58) welded to the support with 3/16 E70
