@@ -247,7 +247,7 @@ namespace IXRARIX.VAConnect
     public class EccentricFilletWeldCShapeLS : EccentricFilletWeldBaseLS
     {
         public EccentricFilletWeldCShapeLS(string element, FilletWeld w, double lengthY, double lengthX, double demandVertShearKip, double demandHorShearKip, double loadToVertWeldDistance, bool legsTowardsEccentricity, string loadset, string loadcombo, int loadkey)
-            : base(element, w, GetEWG(w,lengthX, lengthY, loadToVertWeldDistance, demandHorShearKip, demandVertShearKip, legsTowardsEccentricity), 
+            : base(element, w, GetEWG(w,lengthX, lengthY, EX(lengthY, lengthX, loadToVertWeldDistance, legsTowardsEccentricity), demandHorShearKip, demandVertShearKip, legsTowardsEccentricity), 
                   Xl(lengthY, lengthX),
                   Yl(lengthY),
                   EX(lengthY, lengthX, loadToVertWeldDistance, legsTowardsEccentricity), 
@@ -270,6 +270,9 @@ namespace IXRARIX.VAConnect
             return loadToVertWeldDistance + (legsTowardsEccentricity ? -1 : 1) * Xl(l, kl);
         }
 
+        /// <summary>
+        /// The weld group is centred on its centroid, so ex is measured from the centroid (EX).
+        /// </summary>
         private static EccentricWeldGroup GetEWG(FilletWeld weld, double lenghtX, double lenghtY, double ex, double fvx,
             double fvy, bool legsTowardsEccentricity)
             => new CShapeEccentricWeldGroup(weld.Size, Spec.CalcFexxEffective(weld.Fexx), lenghtX, lenghtY, ex, fvx, fvy, legsTowardsEccentricity);

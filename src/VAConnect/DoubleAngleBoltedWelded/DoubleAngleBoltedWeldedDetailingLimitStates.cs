@@ -206,7 +206,7 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 		/// Each accessor casts the stored result. The cast throws if the stored object is not of
 		/// the named type.
 		/// </summary>
-		public BoltGroupBaseLS SupportBoltTensionCapacity => (BoltGroupBaseLS)this[LS.SupportBoltTensionCapacity];
+		public BoltShearTensionPryingLS SupportBoltTensionCapacity => (BoltShearTensionPryingLS)this[LS.SupportBoltTensionCapacity];
 		public BoltGroupBaseLS SupportBoltCapacity => (BoltGroupBaseLS)this[LS.SupportBoltCapacity];
 		public BoltGroupBaseLS LLSupportBoltCapacity => (BoltGroupBaseLS)this[LS.LLSupportBoltCapacity];
 		public PlateBSLS LLSupportBlockShear => (PlateBSLS)this[LS.LLSupportBlockShear];
