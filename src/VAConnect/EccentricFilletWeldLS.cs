@@ -281,7 +281,7 @@ namespace IXRARIX.VAConnect
     public class EccentricFilletWeldLShapeLS : EccentricFilletWeldBaseLS
     {
         public EccentricFilletWeldLShapeLS(string element, FilletWeld w , double lengthY, double lengthX, double fvy, double fvx, double exPlusxl, string loadset, string loadcombo, int loadkey) 
-            : base(element, w, GetEWG(w, lengthX, lengthY, exPlusxl, fvx, fvy),
+            : base(element, w, GetEWG(w, lengthX, lengthY, EX(lengthY, lengthX, exPlusxl), fvx, fvy),
                   Xl(lengthY, lengthX),
                   Yl(lengthY, lengthX),
                   EX(lengthY, lengthX, exPlusxl),
