@@ -73,6 +73,7 @@ namespace IXRARIX.Tests
             var p = Designed(vac);
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
             Assert.Equal(0.5, p.Model.Support.Thickness, 6);
+            Assert.Equal("DABW-1", p.Model.DoubleAngleBoltedWelded.Name);
             Assert.Equal(2, p.DesignSet.Results.Count);
             Assert.All(p.DesignSet.Results, r => Assert.Equal(28, r.LimitStates.Count));
             Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsInfinity(ls.UnityValue));

@@ -29,10 +29,6 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
 			var connectionDefinition = project?.Element("Connection");
 			if (connectionDefinition != null)
 			{
-				
-				var name = connectionDefinition.Element("Name")?.Value;
-				if (name != null)
-					builder.DoubleAngle.Name = name;
 
 				// Read Beam
 				var beamResult = ReadBeam(connectionDefinition);
@@ -54,6 +50,11 @@ namespace IXRARIX.VAConnect.DoubleAngleBolted
 					return doubleAngleResult.Error;
 
 				builder.DoubleAngle = doubleAngleResult;
+
+				// The name goes on the angle built for the beam's T dimension.
+				var name = connectionDefinition.Element("Name")?.Value;
+				if (name != null)
+					builder.DoubleAngle.Name = name;
 			}
 			
 			var model = builder.ToImmutable();

@@ -51,11 +51,6 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
 
       if (project?.Element("Connection") is XElement connection)
       {
-        if (connection.Element("Name")?.Value is string name)
-        {
-          modelBuilder.DoubleAngle.Name = name;
-        }
-
         Return<CopedBeamBuilder> beamResult = ReadBeam(connection);
         if (beamResult.Error != null)
         {
@@ -83,6 +78,12 @@ namespace IXRARIX.VAConnect.DoubleAngleBoltedWelded
         }
 
         modelBuilder.DoubleAngle = angleResult;
+
+        // The name goes on the angle built for the beam's T dimension.
+        if (connection.Element("Name")?.Value is string name)
+        {
+          modelBuilder.DoubleAngle.Name = name;
+        }
       }
 
       // Whatever was read is still passed through the model's validity check, so a missing beam or
