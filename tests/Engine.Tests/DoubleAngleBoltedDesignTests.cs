@@ -250,6 +250,26 @@ namespace IXRARIX.Tests
             Assert.Equal(180.0, flexure.Demand, 6);
             Assert.Equal(960.0, flexure.NominalCapacity, 6);
             Assert.Equal(180 / (0.9 * 960), flexure.UnityValue, 6);
+
+            // A top cope alone, 4 x 1, with the shear applied downward on the connection
+            // (FShear = -40): the tee below the cope has its stem in compression (Manual Part 9).
+            // Tee: ho = 17, flange 6 x 0.425, stem 0.3 x 16.575; Snet = 235.7/11.17 = 21.10,
+            // Znet = 36.86 (plastic axis 4.46 below the flange face).
+            // c/ho = 4/17: k = 2.2(17/4)^1.65 = 23.95; f = 2c/d = 0.444; k1 = fk = 10.64 (>= 1.61);
+            // lambda = ho/tw = 56.67; lambda_p = 0.475 sqrt(10.64(29000)/50) = 37.32 < lambda < 2 lambda_p:
+            // Mn = Mp - (Mp - My)(lambda/lambda_p - 1) = 1843 - (1843 - 1055)(0.5185) = 1434.5 k-in.
+            Assert.True(vac.ImportFromXML(Write(Job.Replace("<FShear>40</FShear>", "<FShear>-40</FShear>"))));
+            mb = Designed(vac).Model.ToBuilder();
+            mb.Beam.Ct = 4;
+            mb.Beam.Dct = 1;
+            Assert.True(vac.ModifyModel(mb.ToImmutable()));
+            var top = Designed(vac).DesignSet.Results.Single(r => r.LoadSet == "Set 1");
+            var stem = Assert.IsType<SingleCopedFlexStemCompLS>(top.CopedBeamFlexure);
+            Assert.Equal(36.86, stem.Znet, 2);
+            Assert.Equal(21.10, stem.Snet, 2);
+            Assert.Equal(10.64, stem.K1, 2);
+            Assert.Equal(180.0, stem.Demand, 6);
+            Assert.Equal(1434.5, stem.NominalCapacity, 1);
         }
 
         [Fact]
