@@ -270,6 +270,9 @@ namespace IXRARIX.VAConnect
             return loadToVertWeldDistance + (legsTowardsEccentricity ? -1 : 1) * Xl(l, kl);
         }
 
+        /// <summary>
+        /// The weld group is centred on its centroid, so ex is measured from the centroid (EX).
+        /// </summary>
         private static EccentricWeldGroup GetEWG(FilletWeld weld, double lenghtX, double lenghtY, double ex, double fvx,
             double fvy, bool legsTowardsEccentricity)
             => new CShapeEccentricWeldGroup(weld.Size, Spec.CalcFexxEffective(weld.Fexx), lenghtX, lenghtY, ex, fvx, fvy, legsTowardsEccentricity);
