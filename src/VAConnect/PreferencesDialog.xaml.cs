@@ -18,7 +18,6 @@ namespace IXRARIX.VAConnect
 		public PreferencesDialog(params UserPreferences[] preferences)
 		{
 			InitializeComponent();
-			Owner = Application.Current.MainWindow;
 			mPreferences = preferences.Where(p => p != null).ToArray();
 			var categories = mPreferences.SelectMany(p => p.Categories).Where(c => c.HasPreferences).ToList();
 			mOpened = categories.SelectMany(c => c.Preferences).Select(i => (i, i.ValueText)).ToList();
