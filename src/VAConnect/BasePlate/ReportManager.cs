@@ -890,7 +890,7 @@ namespace IXRARIX.VAConnect.BasePlate
                 }
                 if (mIncludeTensionBoltDesignTable)
                 {
-                    AddLimitStateTable(items, typeof(TensionBoltLS));
+                    AddLimitStateTable(items, typeof(BoltTensionLS));
                 }
                 if (mIncludeTensionGroupBreakoutTable)
                 {
@@ -1223,7 +1223,7 @@ namespace IXRARIX.VAConnect.BasePlate
                     table.SetData(ReflectionUtility.DisplayDoubleValue(nameof(analyse.Fpu), analysisType, analyse));
 
                     table.SetData(ReflectionUtility.DisplayDoubleValue(nameof(design.ConcreteBearing.PhiFpn), design.ConcreteBearing.GetType(), design.ConcreteBearing));
-                    table.SetData(ReflectionUtility.DisplayDoubleValue(nameof(design.AnalysisResult.Mu), analysisType, analyse));
+                    table.SetData(ReflectionUtility.DisplayDoubleValue(nameof(design.AnalysisResult.MuPlate), analysisType, analyse));
                     table.SetData(ReflectionUtility.DisplayDoubleValue(nameof(design.PlateBending.PhiMn), design.PlateBending.GetType(), design.PlateBending));
 
                     table.SetData(Unit.show(ETUnit.UNITLESS_UNIT, design.MaxUnity, ETUnitFormat.FIXED_UNIT, 3, ETShowUnit.NO_UNIT));
@@ -1335,7 +1335,7 @@ namespace IXRARIX.VAConnect.BasePlate
                      where desiredColumns.Contains(prop.Name)
                      orderby desiredColumns.IndexOf(prop.Name) // reflection order returns the columns in unpredictable order
                      select prop)
-                    .Distinct(new ComparePropertiesByName());
+                    .DistinctBy(p => p.Name);
             var propertiesData = from property in sourceProperties
                                  select new
                                  {

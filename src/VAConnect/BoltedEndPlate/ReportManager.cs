@@ -52,43 +52,12 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
                 #region header
                 new DetailedItem<BEPDesignSet>(x => x?.Detailing, this, true, NextKey(), "Header", "Detailed Reports", "A hand-calculation sytle report showing the design of the header plate and bolts."),
                 #endregion header
-                #region shear
-                Detailed(LS.Shear),
-                #endregion shear
-                #region moment
-                Detailed(LS.Moment),
-                #endregion moment
-                #region filler
-                LimitTable(LS.Filler),
-                #endregion filler
-                #region beamsh
-                LimitTable(LS.BeamSh),
-                #endregion beamsh
-                #region beambl
-                LimitTable(LS.BeamBl),
-                #endregion beambl
-                #region beamc
-                LimitTable(LS.BeamC),
-                #endregion beamc
-                #region beamt
-                LimitTable(LS.BeamT),
-                #endregion beamt
-                #region eponsh
-                LimitTable(LS.EPOnSh),
-                #endregion eponsh
-                #region eponnt
-                LimitTable(LS.EPOnNt),
-                #endregion eponnt
-                #region epage
-                LimitTable(LS.EPAge),
-                #endregion epage
-                #region weld
-                LimitTable(LS.Weld),
-                #endregion weld
-                #region bolt
-                Table(BoltTable, BEPDesign.Title(LS.Bolt), "Tables"),
-                #endregion bolt
             };
+            // Each limit state has its detailed report and its table.
+            foreach (LS limit in BEPDesign.BEPLimitStates) {
+                mItems.Add(Detailed(limit));
+                mItems.Add(LimitTable(limit));
+            }
         }
 
         /// <summary>
@@ -290,7 +259,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
             items.Add(new ReportDataItem(table.Title, mNextPrefix, 16d));
             // Only the load key, shear and moment columns are shown, which matches the three
             // widths passed below.
-            table.SetVisiblePropertyNames(nameof(UltimateLoad.LoadKey), nameof(UltimateLoad.Fv), nameof(UltimateLoad.Mz));
+            table.SetVisiblePropertyNames(nameof(UIBEPUltimateReaction.LoadKey), nameof(UIBEPUltimateReaction.Fv), nameof(UIBEPUltimateReaction.Mz));
             table.SetData(loads);
             if (!loads.Any()) {
                 table.TableData.Footnote = "No design loads exist.";
@@ -362,7 +331,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate {
         /// and 2.53 for the limit-state title.
         /// </summary>
         internal static double[] CalcColumnWidths() 
-            => SequenceOne(0.55).Concat(Enumerable.Repeat(4.25 / 3, 3)).Concat(SequenceOne(2.53)).ToArray();
+            => new[] { 0.55 }.Concat(Enumerable.Repeat(4.25 / 3, 3)).Concat(new[] { 2.53 }).ToArray();
         #endregion Utility
 
     }

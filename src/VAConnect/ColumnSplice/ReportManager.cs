@@ -29,10 +29,27 @@ namespace IXRARIX.VAConnect.ColumnSplice
         /// </summary>
         private int mDetailedReportLoad = -1;
 
-        private readonly List<ReportItem> mItems = CreateItems();
+        private readonly List<ReportItem> mItems;
 
         private ReportManager() : base(ViewFilter.Filter)
         {
+            mItems = CreateItems();
+        }
+
+        /// <summary>
+        /// The detailing report, then for each limit state its detailed report (at the selected
+        /// load) and its table, with IDs Prop0, Prop1, ... in that order.
+        /// </summary>
+        private List<ReportItem> CreateItems()
+        {
+            int id = 0;
+            var items = new List<ReportItem> { new DetailedItem<ColSpliceDesignSet>(x => x?.Detailing, this, true, $"Prop{id++}", "Detailing", "Detailed Reports") };
+            foreach(ColSpliceDesign.LS limit in ColSpliceDesign.ColSpliceLimitStates)
+            {
+                items.Add(new DetailedItem<ColSpliceDesignSet>(x => x?.DetailedDesignResult(mDetailedReportLoad, ColSpliceDesign.ColSpliceLimitStates)?[limit], this, true, $"Prop{id++}", ColSpliceDesign.Title(limit), "Detailed Reports"));
+                items.Add(new TableItem(l => LimitStateTable(l, limit), this, false, $"Prop{id++}", ColSpliceDesign.Title(limit), "Tables", "Click to include a table for this limit state with one row for each design load."));
+            }
+            return items;
         }
 
         [Browsable(false)]
@@ -277,7 +294,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
             ReflectionTable rt = new ReflectionTable("Design Loads", typeof(UIColSpliceUltimateReaction));
             items.Add(new ReportDataItem(rt.Title, mNextPrefix, 16, true));
             // Five visible columns match CalcColumnWidths(5, 3 / 4.0).
-            rt.SetVisiblePropertyNames(new[] { nameof(UltimateReaction.LoadKey), nameof(UltimateReaction.Fux), nameof(UltimateReaction.Fuy), nameof(UltimateReaction.Fuz), nameof(UltimateReaction.Mux) });
+            rt.SetVisiblePropertyNames(new[] { nameof(UIColSpliceUltimateReaction.LoadKey), nameof(UIColSpliceUltimateReaction.Fux), nameof(UIColSpliceUltimateReaction.Fuy), nameof(UIColSpliceUltimateReaction.Fuz), nameof(UIColSpliceUltimateReaction.Mux) });
             rt.SetData(table);
             if(!table.Any())
             {

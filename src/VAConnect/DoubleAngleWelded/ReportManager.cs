@@ -138,51 +138,10 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
                 => Table(l => LimitState(l, limit), Title(limit, false), "Tables",
                     "Click to include a table for this limit state with one row for each design load.");
 
-            // Detailed items come first, then one table per limit state in the same order; adding
-            // a limit state means adding both entries.
-            mItems = new List<ReportItem>
-            {
-                Detailed(LS.Compression),
-                Detailed(LS.DoubleAngleWeldedStrongAxisFlexuralBuckling),
-                Detailed(LS.DoubleAngleWeldedWeakAxisFlexuralBuckling),
-                Detailed(LS.DoubleAngleWeldedFlexuralTorsionalBuckling),
-                Detailed(LS.BoltedWeldedYieldingOfGrossSection),
-                Detailed(LS.BoltedWeldedRuptureOfEffectiveNetSection),
-                Detailed(LS.ShearBearingInBackToBackAngles),
-                Detailed(LS.BlockShearRupture),
-                Detailed(LS.ControllingConnectionAngleShearYielding),
-                Detailed(LS.ControllingConnectionAngleShearRupture),
-                Detailed(LS.ControllingConnectionAngleBlockShearRupture),
-                Detailed(LS.WeldsNearBoltedEnd),
-                Detailed(LS.LongitudinalWeldsOfTensionBuilding),
-                Detailed(LS.LongitudinalWeldsOfCompressionBuilding),
-                Detailed(LS.LongitudinalWeldsOfDoubleAngle),
-                Detailed(LS.VerticalAndLongitudinalWeldsAtSupport),
-                Detailed(LS.ShearFracture),
-                Detailed(LS.ShearBucklingAndTensionFieldAction),
-                Detailed(LS.WebCripplingAtSupport),
-                Detailed(LS.WebYieldingAtSupport),
-                LimitTable(LS.Compression),
-                LimitTable(LS.DoubleAngleWeldedStrongAxisFlexuralBuckling),
-                LimitTable(LS.DoubleAngleWeldedWeakAxisFlexuralBuckling),
-                LimitTable(LS.DoubleAngleWeldedFlexuralTorsionalBuckling),
-                LimitTable(LS.BoltedWeldedYieldingOfGrossSection),
-                LimitTable(LS.BoltedWeldedRuptureOfEffectiveNetSection),
-                LimitTable(LS.ShearBearingInBackToBackAngles),
-                LimitTable(LS.BlockShearRupture),
-                LimitTable(LS.ControllingConnectionAngleShearYielding),
-                LimitTable(LS.ControllingConnectionAngleShearRupture),
-                LimitTable(LS.ControllingConnectionAngleBlockShearRupture),
-                LimitTable(LS.WeldsNearBoltedEnd),
-                LimitTable(LS.LongitudinalWeldsOfTensionBuilding),
-                LimitTable(LS.LongitudinalWeldsOfCompressionBuilding),
-                LimitTable(LS.LongitudinalWeldsOfDoubleAngle),
-                LimitTable(LS.VerticalAndLongitudinalWeldsAtSupport),
-                LimitTable(LS.ShearFracture),
-                LimitTable(LS.ShearBucklingAndTensionFieldAction),
-                LimitTable(LS.WebCripplingAtSupport),
-                LimitTable(LS.WebYieldingAtSupport)
-            };
+            // Detailed items come first, then one table per limit state in the same order.
+            mItems = new List<ReportItem>();
+            mItems.AddRange(Check.DoubleAngleWeldedLimitStates.Select(Detailed));
+            mItems.AddRange(Check.DoubleAngleWeldedLimitStates.Select(LimitTable));
         }
 
         /// <summary>
@@ -353,11 +312,11 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
             table.SetHeading("Load Key");
             table.SetSubHeading("");
             table.SetHeading("Fvu");
-            table.SetSubHeading("(" + Unit.showUnit(ETUnit.FORCE_UNIT) + ")");
+            table.SetSubHeading("(" + Core.Units.Unit.showUnit(ETUnit.FORCE_UNIT) + ")");
             table.SetHeading("Demand");
-            table.SetSubHeading("(" + Unit.showUnit(ETUnit.FORCE_UNIT) + ")");
+            table.SetSubHeading("(" + Core.Units.Unit.showUnit(ETUnit.FORCE_UNIT) + ")");
             table.SetHeading("Capacity");
-            table.SetSubHeading("(" + Unit.showUnit(ETUnit.FORCE_UNIT) + ")");
+            table.SetSubHeading("(" + Core.Units.Unit.showUnit(ETUnit.FORCE_UNIT) + ")");
             table.SetHeading("Unity");
             table.SetSubHeading("");
             table.SetHeading("Limit State");
@@ -370,9 +329,9 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
                 table.SetData(key);
                 // Single throws unless exactly one design load has the result's load key.
                 var load = DesignLoads().Single(l => l.Key == result.LoadKey);
-                table.SetData(Unit.show(ETUnit.FORCE_UNIT, load.Fyu, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT));
-                table.SetData(Unit.show(ETUnit.FORCE_UNIT, ls.Demand, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT));
-                table.SetData(Unit.show(ETUnit.FORCE_UNIT, ls.Strength, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT));
+                table.SetData(Core.Units.Unit.show(ETUnit.FORCE_UNIT, load.Fyu, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT));
+                table.SetData(Core.Units.Unit.show(ETUnit.FORCE_UNIT, ls.Demand, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT));
+                table.SetData(Core.Units.Unit.show(ETUnit.FORCE_UNIT, ls.Strength, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.NO_UNIT));
                 table.SetData(ls.UnityDisplay);
                 table.SetData(ls.Title);
             }

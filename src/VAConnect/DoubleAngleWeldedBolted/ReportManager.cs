@@ -193,16 +193,10 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
 
       mItems = new List<ReportItem>
       {
-        new DetailedItem<CheckSet>(x => x?.Detailing, this, false, "Summary", "Summary", "Detailed Reports"),
-        Detailed(Check.LS.ShearRupture),
-        Detailed(Check.LS.BearingTearOut),
-        Detailed(Check.LS.BoltGroup),
-        Detailed(Check.LS.BracketBuckling),
-        LimitTable(Check.LS.ShearRupture),
-        LimitTable(Check.LS.BearingTearOut),
-        LimitTable(Check.LS.BoltGroup),
-        LimitTable(Check.LS.BracketBuckling)
+        new DetailedItem<CheckSet>(x => x?.Detailing, this, false, "Summary", "Summary", "Detailed Reports")
       };
+      mItems.AddRange(Check.DoubleAngleWeldedBoltedLimitStates.Select(Detailed));
+      mItems.AddRange(Check.DoubleAngleWeldedBoltedLimitStates.Select(LimitTable));
     }
 
     /// <summary>
