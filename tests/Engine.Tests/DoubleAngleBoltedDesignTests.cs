@@ -56,10 +56,6 @@ namespace IXRARIX.Tests
             return path;
         }
 
-        /// <summary>The job's first load (Set 1, Vu = 40 k) checked on the given model.</summary>
-        private static Check Set1(VAC vac, Model model)
-            => DesignThread.Check(model, vac.Project.LoadManager.DesignLoads.First(l => l.LoadSet == "Set 1"), 0, true);
-
         [Fact]
         public void ImportedJobDesignsEachLoadAndBoltTensionWithPryingControlsAsWorkedByHand()
         {
