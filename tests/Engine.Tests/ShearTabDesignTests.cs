@@ -65,6 +65,7 @@ namespace IXRARIX.Tests
             var p = Designed(vac);
             // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35 from the shape database).
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
+            Assert.Equal("ST-1", p.Model.Tab.Name);
             Assert.Equal(2, p.DesignSet.Results.Count);
             Assert.All(p.DesignSet.Results, r => Assert.Equal(25, r.LimitStates.Count));
             Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsInfinity(ls.UnityValue));

@@ -38,10 +38,6 @@ namespace IXRARIX.VAConnect.ShearTab
             {
                 XElement xElement2 = xElement.Element("Name");
                 string text = ((xElement2 != null) ? xElement2.Value : null);
-                if (text != null)
-                {
-                    modelBuilder.Tab.Name = text;
-                }
                 // Steps run in order because the default tab is sized from the beam's T dimension,
                 // so the beam must be read first; the first error returned stops the read.
                 Return<CopedBeamBuilder> @return = ReadBeam(xElement);
@@ -62,6 +58,11 @@ namespace IXRARIX.VAConnect.ShearTab
                     return return3.Error;
                 }
                 modelBuilder.Tab = return3;
+                // The name goes on the tab sized from the beam, which replaces the default one.
+                if (text != null)
+                {
+                    modelBuilder.Tab.Name = text;
+                }
             }
             // Validation runs on every path, including the all-default one, and its message, when
             // not null, is returned as the error.
