@@ -51,7 +51,6 @@ namespace IXRARIX.VAConnect
 				OnPropertyChanged("ActiveLoadSet");
 				OnPropertyChanged("LoadInspector");
 				OnPropertyChanged("LoadInspectorVisibility");
-				OnPropertyChanged("CanRemoveLoadSet");
 				OnPropertyChanged("CanRemoveLoad");
 				OnPropertyChanged("CanAddLoadSet");
 				OnPropertyChanged("CanRemoveOrEditLoadSet");
