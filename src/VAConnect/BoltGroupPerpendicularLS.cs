@@ -21,7 +21,7 @@ namespace IXRARIX.VAConnect {
 		readonly double mSingleBoltCapacity2;
 		readonly double mCount2;
 		readonly string mDetails;
-		protected override string mLocalReportPath { get { return @"ConnectionCheck\BoltGroupPerpendicularLS.rpt"; } }
+		protected override string mLocalReportPath { get { return "IXRARIX.VAConnect.Design.Steel.LimitStates.BoltGroupPerpendicularLS.rdlc"; } }
 
 
 		/// <summary>

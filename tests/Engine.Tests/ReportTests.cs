@@ -128,7 +128,7 @@ namespace IXRARIX.Tests
         public void AMergedReportHoldsOneSectionPerLimitStateWithItsValues()
         {
             var vac = Designed(Connection.ShearTab, new ConnectionLoad { Fx = 2, Fy = -10, Fz = -10 });
-            var states = vac.Project.ApplicableFlatLimitStates().Where(ls => ls.ReportStream != null).ToList();
+            var states = vac.Project.ApplicableFlatLimitStates().ToList();
             Assert.True(states.Count > 10);
             var (report, text) = Merged(states);
             for (int i = 0; i < states.Count; i++)
@@ -136,6 +136,16 @@ namespace IXRARIX.Tests
             // Every parameter belongs to one section; the footer names the program.
             Assert.Equal(states.Sum(s => Declared(s).Count), report.GetParameters().Count);
             Assert.Contains("VAConnect 7.00.0005", text);
+        }
+
+        [Fact]
+        public void EachLimitStateOfEachTypeFindsItsDefinition()
+        {
+            foreach (Connection type in Enum.GetValues(typeof(Connection)))
+            {
+                var vac = Designed(type, new ConnectionLoad { Fx = 2, Fy = -10, Fz = -10 });
+                Assert.All(vac.Project.ApplicableFlatLimitStates(), ls => Assert.True(ls.ReportStream != null, type + ": " + ls.GetType().Name));
+            }
         }
     }
 }
