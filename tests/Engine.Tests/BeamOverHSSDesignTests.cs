@@ -40,28 +40,14 @@ namespace IXRARIX.Tests
   </Loading>
 </BeamOverHSSProject>";
 
-        internal static BOHProject Designed(VAC vac)
-        {
-            var p = (BOHProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static BOHProject Designed(VAC vac) => Headless.Designed<BOHProject>(vac, p => p.DesignSet);
 
         [Fact]
         public void ImportedJobDesignsEachLoadAndTheWebBucklingControlsAsWorkedByHand()
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BeamOverHSS));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // The HSS comes from the Column element; the cap plate is sized from it: (8 + 6) x (8 + 1),
             // and the bolts at 8 + 3 = 11 by min(3.5, 8 - 1.125, 6 - 1.125) = 3.5.
@@ -133,7 +119,7 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
@@ -145,7 +131,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BeamOverHSS));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // Set 1, 1.2D+1.6L: Ru = -60, both sides bear on the HSS walls, 30 k each.
             // Compression spreads through the cap plate from the wall: lb = t + 5tp = 0.233 + 2.5 = 2.733.
@@ -182,7 +168,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BeamOverHSS));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // Set 1, 1.2D+1.6L: N = min(2(0.402) + 0.3 + 5(0.425), 6) = 3.229;
             // Rn = 50(0.233)(5(0.5) + 3.229) = 66.74 k (<= B Fy t = 93.2 k).

@@ -40,21 +40,7 @@ namespace IXRARIX.Tests
   </Loading>
 </BoltedEndPlateProject>";
 
-        internal static BEPProject Designed(VAC vac)
-        {
-            var p = (BEPProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static BEPProject Designed(VAC vac) => Headless.Designed<BEPProject>(vac, p => p.DesignSet);
 
         private static BEPProject Redesigned(VAC vac, ModelBuilder mb)
         {
@@ -67,7 +53,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BoltedEndPlate));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             var m = p.Model;
             // Derived from the W18X50 beam: plate (bf + 1) x (d + 7) x tf = 8.5 x 25 x 0.57, A992
@@ -148,7 +134,7 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
@@ -180,7 +166,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BoltedEndPlate));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var mb = Designed(vac).Model.ToBuilder();
             mb.EndPlate.Configuration = Configuration.FourBoltStiffened;
             var d = Redesigned(vac, mb).DesignSet.Results[0];
@@ -199,7 +185,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BoltedEndPlate));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var mb = Designed(vac).Model.ToBuilder();
             (mb.EndPlate.Thickness, mb.EndPlate.Fy, mb.EndPlate.Fu) = (0.1875, 36.0, 58.0);
             var w = Redesigned(vac, mb).DesignSet.Results.Single(r => r.LoadSet == "Set 1").BeamWebWeld;
@@ -224,7 +210,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BoltedEndPlate));
-            Assert.True(vac.ImportFromXML(Write(Job.Replace("<FMoment>1500</FMoment>", "<FMoment>6000</FMoment>"))));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace("<FMoment>1500</FMoment>", "<FMoment>6000</FMoment>"))));
             var p = Designed(vac);
             var d = p.DesignSet.Results.Single(r => r.LoadSet == "Set 1");
             // Unstiffened column flange (DG 4 Table 3.4): s = sqrt(14.6 x 5.5)/2 = 4.481, c = 4.57;
@@ -260,7 +246,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.BoltedEndPlate));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var mb = Designed(vac).Model.ToBuilder();
             mb.Column.ColumnDesignData.DistToTopOfBeam = 4.0;
             var p = Redesigned(vac, mb);

@@ -48,26 +48,12 @@ namespace IXRARIX.Tests
         // tension in the bottom one.
         private const double FlangeForce = 1240 / 17.7;
 
-        private static BoltedFlangePlateProject Designed(VAC vac)
-        {
-            var p = (BoltedFlangePlateProject)vac.Project;
-            for (int i = 0; i < 200 && p.Checks == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.Checks);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        private static BoltedFlangePlateProject Designed(VAC vac) => Headless.Designed<BoltedFlangePlateProject>(vac, p => p.Checks);
 
         private static BoltedFlangePlateProject Imported(VAC vac)
         {
             Assert.True(vac.NewProject(Connection.BoltedFlangePlate));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             return Designed(vac);
         }
 
@@ -154,7 +140,7 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);

@@ -42,28 +42,14 @@ namespace IXRARIX.Tests
   </Loading>
 </ColumnSpliceProject>";
 
-        internal static ColumnSpliceProject Designed(VAC vac)
-        {
-            var p = (ColumnSpliceProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static ColumnSpliceProject Designed(VAC vac) => Headless.Designed<ColumnSpliceProject>(vac, p => p.DesignSet);
 
         [Fact]
         public void ImportedJobDesignsEachLoadAndTheBoltShearControlsAsWorkedByHand()
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.ColumnSplice));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // The plate is sized from the upper W12X87: width bf - 1 = 11.1, thickness tf = 0.81,
             // A992; two rows at 3 in. from 1.75 with a 1.5 end distance: height 2(3 + 1.75 + 1.5) = 12.5.
@@ -145,7 +131,7 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
@@ -157,7 +143,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.ColumnSplice));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // Tu = max(Fz/2 + |Mx|/d, 0), d = 13.1 of the lower column:
             // 100/2 + 1310/13.1 = 150; -100/2 + |-1310|/13.1 = 50; 50/2 = 25; -400/2 bears: 0.
@@ -181,7 +167,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.ColumnSplice));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var mb = Designed(vac).Model.ToBuilder();
             mb.FlangePlate.BoltGroup.LowerGauge = 4.5;
             Assert.True(vac.ModifyModel(mb.ToImmutable()));
@@ -208,7 +194,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.ColumnSplice));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var mb = Designed(vac).Model.ToBuilder();
             mb.UpperColumn.Depth = 14;
             Assert.True(vac.ModifyModel(mb.ToImmutable()));

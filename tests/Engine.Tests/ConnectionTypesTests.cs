@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading;
 using System.Linq;
 using IXRARIX.Data.Load;
 using IXRARIX.Data.Management;
@@ -30,6 +32,24 @@ namespace IXRARIX.Tests
             // Each test starts from no open project, whatever the one before it left.
             VAC.Controller.CloseProject(ProjectFile.CloseOption.SilentForceClose);
             return VAC.Controller;
+        }
+
+        /// <summary>The open project once the pipeline has designed it.</summary>
+        public static T Designed<T>(VAC vac, Func<T, object> designSet) where T : class
+        {
+            var p = (T)vac.Project;
+            for (int i = 0; i < 200 && designSet(p) == null; i++)
+                Thread.Sleep(50);
+            Assert.NotNull(designSet(p));
+            return p;
+        }
+
+        /// <summary>The XML written to a new temporary file; its path.</summary>
+        public static string Write(string xml)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, xml);
+            return path;
         }
     }
 

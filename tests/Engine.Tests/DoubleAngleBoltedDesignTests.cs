@@ -40,28 +40,14 @@ namespace IXRARIX.Tests
   </Loading>
 </DoubleAngleBoltedProject>";
 
-        internal static DoubleAngleBoltedProject Designed(VAC vac)
-        {
-            var p = (DoubleAngleBoltedProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static DoubleAngleBoltedProject Designed(VAC vac) => Headless.Designed<DoubleAngleBoltedProject>(vac, p => p.DesignSet);
 
         [Fact]
         public void ImportedJobDesignsEachLoadAndBoltTensionWithPryingControlsAsWorkedByHand()
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBolted));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35); the default angles fit.
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
@@ -152,14 +138,14 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
             }
 
             // T = 4.5 - 2(0.5) = 3.5 takes the smallest layout: 1/2 in. bolts, 2 rows at 1.5, L = 3.25.
-            Assert.True(vac.ImportFromXML(Write(Job.Replace(shape, shape.Replace("<Depth>18", "<Depth>4.5").Replace("W18X35", "NOSUCH")
+            Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace(shape, shape.Replace("<Depth>18", "<Depth>4.5").Replace("W18X35", "NOSUCH")
                 .Replace("0.425", "0.5")))));
             var small = Designed(vac).Model.DoubleAngleBolted;
             Assert.Equal(BoltDiameter.D0500, small.Bolts.Typical.Size);
@@ -171,7 +157,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBolted));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var set1 = Designed(vac).DesignSet.Results.Single(r => r.LoadSet == "Set 1");
             // Vu = 40 k, 3/4 in. Group A N bolts: rn = 54(0.4418) = 23.86 k a shear plane; holes
             // 13/16 in. The end bolt tears out toward the 1.5 in. edge: lc = 1.5 - 13/32 = 1.094.
@@ -200,7 +186,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBolted));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var set1 = Designed(vac).DesignSet.Results.Single(r => r.LoadSet == "Set 1");
             // J4-5 a leg, t = 1/4, A36 (Fy 36, Fu 58), block holes 13/16 + 1/16 = 7/8; one bolt
             // line, so Ubs = 1: Agv = (1.5 + 3)(0.25) = 1.125, Anv = (4.5 - 1.5(7/8))(0.25) = 0.797.
@@ -221,7 +207,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBolted));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var set1 = Designed(vac).DesignSet.Results.Single(r => r.LoadSet == "Set 1");
             // Uncoped: shear yielding of the full web, 0.6(50)(18)(0.3) = 162 k; no cope, no
             // coped flexure or rupture.
@@ -254,7 +240,7 @@ namespace IXRARIX.Tests
             // c/ho = 4/17: k = 2.2(17/4)^1.65 = 23.95; f = 2c/d = 0.444; k1 = fk = 10.64 (>= 1.61);
             // lambda = ho/tw = 56.67; lambda_p = 0.475 sqrt(10.64(29000)/50) = 37.32 < lambda < 2 lambda_p:
             // Mn = Mp - (Mp - My)(lambda/lambda_p - 1) = 1843 - (1843 - 1055)(0.5185) = 1434.5 k-in.
-            Assert.True(vac.ImportFromXML(Write(Job.Replace("<FShear>40</FShear>", "<FShear>-40</FShear>"))));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace("<FShear>40</FShear>", "<FShear>-40</FShear>"))));
             mb = Designed(vac).Model.ToBuilder();
             mb.Beam.Ct = 4;
             mb.Beam.Dct = 1;
@@ -273,7 +259,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBolted));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // a = 2 in.: the eccentricity is neglected, so the angles carry no moment.
             Assert.False(p.DesignSet.Results[0].LLBeamFlexure.Applies);

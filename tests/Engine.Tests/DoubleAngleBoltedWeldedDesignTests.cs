@@ -40,27 +40,13 @@ namespace IXRARIX.Tests
   </Loading>
 </DoubleAngleBoltedWeldedProject>";
 
-        internal static DoubleAngleBoltedWeldedProject Designed(VAC vac)
-        {
-            var p = (DoubleAngleBoltedWeldedProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static DoubleAngleBoltedWeldedProject Designed(VAC vac) => Headless.Designed<DoubleAngleBoltedWeldedProject>(vac, p => p.DesignSet);
 
         private static Check ImportedSet1(out VAC vac)
         {
             vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBoltedWelded));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             return Designed(vac).DesignSet.Results.Single(r => r.LoadSet == "Set 1");
         }
 
@@ -69,7 +55,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleBoltedWelded));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
             Assert.Equal(0.5, p.Model.Support.Thickness, 6);
@@ -139,7 +125,7 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);

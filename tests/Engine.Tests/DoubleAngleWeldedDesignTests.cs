@@ -39,28 +39,14 @@ namespace IXRARIX.Tests
   </Loading>
 </DoubleAngleWeldedProject>";
 
-        internal static DoubleAngleWeldedProject Designed(VAC vac)
-        {
-            var p = (DoubleAngleWeldedProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static DoubleAngleWeldedProject Designed(VAC vac) => Headless.Designed<DoubleAngleWeldedProject>(vac, p => p.DesignSet);
 
         [Fact]
         public void ImportedJobDesignsEachLoadAndTheSupportWeldControlsAsWorkedByHand()
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.DoubleAngleWelded));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35); the default 6 in. angle fits.
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
@@ -141,14 +127,14 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
             }
 
             // T = 6 - 2(0.5) = 5 < 6: the angle length falls back to 3 in.
-            Assert.True(vac.ImportFromXML(Write(Job.Replace(shape, "<Depth>6</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.5</FlangeThickness><FlangeWidth>4</FlangeWidth><ShapeName>NOSUCH</ShapeName>"))));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace(shape, "<Depth>6</Depth><WebThickness>0.3</WebThickness><FlangeThickness>0.5</FlangeThickness><FlangeWidth>4</FlangeWidth><ShapeName>NOSUCH</ShapeName>"))));
             Assert.Equal(3.0, Designed(vac).Model.DoubleAngleWelded.Length);
         }
 

@@ -40,28 +40,14 @@ namespace IXRARIX.Tests
   </Loading>
 </ShearTabProject>";
 
-        internal static ShearTabProject Designed(VAC vac)
-        {
-            var p = (ShearTabProject)vac.Project;
-            for (int i = 0; i < 200 && p.DesignSet == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.DesignSet);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        internal static ShearTabProject Designed(VAC vac) => Headless.Designed<ShearTabProject>(vac, p => p.DesignSet);
 
         [Fact]
         public void ImportedJobDesignsEachLoadAndTheTabRuptureInteractionControlsAsWorkedByHand()
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.ShearTab));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35 from the shape database).
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
@@ -129,14 +115,14 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
             }
 
             // A shape the database lacks falls back to T = d - 2 tf = 18 - 2(0.425) = 17.15.
-            Assert.True(vac.ImportFromXML(Write(Job.Replace("W18X35", "NOSUCH"))));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace("W18X35", "NOSUCH"))));
             Assert.Equal(17.15, Designed(vac).Model.Beam.TDimension, 6);
         }
 
@@ -145,7 +131,7 @@ namespace IXRARIX.Tests
         {
             var vac = Headless.Start();
             Assert.True(vac.NewProject(Connection.ShearTab));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             var p = Designed(vac);
             var set1 = vac.Project.LoadManager.DesignLoads.First(l => l.LoadSet == "Set 1");
             var mb = p.Model.ToBuilder();

@@ -43,26 +43,12 @@ namespace IXRARIX.Tests
   </Loading>
 </WeldedFlangePlateProject>";
 
-        private static WeldedFlangePlateProject Designed(VAC vac)
-        {
-            var p = (WeldedFlangePlateProject)vac.Project;
-            for (int i = 0; i < 200 && p.Checks == null; i++)
-                Thread.Sleep(50);
-            Assert.NotNull(p.Checks);
-            return p;
-        }
-
-        private static string Write(string xml)
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, xml);
-            return path;
-        }
+        private static WeldedFlangePlateProject Designed(VAC vac) => Headless.Designed<WeldedFlangePlateProject>(vac, p => p.Checks);
 
         private static WeldedFlangePlateProject Imported(VAC vac)
         {
             Assert.True(vac.NewProject(Connection.WeldedFlangePlate));
-            Assert.True(vac.ImportFromXML(Write(Job)));
+            Assert.True(vac.ImportFromXML(Headless.Write(Job)));
             return Designed(vac);
         }
 
@@ -141,7 +127,7 @@ namespace IXRARIX.Tests
             })
             {
                 Assert.Contains(from, Job);
-                var error = p.ImportFromXML(Write(Job.Replace(from, to))).ErrorMsg;
+                var error = p.ImportFromXML(Headless.Write(Job.Replace(from, to))).ErrorMsg;
                 Assert.StartsWith(message, error);
                 Assert.Same(model, p.Model);
                 Assert.Equal(cases, p.LoadManager.ServiceCases.Count);
