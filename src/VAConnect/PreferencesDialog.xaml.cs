@@ -68,18 +68,6 @@ namespace IXRARIX.VAConnect
 			return grid;
 		}
 
-		private void OnDefaults(object sender, RoutedEventArgs e)
-		{
-			foreach (IPreferenceCategory category in mPreferences.SelectMany(p => p.Categories))
-			{
-				category.ResetDefaults();
-			}
-			foreach (TabItem tab in mCategories.Items)
-			{
-				tab.Content = new ScrollViewer { Content = Rows(mPreferences.SelectMany(p => p.Categories).First(c => c.Name == (string)tab.Header)) };
-			}
-		}
-
 		private void OnOK(object sender, RoutedEventArgs e)
 		{
 			// The focused text box takes its text before the values are saved.
