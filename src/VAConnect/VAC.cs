@@ -106,6 +106,7 @@ namespace IXRARIX.VAConnect
 
         public bool NewProject(Connection type)
         {
+            if (!CloseProject(ProjectFile.CloseOption.AskToSave)) return false;
             ConnectionType = type;
             return NewProject();
         }
@@ -385,6 +386,7 @@ namespace IXRARIX.VAConnect
 
         public bool OpenLegacy(Connection type, string path)
         {
+            if (!CloseProject(ProjectFile.CloseOption.AskToSave)) return false;
             ConnectionType = type;
             var orig = mProjectFile;
             mProjectFile = new ProjectFile(
@@ -528,7 +530,7 @@ namespace IXRARIX.VAConnect
         }
         public bool ImportFromXML(string path)
         {
-            return Command("Import from XML", mCurrentProject.ImportFromXML, path);
+            return Command("Import from XML", mCurrentProject.ImportFromXML, path, true);
         }
         public void ModifyUserPreferences()
         {

@@ -53,6 +53,35 @@ namespace IXRARIX.Tests
         }
     }
 
+    /// <summary>
+    /// The user, while it is the controller's user interface: every question to save is answered
+    /// with the same option (0 Save, 1 Don't Save, 2 Cancel), every change goes on to the
+    /// validation interface.
+    /// </summary>
+    internal sealed class Answering : IMessageBroadcaster<Change>, IMessenger, IDisposable
+    {
+        private readonly int mChoice;
+
+        public Answering(int choice)
+        {
+            mChoice = choice;
+            VAC.Controller.SetUI(this);
+        }
+
+        public void Dispose() => VAC.Controller.SetUI(ValidationUI.Instance);
+
+        public int? AskMultipleChoice(string question, string[] options) => mChoice;
+        public bool AskQuestion(string format, params object[] args) => false;
+        public void BroadcastMessage(string format, params object[] args) { }
+        public void BroadcastFailure(string message) { }
+        public void BroadcastChangeMessage(Change change) => ValidationUI.Instance.BroadcastChangeMessage(change);
+        public void BroadcastBusy(bool expectLong) { }
+        public void BroadcastReady() { }
+        public void ReadUI(BinaryReader stream) { }
+        public void WriteUI(BinaryWriter stream) { }
+        public void ShowPreferencesUI(IXRARIX.Data.Preferences.UserPreferences prefs, IXRARIX.Data.Preferences.UserPreferences settings) { }
+    }
+
     [Collection("Controller")]
     public class ConnectionTypesTests
     {

@@ -185,6 +185,24 @@ namespace IXRARIX.Tests
             Assert.Equal(9.375, design.PlateBending.Demand, 6);
         }
 
+        [Fact]
+        public void ALegacyOpenSavesTheModifiedOpenProjectToItsOwnFileFirst()
+        {
+            var vac = Headless.Start();
+            Assert.True(vac.NewProject(Connection.BoltedEndPlate));
+            string path = Save(Array.Empty<byte>(), VAC.FileExtension);
+            Assert.True(vac.SaveProjectAs(path));
+            Assert.True(vac.AddLoadSet("Edited"));
+
+            using (new Answering(0))
+            {
+                Assert.True(vac.OpenLegacy(Connection.ShearTab, Save(ShearTabFile(-10, -20), VAC.LEGACY_ST)));
+            }
+            Assert.True(vac.OpenProject(path, false));
+            Assert.Equal(Connection.BoltedEndPlate, vac.ConnectionType);
+            Assert.Contains("Edited", vac.Project.LoadManager.LoadSets);
+        }
+
         private sealed class Warnings : TraceListener
         {
             public readonly List<string> Lines = new List<string>();

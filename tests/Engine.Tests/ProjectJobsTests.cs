@@ -6,6 +6,7 @@ using IXRARIX.Data.Management;
 using IXRARIX.VAConnect;
 using IXRARIX.Design.Members.Wood;
 using IXRARIX.VAConnect.ShearTab;
+using IXRARIX.VAConnect.Validation;
 using IXRARIX.VAConnect.Wood.BoltedShear;
 using Xunit;
 
@@ -100,6 +101,43 @@ namespace IXRARIX.Tests
             vac.Redo(2);
             Same(after, State(vac));
             Assert.Contains("Set 2", vac.Project.LoadManager.LoadSets);
+        }
+
+        [Fact]
+        public void TheFirstProjectOfASessionIsStandAlone()
+        {
+            Headless.Start();
+            var session = (VAC)Activator.CreateInstance(typeof(VAC), nonPublic: true);
+            session.SetUI(ValidationUI.Instance);
+            Assert.Equal(LaunchAction.Normal, session.Startup(null));
+            Assert.True(session.NewProject(Connection.BasePlate));
+            Assert.True(session.InStandAloneMode);
+            session.CloseProject(ProjectFile.CloseOption.SilentForceClose);
+        }
+
+        [Fact]
+        public void NewOfAnotherTypeClosesTheModifiedProjectUnderItsOwnTypeFirst()
+        {
+            var vac = New(Connection.BoltedEndPlate);
+            string path = Path.Combine(sFolder, "closed" + VAC.FileExtension);
+            Assert.True(vac.SaveProjectAs(path));
+            LoadDead(vac, -10.0);
+
+            using (new Answering(2))
+            {
+                Assert.False(vac.NewProject(Connection.BasePlate));
+            }
+            Assert.Equal(Connection.BoltedEndPlate, vac.ConnectionType);
+            Assert.Single(vac.UndoItems);
+
+            using (new Answering(0))
+            {
+                Assert.True(vac.NewProject(Connection.BasePlate));
+            }
+            Assert.Equal(Connection.BasePlate, vac.ConnectionType);
+            Assert.True(vac.OpenProject(path, false));
+            Assert.Equal(Connection.BoltedEndPlate, vac.ConnectionType);
+            Assert.Equal(-10.0, vac.Project.LoadManager.ServiceCases.First().ConnectionLoads.First().Fx);
         }
 
         private static double Worst(VAC vac) => vac.Project.ApplicableFlatLimitStates().Max(ls => ls.UnityValue);
@@ -236,6 +274,7 @@ namespace IXRARIX.Tests
             Assert.False(vac.InStandAloneMode);
             Assert.Equal(report, vac.ParentReportFile);
             Assert.Equal(new[] { "D", "L" }, vac.Project.LoadManager.ServiceCases.Select(sc => sc.Name));
+            Assert.Empty(vac.UndoItems);
             Assert.InRange(Worst(vac), 0.1, 1.0);
             Assert.True(vac.SaveProjectAs(Path.Combine(sFolder, "parent" + VAC.FileExtension)));
             Assert.True(vac.Exit());

@@ -353,6 +353,7 @@ namespace IXRARIX.Data.Management
         {
             if (!IsProjectOpen)
             {
+                ResetProjectData();
                 return true;
             }
 
@@ -377,8 +378,10 @@ namespace IXRARIX.Data.Management
 
         #region Commands, Undo & Redo
 
-        protected bool Command<T>(string name, Func<T, TChange> f, T a) =>
-            Run(name, () => f(a));
+        /// <param name="startsProject">The command is the project's start, made right after
+        /// NewProject: it leaves nothing to undo back to.</param>
+        protected bool Command<T>(string name, Func<T, TChange> f, T a, bool startsProject = false) =>
+            Run(name, () => f(a), !startsProject);
 
         protected bool Command<T1, T2>(string name, Func<T1, T2, TChange> f, T1 a, T2 b) =>
             Run(name, () => f(a, b));
@@ -392,7 +395,7 @@ namespace IXRARIX.Data.Management
         /// Runs an edit of the open project. On success it can be undone and the change goes to
         /// the user interface; on failure the user is told and the project is put back as it was.
         /// </summary>
-        private bool Run(string name, Func<TChange> edit)
+        private bool Run(string name, Func<TChange> edit, bool undoable = true)
         {
             Debugging.AssertCondition(IsProjectOpen, $"no project open for {name}");
             if (!IsProjectOpen)
@@ -409,7 +412,10 @@ namespace IXRARIX.Data.Management
                 return false;
             }
 
-            mUndo.Push(new Step(name, before));
+            if (undoable)
+            {
+                mUndo.Push(new Step(name, before));
+            }
             mRedo.Clear();
             mIsDirty = true;
             mUI.BroadcastChangeMessage(change);
