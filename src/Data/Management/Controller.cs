@@ -346,7 +346,8 @@ namespace IXRARIX.Data.Management
 
         /// <summary>
         /// Closes the open project. With AskToSave and unsaved changes the user chooses to save,
-        /// to drop the changes or to keep the project open.
+        /// to drop the changes or to keep the project open. With none open, what belonged to the
+        /// last one is forgotten all the same, so the next project starts afresh.
         /// </summary>
         /// <returns>false when the project stays open.</returns>
         public bool CloseProject(ProjectFile.CloseOption option)
