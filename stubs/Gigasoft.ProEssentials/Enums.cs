@@ -1,5 +1,6 @@
 // STAND-IN for the Gigasoft ProEssentials charting library, which no registry serves. Only the
-// enums that IXRARIX.UI.Graphics.Plotting.IPlotBase names as property types.
+// enums that IXRARIX.UI.Graphics.Plotting.IPlotBase names as property types; no code uses a value
+// of either, so they hold none.
 namespace Gigasoft.ProEssentials.Enums
 {
 	/// <summary>
@@ -7,11 +8,6 @@ namespace Gigasoft.ProEssentials.Enums
 	/// </summary>
 	public enum GridStyle
 	{
-		Thin,
-		Thick,
-		Dot,
-		Dash,
-		OnePixel
 	}
 
 	/// <summary>
@@ -19,8 +15,5 @@ namespace Gigasoft.ProEssentials.Enums
 	/// </summary>
 	public enum DataShadows
 	{
-		None,
-		Shadows,
-		ThreeDimensional
 	}
 }

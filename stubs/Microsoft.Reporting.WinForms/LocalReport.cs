@@ -1,5 +1,5 @@
 // Stand-in for the report viewer (Microsoft.Reporting.WinForms), which no registry serves.
-// LocalReport reads a report definition (RDLC XML) from an embedded resource, a path or a reader,
+// LocalReport reads a report definition (RDLC XML) from an embedded resource or a reader,
 // lists its parameters and data sets, keeps the values set and renders a plain text document:
 // the texts of the definition's textboxes with the parameter values filled in, then the rows of
 // each data set. Every rendering format gives that same document.
@@ -41,7 +41,6 @@ namespace Microsoft.Reporting.WinForms
 
         private string mEmbeddedResource;
         private Assembly mResourceAssembly;
-        private string mPath;
         private XElement mDefinition;
         private readonly Dictionary<string, string[]> mValues = new Dictionary<string, string[]>();
         #endregion
@@ -59,30 +58,14 @@ namespace Microsoft.Reporting.WinForms
             {
                 mResourceAssembly = Assembly.GetCallingAssembly();
                 mEmbeddedResource = value;
-                mPath = null;
                 mDefinition = null;
             }
-        }
-
-        /// <summary>
-        /// File path of the definition.
-        /// </summary>
-        public string ReportPath
-        {
-            get { return mPath; }
-            set { mPath = value; mEmbeddedResource = null; mDefinition = null; }
         }
 
         public void LoadReportDefinition(TextReader reader)
         {
             mEmbeddedResource = null;
-            mPath = null;
             Load(XDocument.Load(reader).Root);
-        }
-
-        public void LoadReportDefinition(Stream stream)
-        {
-            LoadReportDefinition(new StreamReader(stream));
         }
 
         /// <summary>
@@ -103,10 +86,6 @@ namespace Microsoft.Reporting.WinForms
                         throw new InvalidOperationException("The report definition '" + mEmbeddedResource + "' is not an embedded resource.");
                     using (stream)
                         Load(XDocument.Load(stream).Root);
-                }
-                else if (mDefinition == null && mPath != null)
-                {
-                    Load(XDocument.Load(mPath).Root);
                 }
                 if (mDefinition == null)
                     throw new InvalidOperationException("The report definition has not been specified.");

@@ -14,7 +14,6 @@ namespace Microsoft.Reporting.WinForms
     /// </summary>
     public enum DisplayMode
     {
-        Normal,
         PrintLayout
     }
 
@@ -23,8 +22,6 @@ namespace Microsoft.Reporting.WinForms
     /// </summary>
     public enum ZoomMode
     {
-        Percent,
-        FullPage,
         PageWidth
     }
 
@@ -37,13 +34,12 @@ namespace Microsoft.Reporting.WinForms
         {
             Multiline = true,
             ReadOnly = true,
-            WordWrap = false,
-            ScrollBars = ScrollBars.Both,
+            WordWrap = true,
+            ScrollBars = ScrollBars.Vertical,
             Dock = DockStyle.Fill,
             BackColor = Color.White,
             Font = new Font(FontFamily.GenericMonospace, 9f)
         };
-        private ZoomMode mZoomMode = ZoomMode.Percent;
 
         public ReportViewer()
         {
@@ -54,27 +50,18 @@ namespace Microsoft.Reporting.WinForms
         public LocalReport LocalReport { get; private set; }
 
         /// <summary>
-        /// At page width the text wraps to the control's width.
+        /// Page width, the one zoom there is: the text wraps to the control's width.
         /// </summary>
-        [DefaultValue(ZoomMode.Percent)]
-        public ZoomMode ZoomMode
-        {
-            get { return mZoomMode; }
-            set
-            {
-                mZoomMode = value;
-                mText.WordWrap = value == ZoomMode.PageWidth;
-                mText.ScrollBars = mText.WordWrap ? ScrollBars.Vertical : ScrollBars.Both;
-            }
-        }
+        [DefaultValue(ZoomMode.PageWidth)]
+        public ZoomMode ZoomMode { get; set; }
 
         /// <summary>
         /// The print layout sets the page off from a grey margin.
         /// </summary>
         public void SetDisplayMode(DisplayMode mode)
         {
-            Padding = mode == DisplayMode.PrintLayout ? new Padding(12) : Padding.Empty;
-            BackColor = mode == DisplayMode.PrintLayout ? SystemColors.ControlDark : SystemColors.Control;
+            Padding = new Padding(12);
+            BackColor = SystemColors.ControlDark;
         }
 
         /// <summary>

@@ -22,11 +22,11 @@ namespace Solo
 		}
 
 		/// <summary>
-		/// Gives a granted licence back (a network licence frees its seat).
+		/// Gives a granted licence back (a network licence frees its seat). The stand-in grants
+		/// none, so there is nothing to give back.
 		/// </summary>
 		public static void Release(SoloLicense license)
 		{
-			license.Released = true;
 		}
 	}
 
@@ -41,6 +41,5 @@ namespace Solo
 		public int LicenseID { get; set; }
 		public DateTime Expires { get; set; }
 		public bool IsNetwork { get; set; }
-		public bool Released { get; set; }
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using IXRARIX.Core.Licensing;
@@ -50,7 +51,7 @@ namespace IXRARIX.Tests
         private static List<string> Declared(BaseLS ls)
         {
             var own = new LocalReport();
-            own.LoadReportDefinition(ls.ReportStream);
+            own.LoadReportDefinition(new StreamReader(ls.ReportStream));
             return own.GetParameters().Select(p => p.Name).ToList();
         }
 
