@@ -10,7 +10,7 @@ namespace IXRARIX.VAConnect.BasePlate
 	/// Display options for the graphic view, shared through the single Filter instance; each setter
 	/// raises a change only when the value really changes.
 	/// </summary>
-	public class ViewFilter : BaseViewFilter
+	public class ViewFilter : BaseViewFilter, IViewFilter
 	{
 		#region fields
 		private bool mDrawPedestal;

@@ -9,7 +9,7 @@ namespace IXRARIX.VAConnect.BeamOverHSS
 	/// Single shared filter that chooses which connection parts the graphic view draws; every part
 	/// starts shown.
 	/// </summary>
-	class ViewFilter : BaseViewFilter
+	class ViewFilter : BaseViewFilter, IViewFilter
 	{
 		bool mDrawBeam;
 		bool mDrawColumn;
