@@ -47,14 +47,14 @@ namespace IXRARIX.VAConnect
             {
                 var column = new DataGridTextColumn();
                 column.HeaderStyle = SetColumnHeader(info);
-                // The binding is TwoWay, but the cell style disables hit testing, so cells cannot
-                // be clicked to edit.
+                // The binding is TwoWay; the element style sets the TextBlock that shows the value:
+                // centred text that takes no clicks, so they fall through to the cell.
                 column.Binding = new Binding(info.Name) { ValidatesOnDataErrors = true, NotifyOnValidationError = true, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.LostFocus };
                 column.MinWidth = 70;
                 var cellStyle = new Style(typeof(TextBlock));
                 cellStyle.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Center));
                 cellStyle.Setters.Add(new Setter(TextBlock.IsHitTestVisibleProperty, false));
-                column.CellStyle = cellStyle;
+                column.ElementStyle = cellStyle;
                 mLoadGrid.Columns.Add(column);
             }
         }
