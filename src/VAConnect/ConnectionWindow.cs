@@ -200,7 +200,7 @@ namespace IXRARIX.VAConnect
 			Bind(UICommands.ZoomIn, _ => mFrame.ZoomIn(), IsProjectOpen);
 			Bind(UICommands.ZoomOut, _ => mFrame.ZoomOut(), IsProjectOpen);
 			Bind(UICommands.ZoomToFit, _ => mFrame.ZoomExtentsAll(), IsProjectOpen);
-			Bind(UICommands.ZoomBP, _ => mFrame.ZoomExtentsAll(), () => IsProjectOpen() && VAC.Controller.ConnectionType == Connection.BasePlate);
+			Bind(UICommands.ZoomBP, _ => mFrame.ZoomExtentsBasePlate(), () => IsProjectOpen() && VAC.Controller.ConnectionType == Connection.BasePlate);
 			Bind(UICommands.PanLeft, _ => mFrame.PanLeft(), IsProjectOpen);
 			Bind(UICommands.PanRight, _ => mFrame.PanRight(), IsProjectOpen);
 			Bind(UICommands.PanUp, _ => mFrame.PanUp(), IsProjectOpen);

@@ -180,6 +180,14 @@ namespace IXRARIX.VAConnect
     }
 
     /// <summary>
+    /// Zooms to the extents of the base plate; the view must draw a base plate.
+    /// </summary>
+    internal void ZoomExtentsBasePlate()
+    {
+      ((BasePlate.Graphics)this.Graphics).ZoomExtentsBasePlate();
+    }
+
+    /// <summary>
     /// Pans the model left
     /// </summary>
     internal void PanLeft()

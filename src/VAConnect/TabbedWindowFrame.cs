@@ -200,6 +200,14 @@ namespace IXRARIX.VAConnect
       }
     }
 
+    public void ZoomExtentsBasePlate()
+    {
+      if (this.mCurrentModel != null)
+      {
+        this.mCurrentModel.ZoomExtentsBasePlate();
+      }
+    }
+
     public void PanLeft()
     {
       if (this.mCurrentModel != null)
