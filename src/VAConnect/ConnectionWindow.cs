@@ -186,7 +186,7 @@ namespace IXRARIX.VAConnect
 			Bind(UICommands.NewProject, _ => VAC.Controller.CloseProject(ProjectFile.CloseOption.AskToSave));
 
 			Bind(UICommands.OpenProject, p => Open(p as string ?? AskOpenPath(VAC.FileExtension, "VAConnect project"), false));
-			Bind(UICommands.OpenExample, p => Open(p as string, true), () => true);
+			Bind(UICommands.OpenExample, p => Open(p as string ?? AskOpenPath(VAC.FileExtension, "VAConnect example project", RecentFileExtensions.ExampleFolder), true), () => true);
 			Bind(UICommands.OpenLegacyBP, _ => OpenLegacy(Connection.BasePlate, VAC.LEGACY_BP, "Base Plate project"));
 			Bind(UICommands.OpenLegacyST, _ => OpenLegacy(Connection.ShearTab, VAC.LEGACY_ST, "Shear Tab project"));
 			Bind(UICommands.SaveProject, _ => VAC.Controller.SaveProject(), IsProjectOpen);
@@ -216,9 +216,9 @@ namespace IXRARIX.VAConnect
 			Bind(UICommands.WindowChange, _ => BroadcastChangeMessage(new Change(ChangeType.Window)));
 		}
 
-		private static string AskOpenPath(string extension, string description)
+		private static string AskOpenPath(string extension, string description, string folder = null)
 		{
-			var dialog = new Microsoft.Win32.OpenFileDialog { Filter = $"{description} (*{extension})|*{extension}", DefaultExt = extension };
+			var dialog = new Microsoft.Win32.OpenFileDialog { Filter = $"{description} (*{extension})|*{extension}", DefaultExt = extension, InitialDirectory = folder };
 			return dialog.ShowDialog() == true ? dialog.FileName : null;
 		}
 

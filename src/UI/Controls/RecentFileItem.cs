@@ -41,12 +41,17 @@ namespace IXRARIX.UI.Controls
 	public static class RecentFileExtensions
 	{
 		/// <summary>
+		/// The Examples folder beside the program, where the example projects are.
+		/// </summary>
+		public static string ExampleFolder => Path.Combine(AppContext.BaseDirectory, "Examples");
+
+		/// <summary>
 		/// The example projects with this extension: the files under the Examples folder beside
 		/// the program, in a folder per kind.
 		/// </summary>
 		public static IEnumerable<RecentFileItem> SetupExampleFiles(string extension)
 		{
-			string folder = Path.Combine(AppContext.BaseDirectory, "Examples");
+			string folder = ExampleFolder;
 			if (!Directory.Exists(folder))
 			{
 				return Enumerable.Empty<RecentFileItem>();
