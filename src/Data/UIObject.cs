@@ -67,10 +67,15 @@ namespace IXRARIX.Data
         public virtual void ShowDialog(string propertyName) { }
 
         /// <summary>
-        /// The properties the inspector shows: the public ones not marked [Browsable(false)].
+        /// The properties the inspector shows: the public ones not marked [Browsable(false)]. A
+        /// property that holds a UIObject (a nested builder) shows that object's properties in its
+        /// place, under their own categories, where this object shows the holding property; an
+        /// edit of one edits the nested object, so it is an edit of this one.
         /// </summary>
         public virtual IEnumerable<IXRARIXPropertyInfo> BrowsableProperties() =>
-            ReflectionUtility.BrowsableProperties(GetType()).Select(p => (IXRARIXPropertyInfo)new UIPropertyInfo(this, p));
+            ReflectionUtility.BrowsableProperties(GetType()).SelectMany(p => typeof(UIObject).IsAssignableFrom(p.PropertyType)
+                ? (p.GetValue(this) as UIObject)?.BrowsableProperties().Where(n => Visible(p.Name, n.Category)) ?? Enumerable.Empty<IXRARIXPropertyInfo>()
+                : new[] { (IXRARIXPropertyInfo)new UIPropertyInfo(this, p) });
 
         /// <summary>
         /// The property's value as text, formatted through its attributes and the unit style.
@@ -80,11 +85,11 @@ namespace IXRARIX.Data
 
         /// <summary>
         /// The model report of the object: one subcategory per category of its visible properties,
-        /// each line "name = value".
+        /// each line "name = value" (a nested object's value as that object shows it).
         /// </summary>
         public virtual ReportCategory BuildReport() =>
             new ReportCategory(GetType().Name, Enumerable.Empty<object>(), BrowsableProperties().Where(p => p.IsVisible)
-                .GroupBy(p => p.Category ?? "").Select(g => new ReportCategory(g.Key, g.Select(p => (object)$"{p.DisplayName} = {DisplayValue(p.ID, true)}"))));
+                .GroupBy(p => p.Category ?? "").Select(g => new ReportCategory(g.Key, g.Select(p => (object)$"{p.DisplayName} = {(p as UIPropertyInfo)?.DisplayValue(true) ?? DisplayValue(p.ID, true)}"))));
 
         #endregion
 

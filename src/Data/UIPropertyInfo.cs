@@ -50,6 +50,11 @@ namespace IXRARIX.Data
         public object GetRawValue() => mProperty.GetValue(mObject);
 
         /// <summary>
+        /// The value as its object formats it, with its unit when asked.
+        /// </summary>
+        public string DisplayValue(bool showUnit) => mObject.DisplayValue(ID, showUnit);
+
+        /// <summary>
         /// A value with units as the current unit style shows it; any other value as it is.
         /// </summary>
         public object GetValue() => HasUnits ? mObject.DisplayValue(ID, false) : GetRawValue();
@@ -57,7 +62,8 @@ namespace IXRARIX.Data
         public bool IsSameProperty(IXRARIXPropertyInfo otherProp) => ID == otherProp?.ID;
 
         /// <summary>
-        /// Reads a typed value, in the current unit style when the property has units.
+        /// Reads a typed value, in the current unit style when the property has units; an int
+        /// outside its [IntValueRange] is out of range.
         /// </summary>
         /// <param name="error">null, or why the text is not a value.</param>
         public double Parse(string text, out string error)
@@ -65,7 +71,9 @@ namespace IXRARIX.Data
             if (mUnits == null)
             {
                 bool isNumber = double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double plain);
-                error = isNumber ? null : $"{text} is not a number.";
+                IntValueRange range = IntRange;
+                error = !isNumber ? $"{text} is not a number." :
+                        range != null && (plain < range.Minimum || plain > range.Maximum) ? $"{text} is out of range for {DisplayName}." : null;
                 return isNumber ? plain : double.NaN;
             }
 
