@@ -80,6 +80,14 @@ namespace IXRARIX.VAConnect
       this.mLoadView.OnChange();
       this.mReport.OnChange();
       this.LoadTable.OnChange(type);
+
+      // A project opened brings the mode its filter was saved in, which the filter restores
+      // without a change: the tab shown and the view that zoom and pan act on follow it.
+      if (type == ChangeType.Project)
+      {
+        this.mCurrentModel = this.SetMode == 0 ? this.mModelView : this.SetMode == 1 ? this.mLoadView : null;
+        this.OnPropertyChanged(nameof(this.SetMode));
+      }
     }
 
     /// <summary>
