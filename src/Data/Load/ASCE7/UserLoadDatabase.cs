@@ -124,6 +124,9 @@ namespace IXRARIX.Data.Load.ASCE7 {
 			if(found == null) {
 				return null;
 			}
+			if(mLoads.Any(l => !ReferenceEquals(l, found) && l == load)) {
+				return "A load with the same definition already exists.";
+			}
 			// This shows a modal prompt, so adding a load whose name is taken needs a user
 			// present.
 			if(!MessageBoxLink.AskYesOrNo("A load with this name already exists. Would you like to replace it?", Product.Information.Name)) {
