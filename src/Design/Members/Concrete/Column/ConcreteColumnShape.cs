@@ -75,7 +75,7 @@ namespace IXRARIX.Design.Members.Concrete.Column
                 Double exponent = Math.Log10(0.5) / Math.Log10(beta);
                 // If either uniaxial capacity is not positive, the result is 10, so the check
                 // fails instead of dividing by zero.
-                var ratioZ = (Mzuni > 0 && Myuni > 0) ? (Math.Pow(Muz / Mzuni, exponent) + Math.Pow(Muy / Myuni, exponent)) : 10;
+                var ratioZ = (Mzuni > 0 && Myuni > 0) ? (Math.Pow(Math.Abs(Muz) / Mzuni, exponent) + Math.Pow(Math.Abs(Muy) / Myuni, exponent)) : 10;
                 return (ratioZ, "Biaxial (Parme)");
             }
             else
@@ -101,9 +101,9 @@ namespace IXRARIX.Design.Members.Concrete.Column
             var shapeDimension = majorAxisDirection ? shape.Width : shape.Depth;
 
             // A round pattern spreads the total area evenly over the override count. Without an
-            // override, the divisor is 1, so each location counts the full total area.
+            // override, the divisor is the number of bar locations.
             var barArea = (!shape.Reinforcement.IsRectanglePattern())
-                ? (shape.Reinforcement.LongitudinalAs() / (circleCountOverride ?? 1))
+                ? (shape.Reinforcement.LongitudinalAs() / (circleCountOverride ?? shape.Reinforcement.TotalBarCount))
                 : Rebar.RebarArea(shape.Reinforcement.BarSize);
 
             // The major axis measures along Z against Width; the minor axis measures along Y
