@@ -64,7 +64,7 @@ namespace IXRARIX.VAConnect
             new Properties( .375,   .078, 0.206, 0.0, .164,      0.0 ),
             new Properties( .5,     .142, 0.366, 0.0, .291,      0.467 ),
             new Properties( .625,   .226, 0.572, 0.0, .454,      0.671 ),
-            new Properties( .75,    .334, 0.824, 0.0, .654,      0.991 ),
+            new Properties( .75,    .334, 0.824, 0.0, .654,      0.911 ),
             new Properties( .875,   .462, 1.121, 0.0, .891,      1.188 ),
             new Properties( 1.0,    .606, 1.465, 0.0, 1.163,     1.501 ),
             new Properties( 1.125,  .763, 1.854, 0.0, 1.472,     1.851 ),
