@@ -81,11 +81,11 @@ namespace IXRARIX.VAConnect
             // Null when no limit state applies, which makes Unity report 0.
             ControllingLimitState = applicable.Any() ? applicable.MaxBy(ls => ls.UnityValue) : null;
 
-            // Single blowout is returned whenever either blowout case does not apply, even if only
-            // the group case applies; the larger unity is picked only when both apply.
-            BlowoutLimitState = (!SingleBlowout.Applies || !GroupBlowout.Applies) ?
+            // Single blowout is returned whenever the group case does not apply, group blowout when
+            // only the group case applies; the larger unity is picked only when both apply.
+            BlowoutLimitState = (!GroupBlowout.Applies) ?
                 SingleBlowout
-                : (SingleBlowout.UnityValue > GroupBlowout.UnityValue) ? SingleBlowout : GroupBlowout;
+                : (SingleBlowout.Applies && SingleBlowout.UnityValue > GroupBlowout.UnityValue) ? SingleBlowout : GroupBlowout;
 
             // Group breakout takes precedence over single breakout whenever it applies.
             BreakoutLimitState = (!GroupTensionBreakout.Applies) ? SingleTensionBreakout : GroupTensionBreakout;
