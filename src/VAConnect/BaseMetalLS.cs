@@ -39,7 +39,7 @@ namespace IXRARIX.VAConnect
 				: base( loadset, loadcombo, loadkey )
 		{
 			// A zero demand marks the check as not applicable, which selects the does-not-apply
-			// layout. Unlike block shear, the demand is stored with its sign.
+			// layout. As with block shear, the demand is stored as a magnitude.
 			Applies = DoubleUtility.NotZero( demand );
 			mThickness = thickness;
 			mFu = fu;
@@ -71,7 +71,7 @@ namespace IXRARIX.VAConnect
 			var phiBaseMetalMaterialCapacity = 0.6 * phiFy * Thickness;
 			mPhiBaseMetalUnitCapacity = phiFu * phiBaseMetalMaterialCapacity;
 
-			Demand = demand;
+			Demand = System.Math.Abs( demand );
 			// Phi follows the governing mode, so it is either 0.75 or 1.00.
 			Phi = phiFu;
 			// The weld group capacity is scaled by the ratio of base-metal capacity to weld
