@@ -226,7 +226,7 @@ namespace IXRARIX.VAConnect
         [Format(ETUnitFormat.NICE_UNIT)]
         [Units(ETUnit.UNITLESS_UNIT)]
         [Description("Width reduction factor")]
-        public double WidthReductionFactor { get { return mConnection.DepthReductionFactor; } }
+        public double WidthReductionFactor { get { return mConnection.WidthReductionFactor; } }
 
         [Format(ETUnitFormat.NICE_UNIT)]
         [Units(ETUnit.LENGTH_SMALL_UNIT)]
