@@ -44,10 +44,10 @@ namespace IXRARIX.VAConnect {
 		public virtual void Write(BinaryWriter stream) {
 			stream.Write((int)20181204);                // version
 			stream.Write((int)CurrentMode);
-			// Both strings must be non-null when saved, because BinaryWriter does not accept a
+			// A null string is saved as an empty string, because BinaryWriter does not accept a
 			// null string.
-			stream.Write(VisibleServiceCase);
-			stream.Write(VisibleLoadSet);
+			stream.Write(VisibleServiceCase ?? string.Empty);
+			stream.Write(VisibleLoadSet ?? string.Empty);
 			stream.Write(DrawAxes);
 			stream.Write(DrawDimensions);
 			stream.Write((int)20181204);                // version
@@ -59,6 +59,9 @@ namespace IXRARIX.VAConnect {
 			mCurrentMode = (Mode)stream.ReadInt32();
 			mVisibleServiceCase = stream.ReadString();
 			mVisibleLoadSet = stream.ReadString();
+			// An empty string is the null that Write saved: no case or load set chosen yet.
+			if(mVisibleServiceCase.Length == 0) mVisibleServiceCase = null;
+			if(mVisibleLoadSet.Length == 0) mVisibleLoadSet = null;
 			mDrawAxes = stream.ReadBoolean();
 			mDrawDimensions = stream.ReadBoolean();
 			// Checks the trailing version against the leading one.
