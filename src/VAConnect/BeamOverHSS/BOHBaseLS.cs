@@ -145,7 +145,7 @@ namespace IXRARIX.VAConnect.BeamOverHSS
         [Format(ETUnitFormat.NICE_UNIT, -1)]
         public double Ru => mRu;
 
-        [Units(ETUnit.FORCE_UNIT)]
+        [Units(ETUnit.MOMENT_UNIT)]
         [Format(ETUnitFormat.NICE_UNIT, -1)]
         public double Mu => mMu;
 
