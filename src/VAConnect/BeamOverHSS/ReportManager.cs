@@ -98,9 +98,9 @@ namespace IXRARIX.VAConnect.BeamOverHSS
             Set(report, "WsFu", ws.DisplayValue("Fu", true), prefix);
             Set(report, "WsIsColumnAtEnd", ws.DisplayValue("IsColumnAtEnd", true), prefix);
             // The distance and side fields are read only when the column is at the end. Otherwise
-            // the "N/A" key is passed in their place.
-            Set(report, "WsDistToEndOfBeam", ws.DisplayValue(ws.IsColumnAtEnd ? "DistToEndOfBeam" : "N/A", true), prefix);
-            Set(report, "WsColumnAtRightEnd", ws.DisplayValue(ws.IsColumnAtEnd ? "ColumnAtRightEnd" : "N/A", true), prefix);
+            // the text "N/A" is shown in their place.
+            Set(report, "WsDistToEndOfBeam", ws.IsColumnAtEnd ? ws.DisplayValue("DistToEndOfBeam", true) : "N/A", prefix);
+            Set(report, "WsColumnAtRightEnd", ws.IsColumnAtEnd ? ws.DisplayValue("ColumnAtRightEnd", true) : "N/A", prefix);
         }
 
         static void setHSS(HSSBuilder hss, LocalReport report, string prefix)
