@@ -240,7 +240,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         public double Vu { get; }
 
         [Format(ETUnitFormat.NICE_UNIT)]
-        [Units(ETUnit.FORCE_UNIT)]
+        [Units(ETUnit.MOMENT_UNIT)]
         public double Mu { get; }
     }
 }
