@@ -47,9 +47,9 @@ namespace IXRARIX.VAConnect
 			Messages.Clear();
 			Messages.Add("Tension rupture of the beam is not considered.");
 
-			// From here on, Messages is the shear tab's own list. Every check below appends its
-			// lines after the tab's detailing messages.
-			mMessages = tabDetailingLS.Messages;
+			// From here on, Messages holds the disclaimer followed by the shear tab's messages.
+			// Every check below appends its lines after the tab's detailing messages.
+			mMessages.AddRange(tabDetailingLS.Messages);
 
 			bool fpSlendernessOK = CheckFlangePlateSlenderness(fp, beam.FlangeWidth);
 			bool fpWeldsOK = CheckPlateWelds(fp, support.Thickness);
