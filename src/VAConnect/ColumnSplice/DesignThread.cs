@@ -193,7 +193,7 @@ namespace IXRARIX.VAConnect.ColumnSplice
             // The moment is the horizontal shear times the group centroid's Y offset, with its
             // sign flipped. Only the horizontal part causes torsion; the plate tension in
             // appliedLoad passes through the centroid.
-            var moment = -1 * load.Length * ecc;
+            var moment = -1 * load.X * ecc;
             var results = ElasticEccentricBoltGroup.Calculate(bolts, load + appliedLoad, moment);
 
             return results;
