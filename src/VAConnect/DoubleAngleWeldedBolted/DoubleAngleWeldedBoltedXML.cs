@@ -31,11 +31,6 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
                 var nameElem = connection.Element("Name");
                 var name = nameElem?.Value;
 
-                if (name != null)
-                {
-                    builder.DoubleAngle.Name = name;
-                }
-
                 var beamData = ReadBeam(connection);
 
                 if (beamData.Error != null)
@@ -63,6 +58,11 @@ namespace IXRARIX.VAConnect.DoubleAngleWeldedBolted
                 }
 
                 builder.DoubleAngle = angleData;
+
+                if (name != null)
+                {
+                    builder.DoubleAngle.Name = name;
+                }
             }
 
             var model = builder.ToImmutable();
