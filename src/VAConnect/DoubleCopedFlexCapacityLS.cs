@@ -86,7 +86,7 @@ namespace IXRARIX.VAConnect
             mLimitCheck2 = 55100.0 / Fy;
             // Must use the same thresholds as NominalCapacity so the reported equation matches the
             // chosen value.
-            mEqn = (LimitValue <= LimitCheck1) ? "F11-1" : (LimitValue <= LimitCheck2) ? "F11-3" : "F11-4";
+            mEqn = (LimitValue <= LimitCheck1) ? "F11-1" : (LimitValue <= LimitCheck2) ? "F11-2" : "F11-4";
 
             NominalCapacity = (LimitValue <= LimitCheck1) ? Mp
                                         : (LimitValue <= LimitCheck2) ? Mlb2
