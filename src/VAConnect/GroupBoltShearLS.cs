@@ -106,7 +106,7 @@ namespace IXRARIX.VAConnect
                 // center solve rather than the bolt count.
                 var group = new EccentricBoltGroup(mBolts, Eccentricity, MDemandVx,
                                                    mDemandY,
-                                                   MFNv);
+                                                   MFNv * mPlanes);
                 Return<EccentricBase.ICRResult> result = group.Solve();
                 if (result.Error == null)
                 {
