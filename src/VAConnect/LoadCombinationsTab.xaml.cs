@@ -331,7 +331,7 @@ namespace IXRARIX.VAConnect
 
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Delete)
+            if (e.Key == Key.Delete && IsNotReadOnly)
                 DeleteSelectedCombinations();
         }
         #endregion
