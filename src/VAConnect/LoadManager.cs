@@ -1024,6 +1024,7 @@ namespace IXRARIX.VAConnect
             //   since we are storing this in two different lists, we will need to remove it from the second one as well
             //
             mServiceCaseCombinations.Remove(combination);
+            RebuildCombinationCache();
 
             return null;
         } //end RemoveFactoredCombination
