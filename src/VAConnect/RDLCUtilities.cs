@@ -677,10 +677,9 @@ namespace IXRARIX.VAConnect
                                 for (int j = 0; j < _item.TableData.DataRowCount; j++)
                                 {
                                     string[] row = _item.TableData.GetDataRow(j);
-                                    // Each row is added as an array of strings. A row with more
-                                    // values than the columns created above makes
-                                    // DataRowCollection.Add throw.
-                                    dt.Rows.Add(row);
+                                    // Each row is added as an array of strings. Values past the
+                                    // columns created above are dropped.
+                                    dt.Rows.Add(row.Take(dt.Columns.Count).ToArray<object>());
                                 }
 
                                 ReportParameterInfo footnote = parms?.FirstOrDefault(p => p.Name == _item.Prefix + "Footnote");
