@@ -149,12 +149,12 @@ namespace IXRARIX.VAConnect
         }
 
 		/// <summary>
-		/// Delete is caught in PreviewKeyDown before the grid handles it, and does not check
-		/// CanDelete, so it removes selected cases even when the delete button is disabled.
+		/// Delete is caught in PreviewKeyDown before the grid handles it, and only removes
+		/// selected cases when CanDelete allows it, as the delete button does.
 		/// </summary>
 		private void OnKeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.Key == Key.Delete)
+			if (e.Key == Key.Delete && CanDelete)
 				RemoveServiceCases();
 		}
 
