@@ -177,6 +177,9 @@ namespace IXRARIX.VAConnect
         {
             ExampleProjects.Clear();
             ExampleThumbnailImage = null;
+            ExampleImageToolTip = null;
+            this.OnPropertyChanged(nameof(ExampleThumbnailImage));
+            this.OnPropertyChanged(nameof(ExampleImageToolTip));
 
             UIConnectionType selected = this.mConnectionTypeListBox.SelectedItem as UIConnectionType;
             if ( selected != null )
