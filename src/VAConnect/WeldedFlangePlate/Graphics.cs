@@ -100,7 +100,7 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
                 // The weld strip runs from the beam offset to the plate end, on the beam side of
                 // the plate face.
                 var fwPoly = isTop
-                    ? Rectangle(fp.Length - ConnectedBeam.Offset, fp.FlangeWeld.Size, ConnectedBeam.Offset, flangeY - fp.Thickness / 2.0)
+                    ? Rectangle(fp.Length - ConnectedBeam.Offset, fp.FlangeWeld.Size, ConnectedBeam.Offset, flangeY - fp.Thickness / 2.0 - fp.FlangeWeld.Size)
                     : Rectangle(fp.Length - ConnectedBeam.Offset, fp.FlangeWeld.Size, ConnectedBeam.Offset, flangeY + fp.Thickness / 2.0);
                 DrawPolygon(fwPoly, drawingOptions, hit);
 
