@@ -34,7 +34,7 @@ namespace IXRARIX.VAConnect
             mMessages = new List<string>();
             Messages.Clear();
             Messages.Add("Tension rupture of the beam is not considered.");
-            mMessages = st.Messages;
+            mMessages.AddRange(st.Messages);
 
             bool slendernessOK = CheckFlangePlateSlenderness(topPlate, botPlate, beam.FlangeWidth);
             bool topWeldsOK = CheckPlateWelds("Top", topPlate, beam.FlangeThickness, sup.Thickness);
