@@ -45,15 +45,15 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
         public bool? Uncoated => mUncoated;
 
         /// <summary>
-        /// The checks run in order and the first message wins. Null thread or tip lengths are
-        /// replaced by 1.0, so an optional length that is absent passes the positivity check.
+        /// The checks run in order and the first message wins. Null thread or tip lengths, and a zero
+        /// tip length, are replaced by 1.0, so an optional length that is absent passes the positivity check.
         /// </summary>
         public override string IsValid() => CheckHeadDiameter() ?? CheckFastenerTypeAndThreadConditions() ?? ModelObject.CheckPositive( 
             (Diameter, nameof(Diameter)), 
             (HeadDiameter, nameof(HeadDiameter)),
             (Length, nameof(Length)), 
             (ThreadLength ?? 1.0, nameof(ThreadLength)), 
-            (TipLength ?? 1.0, nameof(TipLength)) );
+            (TipLength == 0 ? 1.0 : TipLength ?? 1.0, nameof(TipLength)) );
 
         private string CheckHeadDiameter() => HeadDiameter <= Diameter ? "Head diameter must be greater than the fastener diameter." : null;
 
