@@ -350,7 +350,7 @@ namespace IXRARIX.VAConnect
                 IXRARIX.Core.Engineering.GlobalDOF? dir = this.ReadReactionDOF(r.Name.ToString());
                 if (dir == null)
                     continue;
-                double value = double.Parse(r.Value);
+                double value = double.Parse(r.Value, System.Globalization.CultureInfo.InvariantCulture);
                 // Values within 0.00001 of zero are stored as exactly 0, e.g. 0.000004 becomes 0
                 // while 0.00002 is kept, so near-zero loads count as zero.
                 if (DoubleUtility.IsZeroWithTolerance(value, 0.000010))
