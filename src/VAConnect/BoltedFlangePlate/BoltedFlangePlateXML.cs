@@ -22,10 +22,6 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
 			var conn =  project?.Element("Connection");
 			if (conn != null)
 			{
-				var name = conn.Element("Name")?.Value;
-				if (name != null)
-					builder.Tab.Name = name;
-
 				// Each part is read and checked before the next, because the tab depends on the
 				// beam's T dimension and the flange plate depends on the beam's flange sizes.
 				var beam = ReadBeam(conn);
@@ -42,6 +38,10 @@ namespace IXRARIX.VAConnect.BoltedFlangePlate
 				if (tab.Error != null)
 					return tab.Error;
 				builder.Tab = tab;
+
+				var name = conn.Element("Name")?.Value;
+				if (name != null)
+					builder.Tab.Name = name;
 
 				var fp = InitializeFlangePlate(builder.Beam, builder.FlangePlate, true);
 				if (fp.Error != null)

@@ -28,12 +28,6 @@ public class DoubleAngleWeldedXML : XMLReader
         var connection = project?.Element("Connection");
         if (connection != null)
         {
-            var theName = connection.Element("Name");
-            if (theName?.Value is string name)
-            {
-                builder.DoubleAngle.Name = name;
-            }
-
             var beam = ReadBeam(connection);
             if (beam.Error != null)
             {
@@ -56,6 +50,12 @@ public class DoubleAngleWeldedXML : XMLReader
                 return doubleAngle.Error;
             }
             builder.DoubleAngle = doubleAngle;
+
+            var theName = connection.Element("Name");
+            if (theName?.Value is string name)
+            {
+                builder.DoubleAngle.Name = name;
+            }
         }
 
         var model = builder.ToImmutable();

@@ -28,9 +28,6 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
             // whether they are acceptable.
             if (connection != null)
             {
-                string detailName = connection.Element("Name")?.Value;
-                if (detailName != null) model.Tab.Name = detailName;
-
                 Return<CopedBeamBuilder> beam = ReadBeam(connection);
                 // Each part stops at its first error; later parts are built from the beam, so the
                 // order beam, support, tab, plates must stay.
@@ -46,6 +43,8 @@ namespace IXRARIX.VAConnect.WeldedFlangePlate
                 Return<ShearTabBuilder> tab = InitializeTab(model.Beam.TDimension);
                 if (tab.Error != null) return tab.Error;
                 model.Tab = tab;
+                string detailName = connection.Element("Name")?.Value;
+                if (detailName != null) model.Tab.Name = detailName;
 
                 Return<FlangePlateBuilder> top = InitializeFlangePlate(model.Beam, model.TopPlate, true);
                 if (top.Error != null) return top.Error;
