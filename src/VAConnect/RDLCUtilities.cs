@@ -756,7 +756,7 @@ namespace IXRARIX.VAConnect
                         // 0.
                         string widthStr = _value.ToString().Replace("in", "");
                         double widthTemp = 0.0;
-                        double.TryParse(widthStr, out widthTemp);
+                        double.TryParse(widthStr, NumberStyles.Any, CultureInfo.InvariantCulture, out widthTemp);
                         width = Math.Max(width, widthTemp);
                     }
                 }
@@ -858,7 +858,7 @@ namespace IXRARIX.VAConnect
                 XElement newHeader = new XElement(oldHeader);
                 double iHeader = 0.0;
                 // note that the previous inches is hard coded
-                double.TryParse(oldHeader.Value.Replace("in", ""), out iHeader);
+                double.TryParse(oldHeader.Value.Replace("in", ""), NumberStyles.Any, CultureInfo.InvariantCulture, out iHeader);
                 // The top margin is reduced by the header height and never goes below zero, so
                 // 0.5in minus 0.5in gives 0in.
                 iHeader -= heightInches;
@@ -970,7 +970,7 @@ namespace IXRARIX.VAConnect
                 XElement newFooter = new XElement(oldFooter);
                 double iFooter = 0.0;
                 // note that the previous inches is hard coded
-                double.TryParse(oldFooter.Value.Replace("in", ""), out iFooter);
+                double.TryParse(oldFooter.Value.Replace("in", ""), NumberStyles.Any, CultureInfo.InvariantCulture, out iFooter);
                 // The bottom margin shrinks by the footer height in the same way, and never goes
                 // below zero.
                 iFooter -= heightInches;

@@ -219,7 +219,7 @@ namespace IXRARIX.VAConnect.Validation
         {
           return Fail($"Unable to locate C-Factor \"{tokens[2]}\" (C-Factor should match the ConnectionCFactor enum).");
         }
-        if (!double.TryParse(tokens[3], out var value))
+        if (!double.TryParse(tokens[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
         {
           return Fail($"Unable to parse '{tokens[3]}'");
         }
@@ -280,7 +280,7 @@ namespace IXRARIX.VAConnect.Validation
         {
           return Fail($"Unable to locate C-Factor \"{tokens[2]}\" (C-Factor should match the ConnectionCFactor enum).");
         }
-        if (!double.TryParse(tokens[3], out var value))
+        if (!double.TryParse(tokens[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
         {
           return Fail($"Unable to parse '{tokens[3]}'");
         }
@@ -448,7 +448,7 @@ namespace IXRARIX.VAConnect.Validation
       {
         return Fail($"Unable to parse \"{tokens[2]}\" token.");
       }
-      if (!double.TryParse(tokens[3], out var input))
+      if (!double.TryParse(tokens[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var input))
       {
         return Fail($"Unable to parse '{tokens[3]}'");
       }
