@@ -75,6 +75,7 @@ namespace IXRARIX.Tests
             // bolts in two lines at gage 4, pitch 3.
             var plate = p.Model.FlangePlate;
             Assert.Equal((6.0, 0.425), (plate.LengthY, plate.Thickness));
+            Assert.Equal("BFP-1", p.Model.Tab.Name);
             Assert.Equal(3, p.Checks.Results.Count);
             Assert.All(p.Checks.Results, r => Assert.Equal(28, r.LimitStates.Count));
             Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsInfinity(ls.UnityValue) || double.IsNaN(ls.UnityValue));

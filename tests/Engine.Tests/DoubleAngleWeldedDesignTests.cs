@@ -51,6 +51,7 @@ namespace IXRARIX.Tests
             // T = d - 2 kdes = 18 - 2(0.827) = 16.346 in. (W18X35); the default 6 in. angle fits.
             Assert.Equal(16.346, p.Model.Beam.TDimension, 3);
             Assert.Equal(6.0, p.Model.DoubleAngleWelded.Length);
+            Assert.Equal("DAW-1", p.Model.DoubleAngleWelded.Name);
             Assert.Equal(2, p.DesignSet.Results.Count);
             Assert.All(p.DesignSet.Results, r => Assert.Equal(19, r.LimitStates.Count));
             Assert.DoesNotContain(p.ApplicableFlatLimitStates(), ls => double.IsNaN(ls.UnityValue) || double.IsInfinity(ls.UnityValue));

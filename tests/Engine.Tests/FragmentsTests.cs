@@ -49,7 +49,9 @@ namespace IXRARIX.Tests
         /// clear with a radial lap, 3.625 in with a tangential one, against 4 in required. A
         /// 20 in round column with a #4 spiral: 0.20·π·(17 − 0.5) = 10.37 in³ a turn. Parme with
         /// β = 0.65 at half of each uniaxial capacity gives 2·0.5^1.609 = 0.656; a round column
-        /// takes the resultant, √(30² + 40²)/100 = 0.5.
+        /// takes the resultant, √(30² + 40²)/100 = 0.5. A moment's sign does not change its
+        /// contour. Three of the round column's eight bars (radius 7.5 in) lie within 6 in of its
+        /// edge, each a #8 of 0.79 in².
         /// </summary>
         [Fact]
         public void ConcreteColumnDetailingRules()
@@ -65,8 +67,10 @@ namespace IXRARIX.Tests
 
             var round = new ConcreteColumnShape(false, 20, 20, 1.5, new RoundPattern(RebarSize.No8, 8, RebarSize.No4, 2));
             Assert.Equal(0.20 * Math.PI * 16.5, ConcreteColumnUtility.VolumeOfSpiralPerLoop(round), 9);
+            Assert.Equal(3 * 0.79, ConcreteColumnUtility.LongitudinalBarArea(round, 0.2, true), 9);
 
             Assert.Equal(0.656, ConcreteColumnUtility.ParmeContourUnity(square, 50, 50, 100, 100, 0.65).Item1, 3);
+            Assert.Equal(0.656, ConcreteColumnUtility.ParmeContourUnity(square, -50, 50, 100, 100, 0.65).Item1, 3);
             Assert.Equal(0.5, ConcreteColumnUtility.ParmeContourUnity(round, 30, 40, 100, 100, 0.65).Item1, 9);
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -124,6 +125,25 @@ namespace IXRARIX.Tests
             // A shape the database lacks falls back to T = d - 2 tf = 18 - 2(0.425) = 17.15.
             Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace("W18X35", "NOSUCH"))));
             Assert.Equal(17.15, Designed(vac).Model.Beam.TDimension, 6);
+        }
+
+        [Fact]
+        public void TheImportReadsDecimalLoadsAlikeOnAMachineWithADecimalComma()
+        {
+            // Set 1 with Vu = 40.5 k: Mu = 40.5(1.0) k-in.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var vac = Headless.Start();
+                Assert.True(vac.NewProject(Connection.ShearTab));
+                Assert.True(vac.ImportFromXML(Headless.Write(Job.Replace("<FShear>40</FShear>", "<FShear>40.5</FShear>"))));
+                Assert.Equal(40.5, Designed(vac).DesignSet.Results.Single(r => r.LoadSet == "Set 1").FlexuralRupture.Demand, 6);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -61,6 +61,7 @@ namespace IXRARIX.Tests
             Assert.Equal(5.375, p.Model.TopPlate.Width, 9);
             Assert.Equal(6.625, p.Model.BottomPlate.Width, 9);
             Assert.Equal(0.425, p.Model.TopPlate.Thickness, 9);
+            Assert.Equal("WFP-1", p.Model.Tab.Name);
             Assert.Equal(0.425, p.Model.BottomPlate.Thickness, 9);
             Assert.Equal(3, p.Checks.Results.Count);
             Assert.All(p.Checks.Results, r => Assert.Equal(26, r.LimitStates.Count));

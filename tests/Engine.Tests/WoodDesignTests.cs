@@ -178,7 +178,8 @@ namespace IXRARIX.Tests
         [Fact]
         public void ALagScrewWithdrawsOverItsThreadPenetration()
         {
-            var p = FastenerUnderDead(Headless.Start(), b =>
+            var vac = Headless.Start();
+            var p = FastenerUnderDead(vac, b =>
             {
                 b.Fastener.Length = 4.0;
                 b.Fastener.Type = IXRARIX.VAConnect.Design.Wood.WithdrawalType.LagScrew; // thread 2.0", tip 0.4"
@@ -190,6 +191,12 @@ namespace IXRARIX.Tests
             var d = p.DesignSet.ControllingDesign;
             Assert.Equal(0.6054, d.FWWithdrawal.W, 4);
             Assert.Equal(0.5449, d.FWWithdrawal.Strength, 4);
+
+            // A lag screw may have no tip: the whole 2.0" thread holds, 756.8 lb.
+            var b = p.Model.ToBuilder();
+            b.Fastener.TipLength = 0;
+            Assert.True(vac.ModifyModel(b.ToImmutable()));
+            Assert.Equal(0.7568, Designed<FW.FWProject>(vac, q => q.DesignSet).DesignSet.ControllingDesign.FWWithdrawal.W, 4);
         }
 
         [Fact]
