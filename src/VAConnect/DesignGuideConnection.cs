@@ -324,7 +324,7 @@ namespace IXRARIX.VAConnect
                                                   where DoubleUtility.Equals( l.StartPoint.Y, tensileLineStrongBendingDistance )
                                                   select l ).Single();
             double tensileStrongStrongPositiveLeverMoment = tensionCoordinate - strongPositiveBendingLine.StartPoint.Y;
-            // Special case for Issue #4686: If bolt overlaps the line length is negative, so avoid confusion with any mention of "hook" length here
+            // Special case: if the bolt overlaps, the line length is negative, so avoid confusion with any mention of "hook" length here
             if ( tensileStrongStrongPositiveLeverMoment < 0.0 )
             {
                 // A bolt lying inside the bending line would give a negative lever arm; it is
@@ -343,7 +343,7 @@ namespace IXRARIX.VAConnect
                                                   where DoubleUtility.Equals( l.StartPoint.Y, tensileLineStrongBendingDistance2 )
                                                   select l ).Single();
             double tensileStrongStrongNegativeLeverMoment = strongNegativeBendingLine.StartPoint.Y - tensionCoordinate;
-            // Special case for Issue #4686: If bolt overlaps the line length is negative, so avoid confusion with any mention of "hook" length here
+            // Special case: if the bolt overlaps, the line length is negative, so avoid confusion with any mention of "hook" length here
             if ( tensileStrongStrongNegativeLeverMoment < 0.0 )
             {
                 tensileStrongStrongNegativeLeverMoment = 0.0;
@@ -362,7 +362,7 @@ namespace IXRARIX.VAConnect
                                                 where DoubleUtility.Equals( l.StartPoint.X, tensileLineWeakAxisBendingDistance )
                                                 select l ).Single();
             double tensileWeakStrongPositiveLeverMoment = weakPositiveBendingLine.StartPoint.X - tensionCoordinate;
-            // Special case for Issue #4686: If bolt overlaps the line length is negative, so avoid confusion with any mention of "hook" length here
+            // Special case: if the bolt overlaps, the line length is negative, so avoid confusion with any mention of "hook" length here
             if ( tensileWeakStrongPositiveLeverMoment < 0.0 )
             {
                 tensileWeakStrongPositiveLeverMoment = 0.0;
@@ -380,7 +380,7 @@ namespace IXRARIX.VAConnect
                                                 where DoubleUtility.Equals( l.StartPoint.X, weakAxisTensileLineBendingDistance )
                                                 select l ).Single();
             double tensileWeakStrongNegativeLeverMoment = tensionCoordinate - weakNegativeBendingLine.StartPoint.X;
-            // Special case for Issue #4686: If bolt overlaps the line length is negative, so avoid confusion with any mention of "hook" length here
+            // Special case: if the bolt overlaps, the line length is negative, so avoid confusion with any mention of "hook" length here
             if ( tensileWeakStrongNegativeLeverMoment < 0.0 )
             {
                 tensileWeakStrongNegativeLeverMoment = 0.0;
