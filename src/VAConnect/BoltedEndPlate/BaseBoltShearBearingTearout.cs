@@ -12,7 +12,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     {
         public const ETUnit LSUnit = ETUnit.FORCE_UNIT;
 
-        private double vrx;
+        private double mDemand;
 
         protected abstract IEnumerable<BoltRowCapacity> CalcRowsCapacity();
 
@@ -69,8 +69,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Utility.Reflection.Format(ETUnitFormat.NICE_UNIT, -1)]
         public override double Demand
         {
-            get => vrx;
-            protected set => vrx = value;
+            get => mDemand;
+            protected set => mDemand = value;
         }
     }
 }

@@ -14,8 +14,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     {
         public const ETUnit LSUnit = ETUnit.FORCE_UNIT;
 
-        private double vsn;
-        private double vso;
+        private double mDemand;
+        private double mNominalCapacity;
 
         protected override string Image
         {
@@ -63,8 +63,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [DisplayName("Ru")]
         public override double Demand
         {
-            get { return vsn; }
-            protected set { vsn = value; }
+            get { return mDemand; }
+            protected set { mDemand = value; }
         }
 
         [Format(ETUnitFormat.NICE_UNIT, -1)]
@@ -80,8 +80,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Format(ETUnitFormat.NICE_UNIT, -1)]
         public override double NominalCapacity
         {
-            get { return vso; }
-            protected set { vso = value; }
+            get { return mNominalCapacity; }
+            protected set { mNominalCapacity = value; }
         }
 
         #endregion Public Properties (18)

@@ -18,7 +18,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     {
         public const ETUnit LSUnit = ETUnit.FORCE_UNIT;
 
-        private double vsp;
+        private double mDemand;
 
         protected override string Image
         {
@@ -78,8 +78,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Units(ETUnit.FORCE_UNIT)]
         public override double Demand
         {
-            get { return vsp; }
-            protected set { vsp = value; }
+            get { return mDemand; }
+            protected set { mDemand = value; }
         }
 
         #endregion Public Properties (3)

@@ -12,11 +12,11 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     /// </summary>
     public class BoltGroup : ModelObject
     {
-        private readonly IReadOnlyList<DesignBolt> vov;
-        private readonly double vow;
-        private readonly double vox;
-        private readonly double? voy;
-        private readonly IPoint3D voz;
+        private readonly IReadOnlyList<DesignBolt> mBolts;
+        private readonly double mGauge;
+        private readonly double mPitch;
+        private readonly double? mRowSpacing;
+        private readonly IPoint3D mCentroid;
 
         /// <summary>
         /// Constructs an instance of this class.
@@ -44,15 +44,15 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
             if (rowSpacing.HasValue)
                 Debugging.AssertCondition(rowSpacing > 0.0, "rowSpacing must be positive");
 
-            vow = gauge;
-            vox = pitch;
-            voy = rowSpacing;
+            mGauge = gauge;
+            mPitch = pitch;
+            mRowSpacing = rowSpacing;
             // The centroid always sits on the local vertical axis because the bolt pattern is
             // symmetric about X = 0.
-            voz = new Point3D(0.0, centerY);
+            mCentroid = new Point3D(0.0, centerY);
 
             // Generate the absolutely positioned bolt locations.
-            vov = MoreLinq.Enumerate(0.5, 0.5, -0.5, -0.5)
+            mBolts = MoreLinq.Enumerate(0.5, 0.5, -0.5, -0.5)
                 .Zip(MoreLinq.Enumerate(0.5, -0.5, 0.5, -0.5), (i, j) => new[]
                  {
                      new Point3D(i * gauge, j * pitch + centerY),
@@ -75,22 +75,22 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// <summary>
         /// The bolts.
         /// </summary>
-        public IReadOnlyList<DesignBolt> Bolts => vov;
+        public IReadOnlyList<DesignBolt> Bolts => mBolts;
 
         /// <summary>
         /// The spacing between adjacent bolts in a row in units of {length}. Must be positive.
         /// </summary>
-        public double Gauge => vow;
+        public double Gauge => mGauge;
 
         /// <summary>
         /// The distance between adjacent bolt rows in units of {length}. Must be positive.
         /// </summary>
-        public double Pitch => vox;
+        public double Pitch => mPitch;
 
         /// <summary>
         /// The variable distance between pitch and the adjacent bolt row, in units of {length}. Must be positive if not null.
         /// </summary>
-        public double? RowSpacing => voy;
+        public double? RowSpacing => mRowSpacing;
 
         /// <summary>
         /// The typical bolt.
@@ -105,7 +105,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// <summary>
         /// The bolt group centroid.
         /// </summary>
-        public IPoint3D Centroid => voz;
+        public IPoint3D Centroid => mCentroid;
 
         /// <summary>
         /// The minimum location in the X and Y-directions.

@@ -15,10 +15,10 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     public class BoltGroupBuilder : Builder
     {
         double? mRowSpacing;
-        private double vpo;
-        private double vpp;
-        private double vpq;
-        private BoltBuilder vpr;
+        private double mCenterY;
+        private double mGauge;
+        private double mPitch;
+        private BoltBuilder mTypical;
 
         /// <summary>
         /// Constructs an instance of this class ready for user inputs.
@@ -76,8 +76,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Browsable(false)]
         public double CenterY
         {
-            get => vpo;
-            set => vpo = value;
+            get => mCenterY;
+            set => mCenterY = value;
         }
 
         /// <summary>
@@ -88,8 +88,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Units(ETUnit.LENGTH_SMALL_UNIT, ETUnitRange.POSITIVE_VALUE)]
         public double Gauge                  // l831 p123
         {
-            get => vpp;
-            set => vpp = value;
+            get => mGauge;
+            set => mGauge = value;
         }
 
         /// <summary>
@@ -100,8 +100,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Units(ETUnit.LENGTH_SMALL_UNIT, ETUnitRange.POSITIVE_VALUE)]
         public double Pitch                  // l831 p123
         {
-            get => vpq;
-            set => vpq = value;
+            get => mPitch;
+            set => mPitch = value;
         }
 
         /// <summary>
@@ -130,8 +130,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// </summary>
         public BoltBuilder Typical
         {
-            get => vpr;
-            set => vpr = value;
+            get => mTypical;
+            set => mTypical = value;
         }
 
         /// <summary>

@@ -73,11 +73,11 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [DisplayName("Mu")]
         public override double Demand
         {
-            get { return vst; }
-            protected set { vst = value; }
+            get { return mDemand; }
+            protected set { mDemand = value; }
         }
 
         #endregion Public Properties (3)
-        private double vst;
+        private double mDemand;
     }
 }

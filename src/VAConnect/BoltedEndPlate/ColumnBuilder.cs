@@ -13,7 +13,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     /// </summary>
     public class ColumnBuilder : BeamBuilder
     {
-        private ColumnDesignDataBuilder vpv;
+        private ColumnDesignDataBuilder mColumnDesignData;
 
         /// <summary>
         /// Constructs a default instance of this class.
@@ -39,8 +39,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// </summary>
         public ColumnDesignDataBuilder ColumnDesignData
         {
-            get => vpv;
-            set => vpv = value;
+            get => mColumnDesignData;
+            set => mColumnDesignData = value;
         }
         /// <summary>
         /// The display name of the category.

@@ -20,11 +20,11 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// <param name="hasContinuityPlates">Whether or not the column has vertical continuity plates.</param>
         public ColumnDesignData(double? distToTopOfBeam, bool hasContinuityPlates)
         {
-            vps = distToTopOfBeam;
-            vpt = hasContinuityPlates;
+            mDistToTopOfBeam = distToTopOfBeam;
+            mHasContinuityPlates = hasContinuityPlates;
         }
-        private readonly double? vps;
-        private readonly bool vpt;
+        private readonly double? mDistToTopOfBeam;
+        private readonly bool mHasContinuityPlates;
 
         /// <summary>
         /// Converts this instance to a <see cref="ColumnDesignDataBuilder"/>.
@@ -38,12 +38,12 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// <summary>
         /// Gets the distance from the top of the column to the top of the beam in units of {length}.
         /// </summary>
-        public double? DistToTopOfBeam => vps;
+        public double? DistToTopOfBeam => mDistToTopOfBeam;
 
         /// <summary>
         /// Gets whether or not the column has vertical continuity plates.
         /// </summary>
-        public bool HasContinuityPlates => vpt;
+        public bool HasContinuityPlates => mHasContinuityPlates;
 
         /// <summary>
         /// Gets whether or not there is a beam at the top of the column.
@@ -71,7 +71,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     {
         double? mDistToTopOfBeam;
         readonly double mEndPlateExtension;
-        private bool vpu;
+        private bool mHasContinuityPlates;
 
         /// <summary>
         /// Constructs a default instance of this class.
@@ -142,8 +142,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Description("Does the column have stiffeners? Note, if stiffeners are present, they must be designed by other means.")]
         public bool HasContinuityPlates
         {
-            get => vpu;
-            set => vpu = value;
+            get => mHasContinuityPlates;
+            set => mHasContinuityPlates = value;
         }
 
         /// <summary>

@@ -97,8 +97,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [DisplayName("Mu - design")]
         public override double Demand
         {
-            get { return vtl; }
-            protected set { vtl = value; }
+            get { return mDemand; }
+            protected set { mDemand = value; }
         }
         #endregion Public Properties (3)
 
@@ -116,7 +116,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         }
 
         #region Private Fields (2)
-        private double vtl;
+        private double mDemand;
         #endregion Private Fields (2)
     }
 }

@@ -12,12 +12,12 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     {
         readonly Lazy<IPolygon3D> mSideGeometry;
         readonly Lazy<IPolygon3D> mEndGeometry;
-        private readonly string vqa;
-        private readonly double vqb;
-        private readonly double vqc;
-        private readonly double vqd;
-        private readonly double vqe;
-        private readonly double vqf;
+        private readonly string mName;
+        private readonly double mLengthX;
+        private readonly double mLengthY;
+        private readonly double mThickness;
+        private readonly double mFy;
+        private readonly double mFu;
 
         /// <summary>
         /// The geometry when viewed from the plate side.
@@ -29,7 +29,7 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// </summary>
         public IPolygon3D EndGeometry => mEndGeometry.Value;
 
-        private readonly Stiffener vqg;
+        private readonly Stiffener mStiffener;
 
         /// <summary>
         /// Constructs a new instance of this class.
@@ -46,13 +46,13 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
             : base(selected)
         {
             Debugging.AssertString(name, "name sent to SteelPlate");
-            vqa = name;
-            vqb = lengthX;
-            vqc = lengthY;
-            vqd = thickness;
-            vqe = fy;
-            vqf = fu;
-            vqg = stiffener;
+            mName = name;
+            mLengthX = lengthX;
+            mLengthY = lengthY;
+            mThickness = thickness;
+            mFy = fy;
+            mFu = fu;
+            mStiffener = stiffener;
             // The outlines are built lazily on first use and then cached, which is valid because
             // every field they read is readonly. TryConstructRectangle can return nothing for
             // dimensions it cannot use.
@@ -75,37 +75,37 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         /// <summary>
         /// The user defined name of the end plate.
         /// </summary>
-        public string Name => vqa;
+        public string Name => mName;
 
         /// <summary>
         /// The side view length dimension of the end plate in units of {length}. Must be positive.
         /// </summary>
-        public double LengthX => vqb;
+        public double LengthX => mLengthX;
 
         /// <summary>
         /// The height of the end plate in units of {length}. Must be positive.
         /// </summary>
-        public double LengthY => vqc;
+        public double LengthY => mLengthY;
 
         /// <summary>
         /// The thickness of the end plate in units of {length}. Must be positive.
         /// </summary>
-        public double Thickness => vqd;
+        public double Thickness => mThickness;
 
         /// <summary>
         /// The yield strength of the end plate in units of {stress}. Must be positive.
         /// </summary>
-        public double Fy => vqe;
+        public double Fy => mFy;
 
         /// <summary>
         /// The ultimate strength of the end plate in units of {stress}. Must be positive.
         /// </summary>
-        public double Fu => vqf;
+        public double Fu => mFu;
 
         /// <summary>
         /// The end plate stiffener.
         /// </summary>
-        public Stiffener Stiffener => vqg;
+        public Stiffener Stiffener => mStiffener;
 
         /// <summary>
         /// Checks this instance for errors.

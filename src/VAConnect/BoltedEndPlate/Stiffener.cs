@@ -15,9 +15,9 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     /// </summary>
     public class Stiffener : ModelObject
     {
-        private readonly double vrh;
-        private readonly Weld vri;
-        private readonly Weld vrj;
+        private readonly double mThickness;
+        private readonly Weld mBeamWeld;
+        private readonly Weld mPlateWeld;
 
         public Stiffener (bool selected, double thickness, Weld beamWeld, Weld plateWeld)
             : base (selected)
@@ -28,9 +28,9 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
             Debugging.AssertObject ( beamWeld, "beamWeld must be defined" );
             Debugging.AssertObject ( beamWeld, "plateWeld must be defined" );
 
-            this.vrh = thickness;
-            this.vri = beamWeld;
-            this.vrj = plateWeld;
+            this.mThickness = thickness;
+            this.mBeamWeld = beamWeld;
+            this.mPlateWeld = plateWeld;
         }
 
         public StiffenerBuilder ToBuilder ()
@@ -40,17 +40,17 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
         public double Thickness
         {
-            get { return vrh; }
+            get { return mThickness; }
         }
 
         public Weld BeamWeld
         {
-            get { return vri; }
+            get { return mBeamWeld; }
         }
 
         public Weld PlateWeld
         {
-            get { return vrj; }
+            get { return mPlateWeld; }
         }
 
         public double LengthX (
@@ -134,9 +134,9 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
     public class StiffenerBuilder : Builder
     {
-        private double vrm;
-        private StiffenerWeldBuilder vrn;
-        private StiffenerWeldBuilder vro;
+        private double mThickness;
+        private StiffenerWeldBuilder mBeamWeld;
+        private StiffenerWeldBuilder mPlateWeld;
 
         public StiffenerBuilder ()
             : base ( false )
@@ -171,20 +171,20 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [System.ComponentModel.DisplayName ( "Thickness" )]
         public double Thickness
         {
-            get { return vrm; }
-            set { vrm = value; }
+            get { return mThickness; }
+            set { mThickness = value; }
         }
 
         public StiffenerWeldBuilder BeamWeld
         {
-            get { return vrn; }
-            set { vrn = value; }
+            get { return mBeamWeld; }
+            set { mBeamWeld = value; }
         }
 
         public StiffenerWeldBuilder PlateWeld
         {
-            get { return vro; }
-            set { vro = value; }
+            get { return mPlateWeld; }
+            set { mPlateWeld = value; }
         }
 
         /// <summary>

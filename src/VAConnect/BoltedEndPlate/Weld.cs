@@ -11,10 +11,10 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
     /// </summary>
     public class Weld : ModelObject
     {
-        private readonly bool vrp;
-        private readonly bool vrq;
-        private readonly double vrr;
-        private readonly double vrs;
+        private readonly bool mIsFlangeWeld;
+        private readonly bool mIsCJP;
+        private readonly double mFexx;
+        private readonly double mSize;
 
         public Weld ( bool selected, bool isFlangeWeld, bool isCJP, double fexx, double size )
             : base ( selected )
@@ -24,10 +24,10 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
             Debugging.AssertCondition ( fexx > 0, "fexx must be positive" );
             Debugging.AssertCondition ( size > 0, "size must be positive" );
 
-            this.vrp = isFlangeWeld;
-            this.vrq = isCJP;
-            this.vrr = fexx;
-            this.vrs = size;
+            this.mIsFlangeWeld = isFlangeWeld;
+            this.mIsCJP = isCJP;
+            this.mFexx = fexx;
+            this.mSize = size;
         }
 
         public WeldBuilder ToBuilder ()
@@ -37,22 +37,22 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
         public bool IsFlangeWeld
         {
-            get { return vrp; }
+            get { return mIsFlangeWeld; }
         }
 
         public bool IsCJP
         {
-            get { return vrq; }
+            get { return mIsCJP; }
         }
 
         public double Fexx
         {
-            get { return vrr; }
+            get { return mFexx; }
         }
 
         public double Size
         {
-            get { return vrs; }
+            get { return mSize; }
         }
 
         /// <summary>
@@ -85,10 +85,10 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
 
     public class WeldBuilder : Builder
     {
-        private bool vrt;
-        private bool vru;
-        private double vrv;
-        private double vrw;
+        private bool mIsFlangeWeld;
+        private bool mIsCJP;
+        private double mFexx;
+        private double mSize;
 
         public WeldBuilder ()
             : base ( false )
@@ -127,16 +127,16 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [System.ComponentModel.Browsable ( false )]
         public bool IsFlangeWeld
         {
-            get { return vrt; }
-            set { vrt = value; }
+            get { return mIsFlangeWeld; }
+            set { mIsFlangeWeld = value; }
         }
 
         [Utility.Reflection.BooleanText ( "Yes", "No" )]
         [System.ComponentModel.DisplayName ( "CJP Weld?" )]
         public bool IsCJP
         {
-            get { return vru; }
-            set { vru = value; }
+            get { return mIsCJP; }
+            set { mIsCJP = value; }
         }
 
         [Utility.Reflection.Format ( Units.ETUnitFormat.NICE_UNIT, -1 )]
@@ -144,8 +144,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [System.ComponentModel.Description ( "Tensile strength of electrode material" )]
         public double Fexx
         {
-            get { return vrv; }
-            set { vrv = value; }
+            get { return mFexx; }
+            set { mFexx = value; }
         }
 
         [Utility.Reflection.Format ( Units.ETUnitFormat.NICE_UNIT, -1 )]
@@ -154,8 +154,8 @@ namespace IXRARIX.VAConnect.BoltedEndPlate
         [Utility.Reflection.Units ( Units.ETUnit.LENGTH_SMALL_UNIT, Units.ETUnitRange.POSITIVE_VALUE )]
         public double Size
         {
-            get { return vrw; }
-            set { vrw = value; }
+            get { return mSize; }
+            set { mSize = value; }
         }
 
         public override string Category ( string propertyName )
