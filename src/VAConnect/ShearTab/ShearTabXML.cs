@@ -33,44 +33,43 @@ namespace IXRARIX.VAConnect.ShearTab
         protected override Return<IModel> ReadConnection(XElement project)
         {
             ModelBuilder modelBuilder = new ModelBuilder();
-            XElement xElement = ((project != null) ? project.Element("Connection") : null);
-            if (xElement != null)
+            XElement connection = project?.Element("Connection");
+            if (connection != null)
             {
-                XElement xElement2 = xElement.Element("Name");
-                string text = ((xElement2 != null) ? xElement2.Value : null);
+                string name = connection.Element("Name")?.Value;
                 // Steps run in order because the default tab is sized from the beam's T dimension,
                 // so the beam must be read first; the first error returned stops the read.
-                Return<CopedBeamBuilder> @return = ReadBeam(xElement);
-                if (@return.Error != null)
+                Return<CopedBeamBuilder> beam = ReadBeam(connection);
+                if (beam.Error != null)
                 {
-                    return @return.Error;
+                    return beam.Error;
                 }
-                modelBuilder.Beam = @return;
-                Return<SupportBuilder> return2 = ReadSupport(xElement);
-                if (return2.Error != null)
+                modelBuilder.Beam = beam;
+                Return<SupportBuilder> support = ReadSupport(connection);
+                if (support.Error != null)
                 {
-                    return return2.Error;
+                    return support.Error;
                 }
-                modelBuilder.Support = return2;
-                Return<ShearTabBuilder> return3 = InitializeTab(modelBuilder.Beam.TDimension);
-                if (return3.Error != null)
+                modelBuilder.Support = support;
+                Return<ShearTabBuilder> tab = InitializeTab(modelBuilder.Beam.TDimension);
+                if (tab.Error != null)
                 {
-                    return return3.Error;
+                    return tab.Error;
                 }
-                modelBuilder.Tab = return3;
+                modelBuilder.Tab = tab;
                 // The name goes on the tab sized from the beam, which replaces the default one.
-                if (text != null)
+                if (name != null)
                 {
-                    modelBuilder.Tab.Name = text;
+                    modelBuilder.Tab.Name = name;
                 }
             }
             // Validation runs on every path, including the all-default one, and its message, when
             // not null, is returned as the error.
             Model model = modelBuilder.ToImmutable();
-            string text2 = model.IsValid();
-            if (text2 != null)
+            string error = model.IsValid();
+            if (error != null)
             {
-                return text2;
+                return error;
             }
             return model;
         }
@@ -81,14 +80,14 @@ namespace IXRARIX.VAConnect.ShearTab
         /// </summary>
         protected static Return<CopedBeamBuilder> ReadBeam(XElement connection)
         {
-            XElement xElement = ((connection != null) ? connection.Element("Beam") : null);
-            if (xElement == null)
+            XElement beam = connection?.Element("Beam");
+            if (beam == null)
             {
                 return new CopedBeamBuilder();
             }
             CopedBeamBuilder copedBeamBuilder = new CopedBeamBuilder();
-            XElement xElement2 = xElement.Element("ConnectionShape");
-            if (xElement2 == null)
+            XElement shape = beam.Element("ConnectionShape");
+            if (shape == null)
             {
                 return "The XML file did not contain a definition for the beam cross-section.";
             }
@@ -96,25 +95,24 @@ namespace IXRARIX.VAConnect.ShearTab
             // and reported with the exception message.
             try
             {
-                copedBeamBuilder.Depth = XML.ParseDouble(xElement2, "Depth");
-                copedBeamBuilder.WebThickness = XML.ParseDouble(xElement2, "WebThickness");
-                copedBeamBuilder.FlangeThickness = XML.ParseDouble(xElement2, "FlangeThickness");
-                copedBeamBuilder.FlangeWidth = XML.ParseDouble(xElement2, "FlangeWidth");
-                string shapeName = XML.ParseString(xElement2, "ShapeName", optional: false);
+                copedBeamBuilder.Depth = XML.ParseDouble(shape, "Depth");
+                copedBeamBuilder.WebThickness = XML.ParseDouble(shape, "WebThickness");
+                copedBeamBuilder.FlangeThickness = XML.ParseDouble(shape, "FlangeThickness");
+                copedBeamBuilder.FlangeWidth = XML.ParseDouble(shape, "FlangeWidth");
+                string shapeName = XML.ParseString(shape, "ShapeName", optional: false);
                 copedBeamBuilder.TDimension = GetT(shapeName, copedBeamBuilder.Depth, copedBeamBuilder.FlangeThickness);
             }
             catch (Exception ex)
             {
                 return "The XML file did not have valid data for the beam cross-section. Details: " + ex.Message;
             }
-            Return<(double Fy, double Fu)> @return = ReadMaterial(xElement);
-            if (@return.Error != null)
+            Return<(double Fy, double Fu)> material = ReadMaterial(beam);
+            if (material.Error != null)
             {
-                return @return.Error;
+                return material.Error;
             }
-            (double, double) item = @return;
-            copedBeamBuilder.Fy = item.Item1;
-            copedBeamBuilder.Fu = item.Item2;
+            copedBeamBuilder.Fy = material.Item.Fy;
+            copedBeamBuilder.Fu = material.Item.Fu;
             return copedBeamBuilder;
         }
 
@@ -138,62 +136,55 @@ namespace IXRARIX.VAConnect.ShearTab
         /// </summary>
         protected static Return<SupportBuilder> ReadSupport(XElement connection)
         {
-            XElement xElement = connection?.Element("Support");
-            if (xElement == null)
+            XElement support = connection?.Element("Support");
+            if (support == null)
             {
                 return new SupportBuilder();
             }
-            Return<bool> @return = ReadSupportOrientation(xElement);
-            if (@return.Error != null)
+            Return<bool> weakAxis = ReadSupportOrientation(support);
+            if (weakAxis.Error != null)
             {
-                return @return.Error;
+                return weakAxis.Error;
             }
-            XElement xElement2 = xElement.Element("ConnectionShape");
-            if (xElement2 == null)
+            XElement shape = support.Element("ConnectionShape");
+            if (shape == null)
             {
                 return "The XML file did not contain a definition for the support cross-section.";
             }
-            double? num = XML.ParseNullDouble(xElement2, @return ? "WeakConnectionT" : "StrongConnectionT");
-            if (!num.HasValue)
+            double? thickness = XML.ParseNullDouble(shape, weakAxis ? "WeakConnectionT" : "StrongConnectionT");
+            if (!thickness.HasValue)
             {
                 return "The support definition was missing a thickness.";
             }
-            double? num2 = num;
-            double num3 = 0.0;
             // Zero and negative thicknesses are rejected; only a strictly positive value reaches
             // the builder.
-            if (num2.GetValueOrDefault() <= num3 && num2.HasValue)
+            if (thickness <= 0.0)
             {
                 return "The support thickness was invalid.";
             }
-            double? num4 = num;
-            double valueOrDefault = num4.GetValueOrDefault();
-            Return<(double Fy, double Fu)> return2 = ReadMaterial(xElement);
-            if (return2.Error != null)
+            Return<(double Fy, double Fu)> material = ReadMaterial(support);
+            if (material.Error != null)
             {
-                return return2.Error;
+                return material.Error;
             }
-            (double, double) item = return2;
-            double item2 = item.Item1;
-            double item3 = item.Item2;
             return new SupportBuilder
             {
-                Thickness = valueOrDefault,
-                Fy = item2,
-                Fu = item3
+                Thickness = thickness.Value,
+                Fy = material.Item.Fy,
+                Fu = material.Item.Fu
             };
         }
 
         private static Return<bool> ReadSupportOrientation(XElement support)
         {
-            XElement xElement = support.Element("SupportMemberAxisConnection");
-            if (xElement?.Value == null)
+            XElement orientation = support.Element("SupportMemberAxisConnection");
+            if (orientation?.Value == null)
             {
                 return "XML file was missing the support orientation";
             }
             // Matching is case-insensitive; true means weak axis. Any other text, including an
             // empty value, is an error.
-            switch (xElement.Value.ToUpperInvariant())
+            switch (orientation.Value.ToUpperInvariant())
             {
                 case "WEAK":
                     return true;
@@ -232,22 +223,21 @@ namespace IXRARIX.VAConnect.ShearTab
         /// </summary>
         private static Return<(double Fy, double Fu)> ReadMaterial(XElement element)
         {
-            XElement xElement = element?.Element("Material");
-            if (xElement == null)
+            XElement material = element?.Element("Material");
+            if (material == null)
             {
                 return "The XML is missing a material definition";
             }
             try
             {
-                double num = XML.ParseDouble(xElement, "Fy");
-                string materialName = XML.ParseString(xElement, "Name", optional: false);
-                Steel obj = MaterialDatabase.DB.FromShortName<Steel>(materialName);
-                double num3 = obj?.Fu ?? num;
-                if (num <= 0.0 || num3 <= 0.0)
+                double fy = XML.ParseDouble(material, "Fy");
+                string materialName = XML.ParseString(material, "Name", optional: false);
+                double fu = MaterialDatabase.DB.FromShortName<Steel>(materialName)?.Fu ?? fy;
+                if (fy <= 0.0 || fu <= 0.0)
                 {
                     return "The material definition is invalid.";
                 }
-                return (num, num3);
+                return (fy, fu);
             }
             catch (Exception ex)
             {
