@@ -88,56 +88,55 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
 		/// </summary>
 		public void InsertReportData(LocalReport report, string prefix, char prefixEndingKey, bool ignorePrefix)
 		{
-			ReportContext a;
-			a.report = report;
-			a.prefix = prefix;
-			double num = 725.7600000000001;
-			double num2 = 672.0;
+			ReportContext context;
+			context.report = report;
+			context.prefix = prefix;
+			double widthForPrint = 725.7600000000001;
+			double heightForPrint = 672.0;
 			// The drawing is saved to a temporary file and passed as a file URI, so the report
 			// needs external images enabled to show it.
-			string text = ConnectionWindow.SaveImageToTemp(ModelOnlyFilter.Instance, num, num2, false);
-			SetParameter("TheImage", "file:///" + text, ref a);
+			string image = ConnectionWindow.SaveImageToTemp(ModelOnlyFilter.Instance, widthForPrint, heightForPrint, false);
+			SetParameter("TheImage", "file:///" + image, ref context);
 			// Assumes an open double-angle welded project; a null project throws here.
 			IDoubleAngleWeldedProject project = VAC.Controller.GetProject();
 			DoubleAngleWeldedBuilder doubleAngleWeldedBuilder = project.Model.DoubleAngleWelded.ToBuilder();
-			SetParameter("DoubleAngleWeldedName", doubleAngleWeldedBuilder.Name, ref a);
-			SetDisplayParameter("LegBm", doubleAngleWeldedBuilder, "TogetherLegLength", ref a);
-			SetDisplayParameter("LegSup", doubleAngleWeldedBuilder, "OutstandingLegLength", ref a);
-			SetDisplayParameter("ThickLL", doubleAngleWeldedBuilder, "Thickness", ref a);
-			SetDisplayParameter("Length", doubleAngleWeldedBuilder, "Length", ref a);
-			SetDisplayParameter("Separation", doubleAngleWeldedBuilder, "Separation", ref a);
-			SetDisplayParameter("YieldStress", doubleAngleWeldedBuilder, "Fy", ref a);
-			SetDisplayParameter("UltimateStress", doubleAngleWeldedBuilder, "Fu", ref a);
+			SetParameter("DoubleAngleWeldedName", doubleAngleWeldedBuilder.Name, ref context);
+			SetDisplayParameter("LegBm", doubleAngleWeldedBuilder, "TogetherLegLength", ref context);
+			SetDisplayParameter("LegSup", doubleAngleWeldedBuilder, "OutstandingLegLength", ref context);
+			SetDisplayParameter("ThickLL", doubleAngleWeldedBuilder, "Thickness", ref context);
+			SetDisplayParameter("Length", doubleAngleWeldedBuilder, "Length", ref context);
+			SetDisplayParameter("Separation", doubleAngleWeldedBuilder, "Separation", ref context);
+			SetDisplayParameter("YieldStress", doubleAngleWeldedBuilder, "Fy", ref context);
+			SetDisplayParameter("UltimateStress", doubleAngleWeldedBuilder, "Fu", ref context);
 			CopedBeamBuilder copedBeamBuilder = project.Model.Beam.ToBuilder();
-			SetDisplayParameter("BeamDepth", copedBeamBuilder, "Depth", ref a);
-			SetDisplayParameter("BeamTDim", copedBeamBuilder, "TDimension", ref a);
-			SetDisplayParameter("FlangeWidth", copedBeamBuilder, "FlangeWidth", ref a);
-			SetDisplayParameter("FlangeThick", copedBeamBuilder, "FlangeThickness", ref a);
-			SetDisplayParameter("WebThick", copedBeamBuilder, "WebThickness", ref a);
-			SetDisplayParameter("BeamFy", copedBeamBuilder, "Fy", ref a);
-			SetDisplayParameter("BeamFu", copedBeamBuilder, "Fu", ref a);
+			SetDisplayParameter("BeamDepth", copedBeamBuilder, "Depth", ref context);
+			SetDisplayParameter("BeamTDim", copedBeamBuilder, "TDimension", ref context);
+			SetDisplayParameter("FlangeWidth", copedBeamBuilder, "FlangeWidth", ref context);
+			SetDisplayParameter("FlangeThick", copedBeamBuilder, "FlangeThickness", ref context);
+			SetDisplayParameter("WebThick", copedBeamBuilder, "WebThickness", ref context);
+			SetDisplayParameter("BeamFy", copedBeamBuilder, "Fy", ref context);
+			SetDisplayParameter("BeamFu", copedBeamBuilder, "Fu", ref context);
 			SupportBuilder supportBuilder = project.Model.Support.ToBuilder();
-			SetDisplayParameter("SupThick", supportBuilder, "Thickness", ref a);
-			SetDisplayParameter("SupFy", supportBuilder, "Fy", ref a);
-			SetDisplayParameter("SupFu", supportBuilder, "Fu", ref a);
+			SetDisplayParameter("SupThick", supportBuilder, "Thickness", ref context);
+			SetDisplayParameter("SupFy", supportBuilder, "Fy", ref context);
+			SetDisplayParameter("SupFu", supportBuilder, "Fu", ref context);
 			FilletWeld supportFilletWeld = project.Model.DoubleAngleWelded.SupportFilletWeld;
 			// Weld values are formatted directly because FilletWeld is read from the model, not
 			// through a builder's display value.
-			SetParameter("SupFexx", Unit.show(ETUnit.STRESS_UNIT, supportFilletWeld.Fexx, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref a);
-			SetParameter("SupWeldSize", Unit.show(ETUnit.LENGTH_SMALL_UNIT, supportFilletWeld.Size, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref a);
+			SetParameter("SupFexx", Unit.show(ETUnit.STRESS_UNIT, supportFilletWeld.Fexx, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref context);
+			SetParameter("SupWeldSize", Unit.show(ETUnit.LENGTH_SMALL_UNIT, supportFilletWeld.Size, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref context);
 			FilletWeld beamFilletWeld = project.Model.DoubleAngleWelded.BeamFilletWeld;
-			SetParameter("BmFexx", Unit.show(ETUnit.STRESS_UNIT, beamFilletWeld.Fexx, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref a);
-			SetParameter("BmWeldSize", Unit.show(ETUnit.LENGTH_SMALL_UNIT, beamFilletWeld.Size, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref a);
-			SetParameter("SteelSpec", project.SteelSpec, ref a);
-			var doubleAngleWeldedLimitStates = Check.DoubleAngleWeldedLimitStates;
+			SetParameter("BmFexx", Unit.show(ETUnit.STRESS_UNIT, beamFilletWeld.Fexx, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref context);
+			SetParameter("BmWeldSize", Unit.show(ETUnit.LENGTH_SMALL_UNIT, beamFilletWeld.Size, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT), ref context);
+			SetParameter("SteelSpec", project.SteelSpec, ref context);
 			// One group of parameters per limit state, each told apart by the suffix from
 			// LimitSuffix.
-			foreach (Check.LS limit in doubleAngleWeldedLimitStates)
+			foreach (Check.LS limit in Check.DoubleAngleWeldedLimitStates)
 			{
-				SetParameters(a.report, limit, a.prefix);
+				SetParameters(context.report, limit, context.prefix);
 			}
 			// Shows "-" when there is no design set, no detailing result or no unity text.
-			SetParameter("DetailingUnity", project.DesignSet?.Detailing?.UnityDisplay ?? "-", ref a);
+			SetParameter("DetailingUnity", project.DesignSet?.Detailing?.UnityDisplay ?? "-", ref context);
 		}
 
 		/// <summary>
@@ -163,61 +162,61 @@ namespace IXRARIX.VAConnect.DoubleAngleWelded
 		/// Uses the builder's display text, so units and formatting follow the property's display
 		/// setting.
 		/// </summary>
-		private static void SetDisplayParameter(string parameter, UIObject o, string property, ref ReportContext a)
+		private static void SetDisplayParameter(string parameter, UIObject o, string property, ref ReportContext context)
 		{
-			SetParameter(parameter, o.DisplayValue(property, true), ref a);
+			SetParameter(parameter, o.DisplayValue(property, true), ref context);
 		}
 
-		private static void SetParameter(string parameter, string value, ref ReportContext a)
+		private static void SetParameter(string parameter, string value, ref ReportContext context)
 		{
-			a.report.SetParameters(new ReportParameter(a.prefix + parameter, value));
+			context.report.SetParameters(new ReportParameter(context.prefix + parameter, value));
 		}
 
-		private static string FormatValue(double? d, ref LimitContext a)
+		private static string FormatValue(double? d, ref LimitContext context)
 		{
 			// Demand and strength print "-" when the check does not apply or has no real demand,
 			// so a zero demand does not show as a value.
-			if (!d.HasValue || a.limitState == null || !a.limitState.HasRealDemand || !a.limitState.Applies)
+			if (!d.HasValue || context.limitState == null || !context.limitState.HasRealDemand || !context.limitState.Applies)
 			{
 				return "-";
 			}
-			return Unit.report(Check.Unit(a.limit), d.Value, 0, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT);
+			return Unit.report(Check.Unit(context.limit), d.Value, 0, ETUnitFormat.NICE_UNIT, -1, ETShowUnit.SHOW_UNIT);
 		}
 
-		private static string FormatUnity(string s, ref LimitContext a)
+		private static string FormatUnity(string s, ref LimitContext context)
 		{
 			// Unity still prints when demand is not real, unlike Ru and Rn, as long as the check
 			// applies.
-			if (s == null || a.limitState == null || !a.limitState.Applies)
+			if (s == null || context.limitState == null || !context.limitState.Applies)
 			{
 				return "-";
 			}
 			return s;
 		}
 
-		private static string FormatLoadKey(ref LimitContext a)
+		private static string FormatLoadKey(ref LimitContext context)
 		{
-			if (a.limitState != null && a.limitState.Applies)
+			if (context.limitState != null && context.limitState.Applies)
 			{
-				return a.limitState.LoadKey.ToString();
+				return context.limitState.LoadKey.ToString();
 			}
 			return "-";
 		}
 
-		private static void SetLimitParameter(string parameter, string value, ref LimitContext a)
+		private static void SetLimitParameter(string parameter, string value, ref LimitContext context)
 		{
 			// Full name is prefix + parameter + suffix, e.g. prefix + "Ru" + "BWS" for beam weld
 			// shear; it must exist in the RDLC.
-			a.report.SetParameters(new ReportParameter(a.prefix + parameter + a.suffix, value));
+			context.report.SetParameters(new ReportParameter(context.prefix + parameter + context.suffix, value));
 		}
 
 		/// <summary>
 		/// Each suffix must match parameter names in the RDLC; a limit state with no case here
 		/// throws, stopping the whole report.
 		/// </summary>
-		private static string LimitSuffix(ref LimitContext a)
+		private static string LimitSuffix(ref LimitContext context)
 		{
-			switch (a.limit)
+			switch (context.limit)
 			{
 			case Check.LS.SupportWeldShear:
 				return "WS";
