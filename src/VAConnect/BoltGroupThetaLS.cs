@@ -58,7 +58,7 @@ namespace IXRARIX.VAConnect
             Ruy = demandY;
             Theta = Math.Atan2(Math.Abs(demandX), Math.Abs(demandY));
             Demand = Math.Sqrt(demandX * demandX + demandY * demandY);
-            var a = new Params { element = element, bolt = bolt, owner = this, plateCount = plateCount, _planes = shearPlanes,
+            var args = new Params { element = element, bolt = bolt, owner = this, plateCount = plateCount, _planes = shearPlanes,
                 isDeformationConsidered = isDeformationConsidered, loadset = loadset, loadcombo = loadcombo, loadkey = loadkey };
             double toEdgeX = supportOppositeX ? double.MaxValue : distanceX;
             double toEdgeY = supportOppositeY ? double.MaxValue : distanceY;
@@ -70,10 +70,10 @@ namespace IXRARIX.VAConnect
                 double le = toEdge ? edge : next;
                 return BuildBoltSBT(le, le < double.MaxValue, !toEdge, ref p);
             }
-            mCornerBoltSBT = Smallest(Math.Min(toEdgeX, toEdgeY), double.MaxValue, ref a);
-            mEdge1BoltSBT = Smallest(toEdgeX, nextY, ref a);
-            mEdge2BoltSBT = Smallest(toEdgeY, nextX, ref a);
-            mInteriorBoltSBT = Smallest(double.MaxValue, Math.Min(nextX, nextY), ref a);
+            mCornerBoltSBT = Smallest(Math.Min(toEdgeX, toEdgeY), double.MaxValue, ref args);
+            mEdge1BoltSBT = Smallest(toEdgeX, nextY, ref args);
+            mEdge2BoltSBT = Smallest(toEdgeY, nextX, ref args);
+            mInteriorBoltSBT = Smallest(double.MaxValue, Math.Min(nextX, nextY), ref args);
             Count1 = 1;
             Count2 = countY - 1;
             Count3 = countX - 1;
@@ -195,9 +195,9 @@ namespace IXRARIX.VAConnect
         /// Shared inputs come from this group (Thick, Fu, Demand); the edge distance and tearout
         /// flags vary by bolt position, so only those are passed in.
         /// </summary>
-        private BoltShearBearingTearoutLS BuildBoltSBT(double le, bool isTearoutApplicable, bool isTearoutBetweenBolts, ref Params a)
+        private BoltShearBearingTearoutLS BuildBoltSBT(double le, bool isTearoutApplicable, bool isTearoutBetweenBolts, ref Params args)
         {
-            return new BoltShearBearingTearoutLS(a.element, a.bolt, Thick, a.plateCount, Fu, Demand, a._planes, le, a.isDeformationConsidered, isTearoutApplicable, isTearoutBetweenBolts, a.loadset, a.loadcombo, a.loadkey);
+            return new BoltShearBearingTearoutLS(args.element, args.bolt, Thick, args.plateCount, Fu, Demand, args._planes, le, args.isDeformationConsidered, isTearoutApplicable, isTearoutBetweenBolts, args.loadset, args.loadcombo, args.loadkey);
         }
 
         /// <summary>

@@ -307,7 +307,7 @@ namespace IXRARIX.VAConnect.Wood.FastenerWithdrawal
 			ModelSummaryText(items, new UIObject[]
 			{
 				project.LoadManager.Criteria.ToBuilder(), project.Model.MainMember.ToBuilder(), project.Model.SideMember.ToBuilder(),
-				project.Model.Fastener.ToBuilder(), ((FastenerWithdrawalSettings)(object)project.Settings).Parameters.ToWithdrawalBuilder()
+				project.Model.Fastener.ToBuilder(), ((FastenerWithdrawalSettings)project.Settings).Parameters.ToWithdrawalBuilder()
 			});
 		}
 
