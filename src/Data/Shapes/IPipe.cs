@@ -53,7 +53,7 @@ namespace IXRARIX.Data.Shapes
         [Category("Cross-Section Properties")]
         [DisplayName("D/t")]
         [Description("Slenderness ratio, diameter / thickness")]
-        [Units(ETUnit.SECTION_MODULUS_UNIT)]
+        [Units(ETUnit.UNITLESS_UNIT)]
         double D_t { get; }
         #endregion
     }
