@@ -162,11 +162,15 @@ namespace IXRARIX.VAConnect
 
             } while (cntr <= 50);
 
-            // Fallback order: best combined point, then best error1 point, then best error2 point.
-            // Each failed Newton call leaves the coordinates unchanged, so each seed is assigned
-            // explicitly.
-            currentX = lowestErrorX;
-            currentY = lowestErrorY;
+            // Only when the rounds ran out does the search fall back, in this order: best combined
+            // point, then best error1 point, then best error2 point. A point the loop converged on
+            // passes the Newton test at once. Each failed Newton call leaves the coordinates
+            // unchanged, so each seed is assigned explicitly.
+            if (cntr > 50)
+            {
+                currentX = lowestErrorX;
+                currentY = lowestErrorY;
+            }
             if (!BilinearNewtonsMethod(ref currentX, ref currentY))
             {
                 currentX = lowestErrorX1;

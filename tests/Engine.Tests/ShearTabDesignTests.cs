@@ -181,6 +181,11 @@ namespace IXRARIX.Tests
                     Assert.Null(r.Error);
                     Assert.Equal(c, r.Item.C, 2);
                 }
+            // A load 15 degrees off vertical at e = 3, leaning either way: C = 0.856 by an independent
+            // solve of the same bolt law (IC 0.66 in. behind the bolt line, 0.62 in. off mid-height).
+            double tilt = 40 * Math.Tan(Math.PI / 12);
+            foreach (var (x, y) in new[] { (tilt, 40.0), (-tilt, 40.0), (tilt, -40.0), (-tilt, -40.0) })
+                Assert.Equal(0.856, new EccentricBoltGroup(bolts, 3.0, x, y, 54).Solve().Item.C, 3);
         }
 
         [Fact]
